@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+using MobileFramework;
+
+[Serializable]
+public class HeroNoteTable : DataTable<HeroNoteontent>
+{
+}
+
+/// <summary>
+/// Asset wrapper for HeroNoteontent rows; Count and the indexer throw while Rows is null.
+/// </summary>
+[CreateAssetMenu(fileName = "HeroNoteTable", menuName = "Table/HeroNote", order = 1)]
+public class HeroNoteTableFile : ScriptableObject
+{
+    [TableTest(typeof(HeroNoteontent))]
+    public HeroNoteTable Table; 
+
+
+    public int Count
+    {
+        get { return Table.Count; }
+    }
+
+    public HeroNoteontent this[int index]
+    {
+        get { return Table[index]; }
+    }
+
+    public static implicit operator HeroNoteTable(HeroNoteTableFile file)
+    {
+        return file.Table;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LeafTap : MonoBehaviour 
+{
+	public void ChangeTap()
+	{
+		// Only ever activates, never hides.
+		gameObject.SetActive (true);
+	}
+}
