@@ -47,6 +47,8 @@ public class CBossSimple : InterfaceNonePlayer {
 		float i = UnityEngine.Random.Range(0, 3);
 		currenttime = (long)(i * 1000);
 		_localscale = body.localScale;
+		firex = fire1.worldVelocity;
+		plasmax = plasma.worldVelocity;
 		// Ticks are 100 ns, so dividing by 10000 gives milliseconds; starttime is the previous
 		// frame's stamp.
 		starttime = DateTime.Now.Ticks/10000;
@@ -259,8 +261,7 @@ public class CBossSimple : InterfaceNonePlayer {
 			path.setright();
 
 		}else if( state == 10){
-			// state 10 is set only by hit and never left, so next() is called every unpaused frame
-			// after death.
+			state = 11;
 			end.next();
 		}
 		if(hitcurrenttime > 0){

@@ -298,6 +298,7 @@ public class CButtonGetEventRight : CButtons {
             cooltime = player.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().cooltime;
             transform.FindChild("Image").GetComponent<Image>().sprite = player.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>()._skillIcon;
 			skill = player.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>();
+			callskill = skill.name;
 			skillcool = cooltime;
 			transform.FindChild("Shadow").GetComponent<Image>().fillAmount = 1.0f;
         }
@@ -314,6 +315,7 @@ public class CButtonGetEventRight : CButtons {
             cooltime = player.weaponecollision.skillbullet[1].GetComponent<CPlayerSkillBullet>().cooltime;
             transform.FindChild("Image").GetComponent<Image>().sprite = player.weaponecollision.skillbullet[1].GetComponent<CPlayerSkillBullet>()._skillIcon;
 			skill = player.weaponecollision.skillbullet[1].GetComponent<CPlayerSkillBullet>();
+			callskill = skill.name;
 			skillcool = cooltime;
 			transform.FindChild("Shadow").GetComponent<Image>().fillAmount = 1.0f;
 		}
@@ -336,6 +338,7 @@ public class CButtonGetEventRight : CButtons {
             cooltime = player.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().cooltime;
             transform.FindChild("Image").GetComponent<Image>().sprite = player.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>()._skillIcon;
 			skill = player.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>();
+			callskill = skill.name;
 			skillcool = cooltime;
 			transform.FindChild("Shadow").GetComponent<Image>().fillAmount = 1.0f;
         }
@@ -348,6 +351,7 @@ public class CButtonGetEventRight : CButtons {
             cooltime = player.weaponecollision.skillbullet[1].GetComponent<CPlayerSkillBullet>().cooltime;
             transform.FindChild("Image").GetComponent<Image>().sprite = player.weaponecollision.skillbullet[1].GetComponent<CPlayerSkillBullet>()._skillIcon;
 			skill = player.weaponecollision.skillbullet[1].GetComponent<CPlayerSkillBullet>();
+			callskill = skill.name;
 			skillcool = cooltime;
 			transform.FindChild("Shadow").GetComponent<Image>().fillAmount = 1.0f;
 		}

@@ -37,7 +37,7 @@ public class CCameraFixZone : MonoBehaviour {
 			}
 			else {
 				Camera.main.GetComponent<CPlayerCamera> ().setFix (false);
-				Camera.main.GetComponent<CPlayerCamera> ().fixX = false;
+				Camera.main.GetComponent<CPlayerCamera> ().setFixX(false);
 			}
 			return;
 		}
@@ -78,7 +78,7 @@ public class CCameraFixZone : MonoBehaviour {
 			}
 			else {
 				Camera.main.GetComponent<CPlayerCamera> ().setFix (false);
-				Camera.main.GetComponent<CPlayerCamera> ().fixX = false;
+				Camera.main.GetComponent<CPlayerCamera> ().setFixX(false);
 			}
 		}
 	}
@@ -97,6 +97,6 @@ public class CCameraFixZone : MonoBehaviour {
 
 		Camera.main.GetComponent<CPlayerCamera> ().setFix (false);
 		Camera.main.GetComponent<CPlayerCamera> ().setFixY (false);
-		Camera.main.GetComponent<CPlayerCamera> ().fixX = false;
+		Camera.main.GetComponent<CPlayerCamera> ().setFixX(false);
 	}
 }

@@ -528,14 +528,11 @@ public class CGameSystemManager : MonoBehaviour {
 			m.Add("iBodyIndex", "1_0");
 			m.Add("strBodyCode", CPrefabManager.Instance.BodyCode);
 			m.Add("iLevel", 1);
-			// The new file stores 99999999 for gold, dia and ticket, while CPlayerData gets the
-			// DefaultFile values above, so the saved and in-memory values differ until the next
-			// load.
-			m.Add("iGold", 99999999);
-			m.Add("iDia", 99999999);
+			m.Add("iGold", CPlayerData.Instance.gold);
+			m.Add("iDia", CPlayerData.Instance.dia);
 			m.Add("iClearChapter", DefaultFile.Table.Rows[0].ClearChapter);
 			m.Add("iClearStage", DefaultFile.Table.Rows[0].ClearStage);
-			m.Add("iTicket", 99999999);
+			m.Add("iTicket", CPlayerData.Instance.ticektcount);
 			m.Add("iGacha", 0);
 			m.Add("arrayItems",items);
 			m.Add("equipPetCode",0);

@@ -93,7 +93,7 @@ public class CPublicPopup : MonoBehaviour {
                 isdia = false;
                 isexit = false;
                 isgold = false;
-                isone = false;
+                isexit2 = false;
                 if (isquit)
                 {
                     isquit = false;
@@ -457,7 +457,7 @@ public class CPublicPopup : MonoBehaviour {
     }
 
     /// <summary>
-    /// The target argument is not used; isone makes accept skip the currency deduction.
+    /// The target argument is not used; isgold makes accept only close the notice.
     /// </summary>
     public void setTextOnebutton(string target)
     {
@@ -480,7 +480,7 @@ public class CPublicPopup : MonoBehaviour {
 
         _animation.Play("Start");
         _animationstate = _animation["Start"];
-        isone = true;
+        isgold = true;
     }
     
     public void setTextInvenFull()

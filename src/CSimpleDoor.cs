@@ -35,6 +35,7 @@ public class CSimpleDoor : InterfaceMapObject {
 				_animation.Play("door_open");
 			}
 		} else {
+			state = i;
 			if(i == 0 ){
 				transform.FindChild("Image").gameObject.SetActive(true);
 			}else if(i == 1){

@@ -114,9 +114,6 @@ public class CSimplePressSwitch : InterfaceSwitchButton {
 
 	void OnCollisionStay(Collision coll){
 			if(coll.transform.position.y > point.position.y){
-				// A collision above the point sets isActivity directly, skipping the On/Off swap
-				// and door switch done in LateUpdate.
-				isActivity = true;
 				bool isin = false;
 				for(int i = 0 ; i < mass.Count; i++){
 					if(mass[i] == coll.gameObject){

@@ -69,9 +69,10 @@ public class CThornTrap : InterfaceTrap {
 				{
 					if(currenttimer > 0)
 					{
-						// The elapsed time since starttime is subtracted every frame, so the
-						// countdown shrinks faster than real time.
+						// The time elapsed since the previous frame's stamp is subtracted, then the
+						// stamp is refreshed.
 						currenttimer -= System.DateTime.Now.Ticks/10000 - starttime;
+						starttime = System.DateTime.Now.Ticks/10000;
 					}else{
 						
 						body.GetComponent<Animation>().Play();

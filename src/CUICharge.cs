@@ -96,8 +96,8 @@ public class CUICharge : MonoBehaviour {
     public void popupgold1()
     {
         
-        string prcstr = transform.FindChild("Back/EXON/Labels/Good1").GetComponent<UnityEngine.UI.Text>().text;
-        int prcint = int.Parse(transform.FindChild("Back/EXON/Labels/Price1").GetComponent<UnityEngine.UI.Text>().text);
+        string prcstr = transform.FindChild("Back/GoldON/Labels/Good1").GetComponent<UnityEngine.UI.Text>().text;
+        int prcint = int.Parse(transform.FindChild("Back/GoldON/Labels/Price1").GetComponent<UnityEngine.UI.Text>().text);
         
         // Only affordability is checked here; the goods are granted by gold1 once the popup
         // confirms, and the price is not taken in this class.
@@ -126,8 +126,8 @@ public class CUICharge : MonoBehaviour {
     public void popupgold2()
     {
        
-        string prcstr = transform.FindChild("Back/EXON/Labels/Good2").GetComponent<UnityEngine.UI.Text>().text;
-        int prcint = int.Parse(transform.FindChild("Back/EXON/Labels/Price2").GetComponent<UnityEngine.UI.Text>().text);
+        string prcstr = transform.FindChild("Back/GoldON/Labels/Good2").GetComponent<UnityEngine.UI.Text>().text;
+        int prcint = int.Parse(transform.FindChild("Back/GoldON/Labels/Price2").GetComponent<UnityEngine.UI.Text>().text);
         
         if (CPlayerData.Instance.dia >= prcint)
         {
@@ -203,7 +203,7 @@ public class CUICharge : MonoBehaviour {
         }
         else
         {
-            CPublicPopup.Instance.setTextDia();
+            CPublicPopup.Instance.setTextGold();
         }
     }
 
@@ -227,7 +227,7 @@ public class CUICharge : MonoBehaviour {
         }
         else
         {
-            CPublicPopup.Instance.setTextDia();
+            CPublicPopup.Instance.setTextGold();
         }
     }
 

@@ -255,9 +255,7 @@ public class CUICheckQuestResult : MonoBehaviour {
                     }
                     else
                     {
-                        // Only digits 0 to 8 are hidden here, unlike the other counters, which
-                        // hide 0 to 9.
-                        for (int j = 0; j < 9; j++)
+                        for (int j = 0; j < 10; j++)
                         {
                             stage.FindChild(i.ToString()).FindChild(j.ToString()).gameObject.SetActive(false);
                         }

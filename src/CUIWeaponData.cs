@@ -257,7 +257,7 @@ public class CUIWeaponData : MonoBehaviour {
 
 		if (data.type == 0) {
 			// Pushes the new attack to the equipped weapon instance, even when this slot is not
-			// the equipped item; armour sets the static player defence instead.
+			// the equipped item; armour recalculates the player defence from what is worn.
 			CPrefabManager.Instance.default_weapone.transform.FindChild ("WeaponArea").GetComponent<CCheckWeapontoMob>().atk =  data.atk;
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/DisplayAtk").GetComponent<Text> ().text = "ATK + " + data.atk;
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/AddAtk").GetComponent<Text> ().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
@@ -267,7 +267,7 @@ public class CUIWeaponData : MonoBehaviour {
 			
 		}else if (data.type == 1) {
 
-			CPlayerController.defence =  data.atk;
+			CPlayerController.CalDefence();
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/DisplayAtk").GetComponent<Text> ().text = "DEF + " + data.atk;
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/AddAtk").GetComponent<Text> ().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
 
