@@ -152,7 +152,7 @@ namespace UnityEngine
 		static float Angle360(float a) {
 			a %= 360f;
 			if (a < 0f) a += 360f;
-			if (a >= 359.9995f) a = 0f;
+			if (a >= 359.9995f || a == 0f) a = 0f;
 			return a;
 		}
 
