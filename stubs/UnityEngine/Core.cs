@@ -93,6 +93,8 @@ namespace UnityEngine
 		}
 	}
 
+	public enum Space { World, Self }
+
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Behaviour : Component
@@ -405,6 +407,11 @@ namespace UnityEngine
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers) { localRotation = lr * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 eulers, Space relativeTo) {
+			if (relativeTo == Space.Self) Rotate(eulers);
+			else rotation = Quaternion.Euler(eulers) * rotation;
+		}
+		public void Rotate(Vector3 axis, float angle) { localRotation = lr * Quaternion.AngleAxis(angle, axis); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) {
 			Vector3 d = worldPosition - position;
