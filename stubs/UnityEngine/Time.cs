@@ -8,7 +8,7 @@ namespace UnityEngine
 
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return step * timeScale; } }
-		public static float fixedDeltaTime { get { return step * timeScale; } set { } }
+		public static float fixedDeltaTime { get { return step * timeScale; } }
 		public static float unscaledDeltaTime { get { return step; } }
 		public static float time { get { return (float)now; } }
 		public static float fixedTime { get { return (float)now; } }
