@@ -30,8 +30,8 @@ namespace UnityEngine
 		/// resets time, input, the active scene, coroutines, invokes, Resources and the log.
 		/// PlayerPrefs stay on disk and are read again.</summary>
 		public static void Reset() {
-			Resources.Reset();
 			Loop.Clear();
+			Resources.Reset();
 			SceneManager.Reset();
 			Time.Reset();
 			Input.Reset();
