@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine: attributes, Gizmos and the Android Java bridge
+// (AndroidJavaClass/AndroidJavaObject exist only on Android, so here they refuse to run).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public abstract class PropertyAttribute : Attribute
+	{
+		public int order { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
+	public sealed class CreateAssetMenuAttribute : Attribute
+	{
+		public string fileName { get; set; }
+		public string menuName { get; set; }
+		public int order { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
+	public sealed class ExecuteInEditMode : Attribute { }
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawSphere(Vector3 center, float radius) { }
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		protected AndroidJavaObject() { }
+		public AndroidJavaObject(string className, params object[] args) { throw Off(); }
+
+		protected static Exception Off() { return new PlatformNotSupportedException("AndroidJavaObject: Java is available only on Android"); }
+
+		public void Call(string methodName, params object[] args) { throw Off(); }
+		public T Call<T>(string methodName, params object[] args) { throw Off(); }
+		public void CallStatic(string methodName, params object[] args) { throw Off(); }
+		public T CallStatic<T>(string methodName, params object[] args) { throw Off(); }
+		public T Get<T>(string fieldName) { throw Off(); }
+		public T GetStatic<T>(string fieldName) { throw Off(); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) { throw Off(); }
+	}
+}
