@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
 
 	public class AnimationClip : Object
 	{
@@ -36,13 +35,13 @@ namespace UnityEngine
 		public AnimationClip clip { get { return _clip; } }
 		internal void SetClip(AnimationClip c) { _clip = c; }
 
-		public float length { get { return _clip != null ? _clip.length : 0f; } }
+		public float length { get { return _clip is not null ? _clip.length : 0f; } }
 
 		public WrapMode wrapMode {
 			get {
 				if (_wrap != WrapMode.Default) return _wrap;
-				if (_clip != null && _clip.wrapMode != WrapMode.Default) return _clip.wrapMode;
-				return owner != null ? owner.wrapMode : WrapMode.Default;
+				if (_clip is not null && _clip.wrapMode != WrapMode.Default) return _clip.wrapMode;
+				return owner is not null ? owner.wrapMode : WrapMode.Default;
 			}
 			set { Update(); _wrap = value; }
 		}
@@ -67,25 +66,38 @@ namespace UnityEngine
 			set { Update(); if (value == _enabled) return; _time = _enabled ? Raw() : _time; _at = Time.time; _enabled = value; }
 		}
 
-		float Raw() { return _enabled ? _time + (Time.time - _at) * _speed : _time; }
-
-		void Update() {
-			if (!_enabled) return;
-			WrapMode w = wrapMode;
-			if (w == WrapMode.Loop || w == WrapMode.PingPong) return;
-			float t = Raw(), l = length;
-			if (w == WrapMode.ClampForever) return;
-			if ((_speed > 0f && t >= l) || (_speed < 0f && t <= 0f)) { _enabled = false; _time = 0f; _at = Time.time; }
+		float Raw() {
+			if (!_enabled) return _time;
+			float t = _time + (Time.time - _at) * _speed;
+			return wrapMode == WrapMode.ClampForever ? Math.Max(0f, Math.Min(t, length)) : t;
 		}
 
-		internal void Start() { Update(); if (!_enabled) { _at = Time.time; _enabled = true; } }
+		void Update() { if (owner is not null) owner.Pump(); Tick(); }
+
+		internal void Tick() {
+			if (!_enabled) return;
+			WrapMode w = wrapMode;
+			if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return;
+			float t = Raw(), l = length;
+			if ((_speed > 0f && t >= l) || (_speed < 0f && t <= 0f)) {
+				endedAt = _at + ((_speed > 0f ? l : 0f) - _time) / _speed;
+				_enabled = false; _time = 0f; _at = Time.time;
+			}
+		}
+
+		internal float endedAt = float.NegativeInfinity;
+		internal bool Running { get { Tick(); return _enabled; } }
+
+		internal void Start() { Start(Time.time); }
+		internal void Start(float at) { Tick(); if (!_enabled) { _at = at; _enabled = true; } }
 		internal void Stop() { _enabled = false; _time = 0f; _at = Time.time; }
-		internal bool Playing { get { return enabled; } }
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<string> queued = new List<string>();
+		bool pumping;
 
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -99,8 +111,8 @@ namespace UnityEngine
 
 		AnimationState State(string name) {
 			AnimationState s = Find(name);
-			if (s == null) {
-				AnimationClip c = clip != null && clip.name == name ? clip : new AnimationClip(name, 1f);
+			if (s is null) {
+				AnimationClip c = clip is not null && clip.name == name ? clip : new AnimationClip(name, 1f);
 				s = new AnimationState { owner = this, name = name };
 				s.SetClip(c);
 				states.Add(s);
@@ -110,28 +122,46 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return State(name); } }
 
-		public bool isPlaying { get { foreach (AnimationState s in states) if (s.Playing) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.Playing; }
+		bool Running() { foreach (AnimationState s in states) if (s.Running) return true; return false; }
+
+		/// <summary>Starts the queued clips whose turn has come: each starts when the others have ended.</summary>
+		internal void Pump() {
+			if (pumping) return;
+			pumping = true;
+			while (queued.Count > 0 && !Running()) {
+				float at = float.NegativeInfinity;
+				foreach (AnimationState o in states) at = Math.Max(at, o.endedAt);
+				AnimationState s = State(queued[0]);
+				queued.RemoveAt(0);
+				s.weight = 1f;
+				s.Start(float.IsNegativeInfinity(at) ? Time.time : Math.Min(at, Time.time));
+			}
+			pumping = false;
+		}
+
+		public bool isPlaying { get { Pump(); return Running(); } }
+		public bool IsPlaying(string name) { Pump(); AnimationState s = Find(name); return s is not null && s.Running; }
 
 		public int GetClipCount() { return states.Count; }
-		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s != null ? s.clip : null; }
+		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s is not null ? s.clip : null; }
 
 		public void AddClip(AnimationClip clip, string newName) {
-			if (clip == null) return;
+			if (clip is null) return;
 			AnimationState s = Find(newName);
-			if (s == null) { s = new AnimationState { owner = this, name = newName }; states.Add(s); }
+			if (s is null) { s = new AnimationState { owner = this, name = newName }; states.Add(s); }
 			s.SetClip(clip);
 		}
 
-		public void RemoveClip(string name) { AnimationState s = Find(name); if (s != null) states.Remove(s); }
-		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
+		public void RemoveClip(string name) { AnimationState s = Find(name); if (s is not null) states.Remove(s); }
+		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => ReferenceEquals(s.clip, clip)); }
 
-		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play() { return clip is not null && Play(clip.name); }
 		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
 		public bool Play(string animation, PlayMode mode) {
 			AnimationState s = State(animation);
+			queued.Clear();
 			foreach (AnimationState o in states) if (o != s) o.Stop();
 			s.weight = 1f;
 			s.Start();
@@ -142,18 +172,17 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
-		public AnimationState PlayQueued(string animation) {
-			if (!isPlaying) Play(animation);
-			return State(animation);
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) {
+			AnimationState s = State(animation);
+			queued.Add(animation);
+			Pump();
+			return s;
 		}
 
-		public void Stop() { foreach (AnimationState s in states) s.Stop(); }
-		public void Stop(string name) { AnimationState s = Find(name); if (s != null) s.Stop(); }
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { State(name).time = 0f; }
-		public void Sample() { }
+		public void Stop() { queued.Clear(); foreach (AnimationState s in states) s.Stop(); }
+		public void Stop(string name) { AnimationState s = Find(name); if (s is not null) s.Stop(); }
 
-		public IEnumerator GetEnumerator() { return new List<AnimationState>(states).GetEnumerator(); }
+		public IEnumerator GetEnumerator() { Pump(); return new List<AnimationState>(states).GetEnumerator(); }
 	}
 
 	public class RuntimeAnimatorController : Object

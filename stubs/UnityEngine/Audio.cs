@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		public bool isPlaying {
 			get {
-				if (clip == null || float.IsNegativeInfinity(startedAt)) return false;
+				if (clip is null || float.IsNegativeInfinity(startedAt)) return false;
 				return loop || (Time.time - startedAt) * System.Math.Abs(pitch) < clip.length;
 			}
 		}

@@ -53,7 +53,7 @@ namespace UnityEngine
 		/// <summary>As in Unity: the first read makes this renderer's own copy of the shared material.</summary>
 		public Material material {
 			get {
-				if (own == null) { own = shared != null ? new Material(shared) : new Material(); shared = own; }
+				if (own is null) { own = shared is not null ? new Material(shared) : new Material(); shared = own; }
 				return own;
 			}
 			set { shared = own = value; }
@@ -73,7 +73,6 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture;
-		public Rect rect;
 	}
 
 	public class Mesh : Object
@@ -90,7 +89,7 @@ namespace UnityEngine
 		/// <summary>As in Unity: the first read makes this filter's own copy of the shared mesh.</summary>
 		public Mesh mesh {
 			get {
-				if (own == null) { own = new Mesh { name = shared != null ? shared.name : "" }; if (shared != null) own.vertices = (Vector3[])shared.vertices.Clone(); shared = own; }
+				if (own is null) { own = new Mesh { name = shared is not null ? shared.name : "" }; if (shared is not null) own.vertices = (Vector3[])shared.vertices.Clone(); shared = own; }
 				return own;
 			}
 			set { shared = own = value; }
@@ -119,8 +118,5 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta;
-		public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 	}
 }
