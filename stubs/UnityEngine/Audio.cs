@@ -13,28 +13,22 @@ namespace UnityEngine
 		float startedAt = float.NegativeInfinity;
 
 		public AudioClip clip;
-		public float volume = 1f;
-		public float pitch = 1f;
 		public bool mute;
 		public bool loop;
-		public bool playOnAwake = true;
 
 		public bool isPlaying {
 			get {
 				if (clip is null || float.IsNegativeInfinity(startedAt)) return false;
-				return loop || (Time.time - startedAt) * System.Math.Abs(pitch) < clip.length;
+				return loop || Time.time - startedAt < clip.length;
 			}
 		}
 
 		public void Play() { startedAt = Time.time; }
 		public void Stop() { startedAt = float.NegativeInfinity; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
-	public class AudioListener : Behaviour
+	public static class AudioListener
 	{
 		public static bool pause;
-		public static float volume = 1f;
 	}
 }

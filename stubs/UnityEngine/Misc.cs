@@ -5,10 +5,7 @@ using System;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public abstract class PropertyAttribute : Attribute
-	{
-		public int order { get; set; }
-	}
+	public abstract class PropertyAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
 	public sealed class CreateAssetMenuAttribute : Attribute
@@ -27,20 +24,16 @@ namespace UnityEngine
 		public static void DrawSphere(Vector3 center, float radius) { }
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		protected AndroidJavaObject() { }
-		public AndroidJavaObject(string className, params object[] args) { throw Off(); }
 
 		protected static Exception Off() { return new PlatformNotSupportedException("AndroidJavaObject: Java is available only on Android"); }
 
 		public void Call(string methodName, params object[] args) { throw Off(); }
 		public T Call<T>(string methodName, params object[] args) { throw Off(); }
-		public void CallStatic(string methodName, params object[] args) { throw Off(); }
-		public T CallStatic<T>(string methodName, params object[] args) { throw Off(); }
 		public T Get<T>(string fieldName) { throw Off(); }
 		public T GetStatic<T>(string fieldName) { throw Off(); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient();
 
@@ -45,13 +45,10 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { lock (gate) return _done; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { lock (gate) return _error; } }
 		public byte[] bytes { get { lock (gate) return _done ? _bytes : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
 		public override bool keepWaiting { get { return !isDone; } }
-
-		public void Dispose() { }
 	}
 }
