@@ -41,3 +41,8 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) { throw Off(); }
 	}
 }
+
+// Files name these namespaces in `using` directives and use none of their types; a namespace
+// exists only through a type, so each holds one placeholder that nothing can use.
+namespace UnityEngine.Advertisements { internal static class Placeholder { } }
+namespace UnityEngine.UI.Extensions { internal static class Placeholder { } }

@@ -47,7 +47,13 @@ namespace UnityEngine
 		public bool isDone { get { lock (gate) return _done; } }
 		public string error { get { lock (gate) return _error; } }
 		public byte[] bytes { get { lock (gate) return _done ? _bytes : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+		public string text {
+			get {
+				byte[] b = bytes;
+				int bom = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(b, bom, b.Length - bom);
+			}
+		}
 
 		public override bool keepWaiting { get { return !isDone; } }
 	}
