@@ -86,6 +86,7 @@ namespace UnityEngine
 		List<AnimationState> _states = new List<AnimationState>();
 		List<string> _queued = new List<string>();
 		Animation listsOwner;
+		bool pumping;
 
 		List<AnimationState> states { get { Own(); return _states; } }
 		List<string> queued { get { Own(); return _queued; } }
@@ -99,7 +100,6 @@ namespace UnityEngine
 			}
 			listsOwner = this;
 		}
-		bool pumping;
 
 		public AnimationClip clip;
 
@@ -168,7 +168,6 @@ namespace UnityEngine
 			Pump();
 			return s;
 		}
-
 
 		public IEnumerator GetEnumerator() { Pump(); return new List<AnimationState>(states).GetEnumerator(); }
 	}
