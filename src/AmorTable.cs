@@ -5,3 +5,10 @@ using System;
 /// </summary>
 [Serializable]
 public class AmorTable : DataTable<AmorContent> { }
+
+[Serializable]
+public struct AmorContent {
+	public string idx, name, icon;
+	public int price, maxStrength, def, updef, grade;
+	public float chance;
+}

@@ -6,3 +6,8 @@ using UnityEngine;
 /// </summary>
 [Serializable]
 public class CDNTable : DataTable<CDNContent> { }
+
+[Serializable]
+public struct CDNContent {
+	public string name, ver;
+}

@@ -34,3 +34,9 @@ public class DailyRewardTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct DailyRewardContent {
+	public string item, starttime, ko, ja, en, ct, cs, fr, de, es, hi, id, it, pt, ru, th, tr, vi;
+	public int durationhour, type, value;
+}

@@ -33,3 +33,8 @@ public class DefaultTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct DefaultContent {
+	public int Gold, ClearChapter, ClearStage, ticket, Cash;
+}

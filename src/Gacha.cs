@@ -31,3 +31,9 @@ public class GachaTable : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct GachaContent {
+	public string Index;
+	public float chance;
+}

@@ -33,3 +33,9 @@ public class HeroNoteAchivement : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct HeroNoteAContent {
+	public int iTableIndex;
+	public string strAchiveIndex;
+}

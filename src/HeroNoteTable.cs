@@ -32,3 +32,9 @@ public class HeroNoteTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct HeroNoteontent {
+	public string strChapter, strIndex1, strIndex2, strIndex3, strIndex4, strIndex5, strIndex6, strIndex7, strValue;
+	public int iReward;
+}

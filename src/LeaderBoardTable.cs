@@ -33,3 +33,8 @@ public class LeaderBoardTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct LeadeBoardContent {
+	public string scene, index;
+}

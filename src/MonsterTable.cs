@@ -31,3 +31,9 @@ public class MonsterTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct MonsterContent {
+	public string strIndex;
+	public int iMaxHitPoint, iAttack, iRegist, iGold;
+}

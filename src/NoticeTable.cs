@@ -31,3 +31,8 @@ public class NoticeTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct NoticeContent {
+	public string date, ko, ja, en, ct, cs, fr, de, es, hi, id, it, pt, ru, th, tr, vi;
+}

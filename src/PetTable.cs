@@ -53,3 +53,8 @@ public class PetTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct PetContent {
+	public int itemcode, chance;
+}

@@ -31,3 +31,8 @@ public class PotionTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct PotionContent {
+	public int index, price, restore;
+}

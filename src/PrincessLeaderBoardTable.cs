@@ -33,3 +33,8 @@ public class PrincessLeaderBoardTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct PrincessLeaderBoardContent {
+	public string princessidx, leadeboardidx;
+}

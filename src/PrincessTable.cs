@@ -31,3 +31,9 @@ public class PrincessTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct PrincessContent {
+	public string index, item, starttime, ko, ja, en, ct, cs, fr, de, es, hi, id, it, pt, ru, th, tr, vi;
+	public int durationhour, type, value;
+}

@@ -32,3 +32,7 @@ public class PushTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct PushContent {
+}

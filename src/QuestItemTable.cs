@@ -31,3 +31,8 @@ public class QuestItemTextFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct QuestItemContent {
+	public string strIndex, strName, strText;
+}

@@ -32,3 +32,9 @@ public class QuestTableFile : ScriptableObject
     }
 
 }
+
+[Serializable]
+public struct QuestContent {
+	public string Scene, Value, Reward;
+	public int Count;
+}

@@ -32,3 +32,10 @@ public class StageLevelTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct StageLevelContent {
+	public string strIndex;
+	public int iLevel;
+	public float fIncreaseMaxHP, fIncreaseAtk, fIncreaseRegist, fIncreaseGold;
+}

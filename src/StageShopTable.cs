@@ -33,3 +33,9 @@ public class StageShopTableFile : ScriptableObject
     }
 
 }
+
+[Serializable]
+public struct ShopContent {
+	public string strSceneName, strIndex1, strIndex2, strIndex3;
+	public int iClearChapter, iClearStage;
+}

@@ -33,3 +33,9 @@ public class StageTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct StageContent {
+	public string Scene, StageName;
+	public int StageState, ClearGold;
+}

@@ -33,3 +33,10 @@ public class PlayerStatusTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct StatusContent {
+	public string strIndex, lngCodeJop, mark;
+	public int iHp, iAtt, iUpgradegold;
+	public float fJump, fSpeed;
+}

@@ -32,3 +32,9 @@ public class StrengthTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct StrengthContent {
+	public int iStrengthLevel;
+	public float fSuccessIncreaseValue, fGreateIncreaseValue, fShopGreatChance, fGachaGreatChance, fTrainningGreatChance;
+}

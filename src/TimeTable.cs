@@ -31,3 +31,9 @@ public class TimeTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct TimeTableContent {
+	public string Scene;
+	public int time1, time2, time3;
+}

@@ -32,3 +32,10 @@ public class TrainningTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct TrainningTileContent {
+	public int Index;
+	public string strMob0, strMob1, strMob2, strMob3, strMob4, strMob5;
+	public int iHitpoint0, iHitpoint1, iHitpoint2, iHitpoint3, iHitpoint4, iHitpoint5, iHitAtk0, iHitAtk1, iHitAtk2, iHitAtk3, iHitAtk4, iHitAtk5, iGold0, iGold1, iGold2, iGold3, iGold4, iGold5;
+}

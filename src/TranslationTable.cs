@@ -36,3 +36,8 @@ public class TranslationTableFile : ScriptableObject
 
    
 }
+
+[Serializable]
+public struct TranslationContent {
+	public string idx, text, langaue;
+}

@@ -32,3 +32,9 @@ public class WeaponTableFile : ScriptableObject
         return file.Table;
     }
 }
+
+[Serializable]
+public struct WeaponContent {
+	public string strIndex, name;
+	public int iGoldcost, iSellCost, iMaxstength, iAtt, iGrade;
+}
