@@ -506,14 +506,14 @@ public class CGameSystemManager : MonoBehaviour {
 
 			WeaponContent w = Instance.GetWeaponInfo("sw_0001");
 			items.Add(new UserWeapon(w.name,w.strIndex,w.iSellCost,w.iMaxstength,0,w.iAtt
-			                         ,CPrefabManager.Instance.WeaponCodeToIndex(w.strIndex),WeaponType.Weapon));
+			                         ,CPrefabManager.Instance.WeaponCodeToIndex(w.strIndex),(int)WeaponType.Weapon));
 			Debug.Log("idx ("+w.strIndex+"), name ("+w.name+")");
 
 
 
 			AmorContent a = Instance.GetAmorInfo(CPrefabManager.Instance.BodyCode);
 			UserWeapon uw = new UserWeapon(a.name,a.idx,a.price,a.maxStrength,0,a.def
-			                               ,0,WeaponType.Armor);
+			                               ,0,(int)WeaponType.Armor);
 			items.Add(uw);
 			CPrefabManager.Instance.userweapons.Add(uw);
 			ArrayList myPets = new ArrayList();
@@ -604,7 +604,7 @@ public class CGameSystemManager : MonoBehaviour {
 					if(idx.Equals(p["strEquipWindex"])) {
 						CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = atk;
 					}
-					CPrefabManager.Instance.userweapons.Add(new UserWeapon(name,idx,price,maxstrength,strength,atk,tableidx,_type));
+					CPrefabManager.Instance.userweapons.Add(new UserWeapon(name,idx,price,maxstrength,strength,atk,tableidx,(int)_type));
 				}
 			}
 			CPrefabManager.Instance.userPets.Clear(); 

@@ -1,0 +1,3 @@
+public class PetData {
+	public int itemCode;
+}

@@ -1,0 +1,6 @@
+public enum WeaponType {
+	Weapon = 0,
+	Armor = 1,
+	Axe,
+	Sword
+}

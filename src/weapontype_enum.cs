@@ -1,0 +1,4 @@
+public enum weapontype {
+	WEAPON = 0,
+	AMOR = 1
+}
