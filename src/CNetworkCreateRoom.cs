@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using System.Xml.Serialization;
 
 
-using Google.GData.Client;
-using Google.GData.Spreadsheets;
 
 public class CNetworkCreateRoom : MonoBehaviour {
     public Transform select;

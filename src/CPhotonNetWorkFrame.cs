@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using ExitGames.Client.Photon;
 
 // ui frame 으로 방정보를 습득해서 방에 입장 처리 한다.
 public class CPhotonNetWorkFrame : MonoBehaviour

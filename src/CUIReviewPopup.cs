@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 
 public class CUIReviewPopup : MonoBehaviour {
 	Animation _animation;	

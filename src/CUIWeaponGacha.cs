@@ -1,5 +1,4 @@
 using System;
-using MalbersAnimations.HAP;
 using UnityEngine;
 using UnityEngine.UI;
 public class CUIWeaponGacha : MonoBehaviour {
