@@ -231,6 +231,7 @@ public static class PhotonNetwork
 	{
 		DestroyWhere(v => true);
 		currentRoom.Remove(localPlayer);
+		localPlayer.ID = -1;
 		if (currentRoom.players.Count == 0) rooms.Remove(currentRoom);
 		currentRoom = null;
 	}

@@ -95,7 +95,6 @@ public class Room : RoomInfo
 			foreach (PhotonPlayer o in players)
 				if (masterClientId == 0 || o.ID < masterClientId) masterClientId = o.ID;
 		}
-		p.ID = -1;
 	}
 
 	internal RoomInfo ForLobby() { return new RoomInfo(this); }
