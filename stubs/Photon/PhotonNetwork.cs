@@ -307,7 +307,12 @@ public static class PhotonNetwork
 				for (int i = 0; i < ps.Length && fits; i++) fits = Convert(parameters[i], ps[i].ParameterType, out args[i]);
 				if (!fits) continue;
 				found = true;
-				m.Invoke(mb, args);
+				try {
+					object r = m.Invoke(mb, args);
+					if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
+				} catch (TargetInvocationException e) {
+					Debug.LogException(e.InnerException ?? e);
+				}
 			}
 		}
 		if (!found)
@@ -341,24 +346,16 @@ public static class PhotonNetwork
 		foreach (Action a in now) a();
 	}
 
-	/// <summary>Sends a PUN callback by name to every active MonoBehaviour, as PUN's SendMonoMessage does.</summary>
+	/// <summary>Sends a PUN callback to every GameObject with an active MonoBehaviour, as PUN's SendMonoMessage does.</summary>
 	internal static void Send(string methodName, object parameter)
 	{
 		HashSet<GameObject> targets = new HashSet<GameObject>();
 		foreach (UnityEngine.MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
-			if (mb != null) targets.Add(mb.gameObject);
+			targets.Add(mb.gameObject);
 		foreach (GameObject go in targets) {
 			if (go == null) continue;
-			foreach (UnityEngine.MonoBehaviour mb in go.GetComponents<UnityEngine.MonoBehaviour>()) {
-				if (mb == null) continue;
-				for (Type t = mb.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType) {
-					MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-					if (m == null) continue;
-					int n = m.GetParameters().Length;
-					if (n <= 1) m.Invoke(mb, n == 0 ? null : new object[] { parameter });
-					break;
-				}
-			}
+			if (parameter == null) go.SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
+			else go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
