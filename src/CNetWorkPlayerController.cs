@@ -288,7 +288,7 @@ public class CNetWorkPlayerController : CPlayerController {
 						b.transform.parent = transform;
 						b.transform.localEulerAngles = Vector3.zero;
 						if(weaponecollision.skillbullet!=null){
-							if(weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Hit){
+							if(weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.MeleeIncrease){
 								b.transform.Find("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);

@@ -23,7 +23,7 @@ public class CPathFallow : MonoBehaviour
     public bool isablemove;
     protected IEnumerator<Transform> _currentPoint;
 
-    public Direction moveDir = Direction.Right;
+    public FixCam3D.Direction moveDir = FixCam3D.Direction.Right;
     public bool outOfPath;
 
     private Vector3 lastPos = new Vector3();

@@ -7,6 +7,8 @@ using System;
 
 public class CPlayerController : MonoBehaviour {
 
+    public enum states { Idle = 0, Jump = 2 }
+
     /// <summary>
     /// Defence is static, so it is shared by every controller. It comes from the atk of the user
     /// weapon whose itemindex matches the body code. If several match, the last one wins.

@@ -13,6 +13,7 @@ public class CPlayerSkillBullet : MonoBehaviour {
 		Bullet = 1,
 		Buff = 2,
 		Lazer = 3,
+		MeleeIncrease = 4,
 	}
 	
 	public SkillType Type = SkillType.Bullet;

@@ -316,7 +316,7 @@ public class CTutorialPlayerController : CPlayerController {
                         if (weaponecollision.skillbullet != null) {
                             // A melee skill gives its damage to the spawned effect and turns off
                             // the normal weapon hitbox. Other skills spawn a projectile instead.
-                            if (weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Melee) {
+                            if (weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.MeleeIncrease) {
                                 eff.transform.FindChild("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk * useskill.skilldmg);
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);
