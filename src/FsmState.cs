@@ -1,0 +1,11 @@
+public enum FsmState {
+	Idle,
+	MoveGround,
+	Jump,
+	JumpAttack,
+	Attack,
+	Skill,
+	Dead,
+	Victory,
+	Manikin,
+}
