@@ -34,7 +34,7 @@ public class CPlayer_Training : MonoBehaviour {
 			Vector3 v = _rigidbody.velocity;
 			v.x = dir.x * (speed() + addspeed);
 			_rigidbody.velocity = v;
-		} else if (!isjumping && !_animationstate.enabled) {
+		} else if (!isjumping && (_animationstate == null || !_animationstate.enabled || !_animationstate.name.Equals("Attack"))) {
 			// Stopped at a dummy: one swing after another, each a new swing for the hit area.
 			wapone.removecolls();
 			wapone.gameObject.SetActive(true);
