@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrapLink : MonoBehaviour {
+
+	public InterfaceTrap trapInfo;
+}
