@@ -9,9 +9,10 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public int renderQueue = -1;
+		public Color color = new Color(1f, 1f, 1f, 1f);
 
 		public Material() { }
-		public Material(Material source) { name = source.name; renderQueue = source.renderQueue; foreach (var p in source.offsets) offsets[p.Key] = p.Value; }
+		public Material(Material source) { name = source.name; renderQueue = source.renderQueue; color = source.color; foreach (var p in source.offsets) offsets[p.Key] = p.Value; }
 
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : new Vector2(0f, 0f); }
