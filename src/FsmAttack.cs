@@ -5,7 +5,7 @@ public class FsmAttack : FsmBase {
 	public override FsmState state { get { return FsmState.Attack; } }
 
 	// Holding attack this long through the swing follows it with the charged swing.
-	public float chargeNeed = 0.5f;
+	public float chargeNeed = 0.3f;
 
 	private AnimationState swing;
 	private bool charging = false;
