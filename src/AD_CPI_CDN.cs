@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds the packages the player has installed through the cross promotion; the player file saves
-/// them under "install". Instance is null when the scene has none.
+/// Holds the installed package names the player file saves under "install". Instance is null when
+/// the scene has none.
 /// </summary>
 public class AD_CPI_CDN : MonoBehaviour {
 	public List<string> installedpackage = new List<string>();
