@@ -1,0 +1,3 @@
+public static class TutorialMode {
+	public static bool active = false;
+}
