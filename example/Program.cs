@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// The start: plays Unity's part for the first scene, runs the player loop for the number of
-/// frames given as the argument (default 300) and prints what the game did.
+/// frames given as the argument (default 300) and prints what the game did. Files are kept in
+/// GAME_DATA_DIR, so a second run loads what the first saved.
 /// </summary>
 public static class Program
 {
@@ -11,9 +13,25 @@ public static class Program
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
 		Scene.Setup();
+		string save = Scene.DocumentsPath("Playerdata.dat");
+		bool existed = File.Exists(save);
 		Host.LoadFirstScene();
 		Host.Frames(frames);
+
+		CPlayerData pd = CPlayerData.Instance;
 		Console.WriteLine("ran " + frames + " frames of scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Console.WriteLine("player data " + (existed ? "loaded from " : (File.Exists(save) ? "created at " : "not written to ")) + save);
+		Console.WriteLine("  gold " + pd.gold + ", level " + pd.lv + ", hit points " + pd.playerHitPoint + "/" + pd.playerMaxHitPoint
+			+ ", body " + CPrefabManager.Instance.BodyCode + ", weapon " + CPrefabManager.Instance.default_weapone.name);
+		VolatileData vd = CUILoadingFromCDN.Instance.vd;
+		Console.WriteLine("event tables from " + CUILoadingFromCDN.Instance.url[0] + ": princess v" + vd.prinver + ", daily reward v" + vd.dailyver + ", notice v" + vd.noticever);
+		CGameSystemManager gsm = CGameSystemManager.Instance;
+		foreach (string t in new[] { "PrincessTable", "DailyRewardTable", "NoticeTable" })
+			Console.WriteLine("  " + t + ".xml " + (File.Exists(Scene.DocumentsPath(t + ".xml")) ? "saved" : "missing"));
+		Console.WriteLine("  rows: princess " + gsm.PrincesstableFile.Table.Rows.Length + ", daily reward " + gsm.DailyRewardtableFile.Table.Rows.Length + ", notice " + gsm.NoticeTableFile.Table.Rows.Length);
+		Console.WriteLine("language " + CTransLateSystemManager.Instance.laniso + (CTransLateSystemManager.Instance.langauge.Length > 0 ? " (" + CTransLateSystemManager.Instance.langauge + ")" : ""));
+		Console.WriteLine(Host.Errors.Count + " errors logged");
+		foreach (string e in Host.Errors) Console.WriteLine("  " + e);
 		return 0;
 	}
 }
