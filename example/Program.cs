@@ -24,12 +24,13 @@ public static class Program
 		Console.WriteLine("  gold " + pd.gold + ", level " + pd.lv + ", hit points " + pd.playerHitPoint + "/" + pd.playerMaxHitPoint
 			+ ", body " + CPrefabManager.Instance.BodyCode + ", weapon " + CPrefabManager.Instance.default_weapone.name);
 		VolatileData vd = CUILoadingFromCDN.Instance.vd;
-		Console.WriteLine("event tables from " + CUILoadingFromCDN.Instance.url[0] + ": princess v" + vd.prinver + ", daily reward v" + vd.dailyver + ", notice v" + vd.noticever);
+		Console.WriteLine("event tables fetched from " + CUILoadingFromCDN.Instance.url[0] + ": princess v" + vd.prinver + ", daily reward v" + vd.dailyver + ", notice v" + vd.noticever);
 		CGameSystemManager gsm = CGameSystemManager.Instance;
 		foreach (string t in new[] { "PrincessTable", "DailyRewardTable", "NoticeTable" })
 			Console.WriteLine("  " + t + ".xml " + (File.Exists(Scene.DocumentsPath(t + ".xml")) ? "saved" : "missing"));
 		Console.WriteLine("  rows: princess " + gsm.PrincesstableFile.Table.Rows.Length + ", daily reward " + gsm.DailyRewardtableFile.Table.Rows.Length + ", notice " + gsm.NoticeTableFile.Table.Rows.Length);
-		Console.WriteLine("language " + CTransLateSystemManager.Instance.laniso + (CTransLateSystemManager.Instance.langauge.Length > 0 ? " (" + CTransLateSystemManager.Instance.langauge + ")" : ""));
+		CTransLateSystemManager tsm = CTransLateSystemManager.Instance;
+		Console.WriteLine("language " + (tsm.laniso.Length > 0 ? tsm.laniso + (tsm.langauge.Length > 0 ? " (" + tsm.langauge + ")" : "") : "not chosen yet (the device's language comes only on Android; VolatileData.dat keeps \"ko\")"));
 		Console.WriteLine(Host.Errors.Count + " errors logged");
 		foreach (string e in Host.Errors) Console.WriteLine("  " + e);
 		return 0;

@@ -16,7 +16,7 @@ public static class Scene
 	public static readonly string[] Bodies = { "am_001", "am_011", "am_021", "am_031" };
 	public static readonly string[] Weapons = { "sw_0001", "sw_0002", "sw_0003", "ax_0001", "sw_09011", "sw_19011" };
 	public static readonly string[] Buffs = { "AddAtk", "AntiRegiest", "AtkUp", "Defence", "FastSwim", "IceBreak", "LongBreath", "Shiled", "Unbeatable" };
-	public static readonly string[] Clips = { "Idle", "Run", "Walk", "Jump", "Attack", "Attack2", "Attack01", "Attack02", "UserSkill2", "Dash", "Hit", "Damage", "Dead", "Tombstone", "Swim", "Swim_Dead", "Swim_Tombstone", "Victory" };
+	public static readonly string[] ClipNames = { "Idle", "Run", "Walk", "Jump", "Attack", "Attack2", "Attack01", "Attack02", "UserSkill2", "Dash", "Hit", "Damage", "Dead", "Tombstone", "Swim", "Swim_Dead", "Swim_Tombstone", "Victory" };
 
 	/// <summary>The content server folder (stubs/cdn, copied to the output as cdn/) as a file:// URL.</summary>
 	public static string CdnUrl { get { return "file://" + Path.Combine(AppContext.BaseDirectory, "cdn") + "/"; } }
@@ -95,8 +95,9 @@ public static class Scene
 		foreach (string code in Bodies) Body(code);
 		List<GameObject> weapons = new List<GameObject>();
 		foreach (string code in Weapons) weapons.Add(Weapon(code));
-		foreach (string w in new[] { "Axe", "Sword" }) Clips(Host.Prefab("Hero/AnimationPack/Hero_Anim_" + w), Clips);
+		foreach (string w in new[] { "Axe", "Sword" }) Clips(Host.Prefab("Hero/AnimationPack/Hero_Anim_" + w), ClipNames);
 		Host.Prefab("Effect/damaged_01").AddComponent<ParticleSystem>();
+		foreach (int pet in new[] { 1001, 1002, 1003 }) Host.Prefab(Const.PATH_PET + pet);
 
 		GameObject pmGo = Host.Prefab("System/PrefabManager");
 		CPrefabManager pm = pmGo.AddComponent<CPrefabManager>();
@@ -126,7 +127,7 @@ public static class Scene
 	/// <summary>Costume/code: the body model, with its clips, the animation-event relay, the trail anchor and the hand bone.</summary>
 	static GameObject Body(string code) {
 		GameObject go = Host.Prefab("Costume/" + code);
-		Clips(go, Clips);
+		Clips(go, ClipNames);
 		go.AddComponent<UnitAnimEvent>();
 		Node(go.transform, "TrailShot");
 		Node(go.transform, "Bip/Hand/Weapon");
@@ -240,7 +241,6 @@ public static class Scene
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0f, 2f, -10f);
 		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioListener>();
 		Clips(cam, "FadeIn", "FadeOut", "MaskFadeIn", "MaskFadeOut");
 		Off(cam.transform, "Canvas/Lock");
 
