@@ -360,6 +360,8 @@ public static class Scene
 		Transform pub = Node(ui, "PopUpUI/Public_Popup");
 		Clips(pub.gameObject, "Start", "Out");
 		pub.gameObject.AddComponent<CPublicPopup>().label = pub.FindChild("Label");
+		// In scene 0 the popup hides itself in Start; elsewhere it starts hidden (its Update needs a set* call first).
+		if (Application.loadedLevel > 0) pub.gameObject.SetActive(false);
 		Off(ui, "PopUpUI/Info", "PopUpUI/Shop", "PopUpUI/Map", "PopUpUI/Gameover", "PopUpUI/Result", "PopUpUI/Result_T",
 			"PopUpUI/Hospital", "PopUpUI/Charge", "PopUpUI/OptionPopup", "PopUpUI/WaitRoom", "HUD/Joystick/Canvas/Image/Buff",
 			"Block", "Objects", "PlayerDeath", "NextSeneLoading", "Great", "Success", "Retry");
