@@ -248,6 +248,7 @@ public static class Scene
 		new GameObject("PlayerPoint");
 		new GameObject("AndroidManager", typeof(AndroidManager));
 		new GameObject("AD_CPI_CDN", typeof(AD_CPI_CDN));
+		new GameObject("GameSystem", typeof(GameSystem));
 
 		if (!name.Equals("main2") && !name.StartsWith("Chapter")) return;
 		GameObject player = new GameObject("Player");
