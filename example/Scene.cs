@@ -153,11 +153,12 @@ public static class Scene
 		Node(go.transform, "Point");
 		Node(go.transform, "Point_L");
 		Off(go.transform, "Effect");
-		// Skill bullets: every weapon has a bullet skill; the better ones a buff as second skill.
+		// Skill bullets: every weapon has a bullet skill; the better ones a buff as second skill,
+		// named after the buff it casts (the player's Effect child and CPlayerData.buff).
 		int grade = Array.IndexOf(Weapons, code);
 		List<GameObject> bullets = new List<GameObject>();
 		bullets.Add(Bullet(go.transform, "Bullet", CPlayerSkillBullet.SkillType.Bullet, "skill_0001", "skilltext_0001"));
-		if (grade >= 2) bullets.Add(Bullet(go.transform, "Buff", CPlayerSkillBullet.SkillType.Buff, "skill_0002", "skilltext_0002"));
+		if (grade >= 2) bullets.Add(Bullet(go.transform, "AddAtk", CPlayerSkillBullet.SkillType.Buff, "skill_0002", "skilltext_0002"));
 		area.skillbullet = bullets.ToArray();
 		area.skilleffect = Asset("SkillEffect_" + code);
 		Node(area.skilleffect.transform, "spark 08s/effect", typeof(CCheckWeapontoMob));
@@ -254,6 +255,7 @@ public static class Scene
 		PlayerParts(player);
 		CPlayerController pc = player.AddComponent<CPlayerController>();
 		PlayerController(pc, ui);
+		Node(player.transform, "CheckWater", typeof(BoxCollider), typeof(CCheckWater));
 		CPlayerCamera pcam = cam.AddComponent<CPlayerCamera>();
 		pcam.toggle = ui.FindChild("HUD/Canvas2/Resource_tap/Gold/Toggle") as RectTransform;
 	}
@@ -364,7 +366,10 @@ public static class Scene
 		if (Application.loadedLevel > 0) pub.gameObject.SetActive(false);
 		Off(ui, "PopUpUI/Info", "PopUpUI/Shop", "PopUpUI/Map", "PopUpUI/Gameover", "PopUpUI/Result", "PopUpUI/Result_T",
 			"PopUpUI/Hospital", "PopUpUI/Charge", "PopUpUI/OptionPopup", "PopUpUI/WaitRoom", "HUD/Joystick/Canvas/Image/Buff",
-			"Block", "Objects", "PlayerDeath", "NextSeneLoading", "Great", "Success", "Retry");
+			"Block", "Objects", "PlayerDeath", "NextSeneLoading", "Great", "Success", "Retry", "FireWork", "AmbientSound/Water");
+		// The option popup's close buttons name it (else they would close the first animated parent).
+		foreach (string b in new[] { "Button_Close/Button", "Button_Next" })
+			ui.FindChild("PopUpUI/OptionPopup/Option/" + b).GetComponent<CCloseAnimation>().popup = ui.FindChild("PopUpUI/OptionPopup").gameObject;
 
 		CUIController c = go.AddComponent<CUIController>();
 		c.hpbar = ui.FindChild("HUD/Joystick/Canvas/Hpbar/HP_Bar").GetComponent<Image>();
