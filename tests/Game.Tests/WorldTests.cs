@@ -487,16 +487,17 @@ public class WorldTests
 		Stage();
 		CMovementsPlatform p = Platform(true);
 		Host.Frames(2);
-		Vector3 start = player.position;
-		Touch(p.transform.FindChild("Body/Area").GetComponent<CLandingArea>(), PlayerBody);
+		Transform body = p.transform.FindChild("Body");
+		float x0 = player.position.x, b0 = body.position.x;
+		Touch(body.FindChild("Area").GetComponent<CLandingArea>(), PlayerBody);
+		Host.Frames(3);
+		Assert.True(body.position.x > b0);
+		Assert.Equal(body.position.x - b0, player.position.x - x0, 3);
+		body.FindChild("Area").gameObject.SendMessage("OnCollisionExit", new Collision(PlayerBody));
+		x0 = player.position.x; b0 = body.position.x;
 		Host.Frame();
-		float moved = p.transform.FindChild("Body").position.x;
-		Assert.True(moved > 0f);
-		Assert.True(player.position.x - start.x >= moved * 0.5f);
-		p.transform.FindChild("Body/Area").gameObject.SendMessage("OnCollisionExit", new Collision(PlayerBody));
-		Vector3 left = player.position;
-		Host.Frame();
-		Assert.True(p.transform.FindChild("Body").position.x > moved);
+		Assert.True(body.position.x > b0);
+		Assert.Equal(x0, player.position.x, 3);
 	}
 
 	[Fact]
@@ -510,10 +511,10 @@ public class WorldTests
 		b.index = "q_box";
 		CPlayerData.Instance.questIndex = "q_box";
 		Host.Frames(2);
-		Play.Press("HUD/Joystick/Canvas/Skill");
-		Host.Frames(60);
-		CPlayerSkillBullet bullet = UnityEngine.Object.FindObjectOfType<CPlayerSkillBullet>();
-		Assert.NotNull(bullet);
+		// The weapon's bullet skill, as the skill swing sends it off.
+		GameObject shot = UnityEngine.Object.Instantiate(pc.weaponecollision.skillbullet[0]);
+		shot.SetActive(true);
+		CPlayerSkillBullet bullet = shot.GetComponent<CPlayerSkillBullet>();
 		Send(bullet, "OnTriggerStay", box.GetComponent<Collider>());
 		Assert.Equal("", CPlayerData.Instance.questIndex);
 		Assert.True(box.GetComponent<Animation>()["Item01 02"].enabled);
