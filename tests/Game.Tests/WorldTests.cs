@@ -123,6 +123,7 @@ public class WorldTests
 
 	/// <summary>Presses Attack and, once the weapon's area is out, delivers the enemy collider to it.</summary>
 	static void Swing(Collider enemy) {
+		for (int i = 0; i < 80 && pc.unit.stateCur == FsmState.Attack; i++) Host.Frame();
 		Play.Press("HUD/Joystick/Canvas/Attack");
 		for (int i = 0; i < 20 && !pc.weaponecollision.gameObject.activeInHierarchy; i++) Host.Frame();
 		Assert.True(pc.weaponecollision.gameObject.activeInHierarchy);
@@ -647,5 +648,79 @@ public class WorldTests
 		Send(zone, "OnTriggerExit", PlayerTrigger);
 		Host.Frames(15);
 		Assert.Equal(4f, Cam.position.x, 3);
+	}
+
+	// ---------------------------------------------------------------- bosses
+
+	[Fact]
+	public void SimpleBossBreathesTowardThePlayerFillsTheBossBarAndEndsTheStageOnce() {
+		Stage();
+		BossHpBar bar = new GameObject("BossHpBar").AddComponent<BossHpBar>();
+		bar.hpbar = Node<Image>(bar.transform, "Bar");
+		GameObject go = Off(new GameObject("Boss"));
+		CBossSimple boss = go.AddComponent<CBossSimple>();
+		Transform body = Node(go.transform, "Body", typeof(Rigidbody));
+		body.position = new Vector3(-6, 0, 0);
+		Clips(body.gameObject, "Roar", "Run", "Attack", "Attack2", "Dash", "Dead");
+		CPath path = Node<CPath>(go.transform, "Path");
+		path.Points = new[] { Node(path.transform, "P0"), Node(path.transform, "P1") };
+		path.Points[1].localPosition = new Vector3(-8, 0, 0);
+		body.gameObject.AddComponent<CPathFallow>().Path = path;
+		Collider coll = Col(body, "Coll", "Enemy", false);
+		boss.fire1 = Node<EllipsoidParticleEmitter>(body, "Fire");
+		boss.plasma = Node<EllipsoidParticleEmitter>(body, "Plasma");
+		boss.fire1.worldVelocity = boss.plasma.worldVelocity = new Vector3(2, 1, 0);
+		boss.font = Font("BossFont");
+		boss.effect = Host.Prefab("Assets/Hit");
+		boss.end = Off(new GameObject("End")).AddComponent<CNextScene>();
+		boss.end.scenename = "Chapter0 Stage 1_1";
+		boss.maxhitpoint = pc.weaponecollision.atk * 2;
+		go.SetActive(true);
+		Host.Frames(12);
+		Assert.Equal(0, boss.state);
+		// The wait of 1 to 3 s of wall clock before its next move is over.
+		typeof(CBossSimple).GetField("currenttime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(boss, 0L);
+		Host.Frame();
+		Assert.Equal(2, boss.state);
+		Assert.Equal(new Vector3(-2, 1, 0), boss.fire1.worldVelocity);
+		Assert.Equal(new Vector3(-2, 1, 0), boss.plasma.worldVelocity);
+		Swing(coll);
+		Assert.Equal(0.5f, bar.hpbar.fillAmount, 3);
+		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result").gameObject.SetActive(true);
+		Host.Frames(12);
+		Swing(coll);
+		Host.Frames(5);
+		Assert.Equal(11, boss.state);
+		Assert.Equal("Chapter0 Stage 1_1", CGameSystemManager.Instance.nextscene);
+		Assert.False(GameObject.Find("UICamera").transform.FindChild("AmbientSound/Forest").gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void PhasedBossMovesToItsNextPhaseAtTheCutAndFallsAtZero() {
+		Stage();
+		GameObject go = Off(new GameObject("Boss"));
+		CBossController boss = go.AddComponent<CBossController>();
+		Off(Node(go.transform, "Effect", typeof(ParticleSystem)).gameObject);
+		Collider coll = Col(go.transform, "Coll", "Enemy", false);
+		InterfaceBossPhase p0 = Node<InterfaceBossPhase>(go.transform, "Phase0"), p1 = Node<InterfaceBossPhase>(go.transform, "Phase1");
+		p0.phaseCutHitPointPercent = 50; p1.phaseCutHitPointPercent = -1;
+		p1.gameObject.SetActive(false);
+		boss.phase = new[] { p0, p1 };
+		boss.hpbar = Node<CShowHitPoint>(new GameObject("BossBar").transform, "Bar", typeof(Image));
+		GameObject guard = new GameObject("Guard");
+		boss.deactivity = new System.Collections.Generic.List<GameObject> { guard };
+		boss.maxhitpoint = pc.weaponecollision.atk * 2;
+		go.SetActive(true);
+		Host.Frames(2);
+		Swing(coll);
+		Assert.Equal(0.5f, boss.hpbar.GetComponent<Image>().fillAmount, 3);
+		Assert.False(p0.gameObject.activeSelf);
+		Assert.True(p1.gameObject.activeSelf);
+		Assert.True(go.transform.FindChild("Effect").gameObject.activeSelf);
+		Host.Frames(12);
+		Swing(coll);
+		Assert.False(go.activeSelf);
+		Assert.False(guard.activeSelf);
 	}
 }
