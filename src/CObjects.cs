@@ -8,12 +8,12 @@ public class CObjects : InterfaceNonePlayer {
 
 	public float lifetime = 5f;
 
-	private float time;
+	protected float time;
 	private bool isgo;
 	private bool isinit;
 	private Quaternion originrot;
 
-	void init() {
+	protected void init() {
 		if(isinit) {
 			return;
 		}
@@ -26,6 +26,10 @@ public class CObjects : InterfaceNonePlayer {
 			return;
 		}
 		transform.position += direction * Time.deltaTime;
+		countdown();
+	}
+
+	protected void countdown() {
 		time -= Time.deltaTime;
 		if(time <= 0) {
 			reset();

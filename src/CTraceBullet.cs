@@ -4,24 +4,12 @@ using UnityEngine;
 /// Homing missile: it keeps its course for currenttime milliseconds, then turns toward the player
 /// once and flies on. Tagged "EnemyBullet", it hurts the player with atk.
 /// </summary>
-public class CTraceBullet : InterfaceNonePlayer {
+public class CTraceBullet : CObjects {
 
 	public long currenttime;
 	public long delaytime = 500;
-	public float lifetime = 5f;
 
-	private float time;
 	private bool isturn;
-	private bool isinit;
-	private Quaternion originrot;
-
-	void init() {
-		if(isinit) {
-			return;
-		}
-		isinit = true;
-		originrot = transform.localRotation;
-	}
 
 	void Update() {
 		if(CPlayerData.Instance.ispause) {
@@ -42,41 +30,18 @@ public class CTraceBullet : InterfaceNonePlayer {
 		}
 		transform.position += direction * Time.deltaTime;
 		if(isturn) {
-			time -= Time.deltaTime;
-			if(time <= 0) {
-				reset();
-				if(transform.parent == null) {
-					Destroy(gameObject);
-				} else {
-					gameObject.SetActive(false);
-				}
-			}
+			countdown();
 		}
 	}
 
-	public void goOn(Vector3 dir) {
+	public new void goOn(Vector3 dir) {
 		init();
 		direction = dir;
 	}
 
 	public override void reset() {
-		init();
+		base.reset();
 		isturn = false;
 		currenttime = delaytime;
-		direction = Vector3.zero;
-		transform.localRotation = originrot;
-	}
-
-	public override void addBuff(int i) {
-	}
-
-	public override void addDeBuff(int i) {
-	}
-
-	public override void hit(int dmg, float x, float power, float regist) {
-	}
-
-	public override int getHitPoint() {
-		return 0;
 	}
 }
