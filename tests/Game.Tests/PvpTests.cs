@@ -270,4 +270,68 @@ public class PvpTests
 		Assert.Equal(open ? Map : "JoinRoom", SceneManager.GetActiveScene().name);
 		if (!open) Assert.False(Ui.FindChild("NextSeneLoading").gameObject.activeSelf);
 	}
+
+	static PhotonView Started() {
+		PhotonView rv = Versus(1000);
+		Point.setReady(At<Button>("HUD/Ready"));
+		Host.Frames(2);
+		return rv;
+	}
+
+	[Fact]
+	public void LosingFocusMidMatchForfeitsIt()
+	{
+		Started();
+		Host.Focus(false);
+		Host.Frames(3);
+		Assert.Equal("JoinRoom", SceneManager.GetActiveScene().name);
+		Assert.Contains("\"losecount\":1", Play.Saved);
+	}
+
+	static CNetworkMovePlatform Platform() {
+		GameObject go = new GameObject("Platform");
+		Transform body = Scene.Node(go.transform, "Body", typeof(Rigidbody), typeof(BoxCollider), typeof(CNetworkPlatformbody));
+		Scene.Node(go.transform, "Points/TriggerPointE", typeof(BoxCollider));
+		CNetworkMovePlatform p = go.AddComponent<CNetworkMovePlatform>();
+		p.direction = Vector3.right;
+		p.movespeed = 2f;
+		return p;
+	}
+
+	static void Turn(CNetworkMovePlatform p) {
+		p.transform.FindChild("Body").SendMessage("OnTriggerEnter", p.transform.FindChild("Points/TriggerPointE").GetComponent<Collider>());
+	}
+
+	[Fact]
+	public void APlatformTurnsAtItsEndAndIgnoresTheEndForTwoSeconds()
+	{
+		Started();
+		CNetworkMovePlatform p = Platform();
+		Host.Frames(2);
+		Assert.Equal(2f, p.transform.FindChild("Body").GetComponent<Rigidbody>().velocity.x);
+		Turn(p);
+		Host.Frames(10);
+		Turn(p);
+		Host.Frames(2);
+		Assert.Equal(-2f, p.transform.FindChild("Body").GetComponent<Rigidbody>().velocity.x);
+		Host.Frames(100);
+		Turn(p);
+		Host.Frames(2);
+		Assert.Equal(2f, p.transform.FindChild("Body").GetComponent<Rigidbody>().velocity.x);
+	}
+
+	[Fact]
+	public void APlatformHidesOnPauseAndNeedsNoPlayer()
+	{
+		Start("JoinRoom");
+		Platform();
+		Host.Frames(2);
+		NoErrors();
+		Started();
+		CNetworkMovePlatform p = Platform();
+		Host.Frames(2);
+		Me.ispause = true;
+		Host.Frames(1);
+		Assert.False(p.gameObject.activeSelf);
+	}
 }
