@@ -112,4 +112,36 @@ public class TrainingTests
 		Assert.True(Ui.FindChild("HUD/Training/Skill/CoolTime").GetComponent<Image>().fillAmount > 0.9f);
 		NoErrors();
 	}
+
+	[Theory]
+	[InlineData("BlackSmith", 3, 4)]
+	[InlineData("BlackSmith", 4, 4)]
+	[InlineData("GoldSmith", 4, 5)]
+	public void TheDummysTierCapsTheUpgrade(string dummy, int from, int to)
+	{
+		Start(dummy);
+		UserWeapon w = CPrefabManager.Instance.GetUserData("sw_0001");
+		w.strength = from;
+		w.maxstrength = 10;
+		Dummy.transform.FindChild("Stop").SendMessage("OnTriggerStay", Trigger);
+		Host.Frames(2);
+		CCheckWeapontoMob weapon = Player.GetComponent<CPlayer_Training>().wapone;
+		weapon.atk = 30;
+		weapon.SendMessage("OnTriggerStay", Dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
+		Host.Frames(60);
+		Assert.Equal(to, w.strength);
+	}
+
+	[Fact]
+	public void QuittingMidStageDropsTheQuestInProgress()
+	{
+		Play.Start("Chapter0 Stage 1_0");
+		CPlayerData.Instance.finishquests.Add("q_test");
+		CPlayerData.Instance.timerecord.Add(1234);
+		CPlayerData.Instance.prevquest = "q_test";
+		Application.Quit();
+		Assert.True(Host.QuitRequested);
+		Assert.DoesNotContain("q_test", CPlayerData.Instance.finishquests);
+		Assert.DoesNotContain(1234, CPlayerData.Instance.timerecord);
+	}
 }
