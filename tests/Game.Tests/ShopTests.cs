@@ -76,6 +76,8 @@ public class ShopTests
 		charge.diaTap = Scene.Node(c, "Back/DiaON").gameObject;
 		charge.goldTap = Scene.Node(c, "Back/GoldON").gameObject;
 		charge.exTap = Scene.Node(c, "Back/EXON").gameObject;
+		charge.exTap.SetActive(false);
+		charge.diaTap.SetActive(false);
 		return charge;
 	}
 
@@ -253,5 +255,230 @@ public class ShopTests
 		Assert.Equal(tickets + 1, PD.ticektcount);
 		Assert.Equal("200", t.FindChild("Box/Price").GetComponent<Text>().text);
 		Assert.True(t.FindChild("Counting").gameObject.activeSelf);
+	}
+
+	// ---------------------------------------------------------------- charge
+
+	[Theory]
+	[InlineData(1, 10, 10000)]
+	[InlineData(2, 30, 40000)]
+	public void AGoldPackIsPaidInDiaFromTheGoldTab(int pack, int price, int gold) {
+		Begin();
+		CUICharge c = Charge();
+		PD.dia = 100;
+		int before = PD.gold;
+		Open("PopUpUI/Charge");
+		if (pack == 1) c.popupgold1(); else c.popupgold2();
+		Assert.Contains("gold pack " + pack, PopupText);
+		Ok();
+		Assert.Equal(100 - price, PD.dia);
+		Assert.Equal(before + gold, PD.gold);
+		Assert.Contains("\"iGold\":" + (before + gold), Play.Saved);
+	}
+
+	[Theory]
+	[InlineData(1, 1000, 900, 1, null)]
+	[InlineData(3, 1000, 800, 3, null)]
+	[InlineData(1, 50, 50, 0, "Not enough gold.")]
+	[InlineData(3, 150, 150, 0, "Not enough gold.")]
+	public void GachaTicketsAreBoughtWithGold(int count, int gold, int goldAfter, int more, string notice) {
+		Begin();
+		CUICharge c = Charge();
+		PD.gold = gold;
+		PD.dia = 1000;
+		int tickets = PD.gachaticket;
+		Open("PopUpUI/Charge");
+		if (count == 1) c.popupgacha1(); else c.popupgacha3();
+		if (notice != null) Assert.Equal(notice, PopupText);
+		Ok();
+		Assert.Equal(goldAfter, PD.gold);
+		Assert.Equal(1000, PD.dia);
+		Assert.Equal(tickets + more, PD.gachaticket);
+	}
+
+	[Theory]
+	[InlineData(1, 300, 1)]
+	[InlineData(3, 400, 12)]
+	public void ReviveTicketsAreBoughtWithDia(int count, int price, int more) {
+		Begin();
+		CUICharge c = Charge();
+		PD.dia = 500;
+		int tickets = PD.ticektcount;
+		Open("PopUpUI/Charge");
+		if (count == 1) c.popupticket(); else c.popupticket3();
+		Ok();
+		Assert.Equal(500 - price, PD.dia);
+		Assert.Equal(tickets + more, PD.ticektcount);
+	}
+
+	[Fact]
+	public void BuyingDiaGoesToBillingAndOnlyAPaidAnswerGrantsIt() {
+		Begin();
+		CUICharge c = Charge();
+		int dia = PD.dia;
+		Open("PopUpUI/Charge");
+		c.IapDia("slayerdia0499");
+		Host.Frame();
+		Assert.Equal(dia, PD.dia);
+		Assert.Equal(new[] { "slayerdia0499" }, GarageInappManager.requests);
+		GarageInappManager.PayNext("slayerdia0499");
+		c.IapDia("slayerdia0499");
+		Host.Frame();
+		Assert.Equal(dia + 20, PD.dia);
+		Assert.Contains("\"iDia\":" + (dia + 20), Play.Saved);
+	}
+
+	// ---------------------------------------------------------------- gacha
+
+	internal static Animation Clips(Transform t, params string[] names) {
+		Animation a = t.GetComponent<Animation>() ?? t.gameObject.AddComponent<Animation>();
+		foreach (string n in names) a.AddClip(new AnimationClip(n, 1f), n);
+		return a;
+	}
+
+	/// <summary>The item detail panel CUIPopupdatasetting fills: labels, icon, skill rows, strength pips and the over-max marks.</summary>
+	internal static CUIPopupdatasetting ItemPanel(Transform root, string path) {
+		Transform item = Scene.Node(root, path);
+		CUIPopupdatasetting s = item.GetComponent<CUIPopupdatasetting>() ?? item.gameObject.AddComponent<CUIPopupdatasetting>();
+		s.label = Scene.Node(item, "Labels");
+		foreach (string l in new[] { "Name", "Grade", "DisplayAtk", "AddAtk", "SkillName", "SkillText", "SkillName2", "SkillText2" }) Txt(s.label, l);
+		s._icon = Scene.Node(item, "Item_Icon", typeof(Image));
+		s._icon.gameObject.AddComponent<CGetDataFromTable>().prompt = "weaponicon";
+		Scene.Node(item, "Skill_Icon", typeof(Image));
+		Scene.Node(item, "Skill_Icon2", typeof(Image));
+		Scene.Node(item, "01_EquioButton");
+		s._strength = Pips(item, "Strength");
+		s.leafShowUpgrade = Pips(item, "Upgrade").gameObject.AddComponent<LeafShowUpgrade>();
+		s._add = Scene.Node(item, "add");
+		for (int i = 1; i <= 3; i++) Scene.Node(s._add, "Level/" + i);
+		return s;
+	}
+
+	internal static Transform Pips(Transform root, string path) {
+		Transform t = Scene.Node(root, path);
+		for (int i = 1; i <= 10; i++) Scene.Node(t, i.ToString(), typeof(Image));
+		return t;
+	}
+
+	/// <summary>A gacha popup (box clips, left and right item panels, buttons and the two notices), hidden until a draw opens it.</summary>
+	static T Gacha<T>(string name) where T : MonoBehaviour {
+		Transform g = Scene.Node(UI, name);
+		g.gameObject.SetActive(false);
+		Clips(g, "strength");
+		Clips(Scene.Node(g, "box/BoxRoot/Box2 (1)"), "01", "02");
+		Clips(Scene.Node(g, "gachapopup"), "Start");
+		ItemPanel(g, "gachapopup/Item");
+		ItemPanel(g, "gachapopup_r/Item");
+		foreach (string b in new[] { "01_OKButton", "Strength_Button", "OKButton" }) Scene.Node(g, "gachapopup_r/Item/" + b).gameObject.SetActive(false);
+		Txt(g, "Toggle/Text");
+		Txt(g, "Toggle2/Text");
+		Scene.Node(g, "Toggle").gameObject.SetActive(false);
+		Scene.Node(g, "Toggle2").gameObject.SetActive(false);
+		new GameObject("GameSystem", typeof(GameSystem));
+		T t = g.gameObject.AddComponent<T>();
+		Open("PopUpUI");
+		return t;
+	}
+
+	static void Own(params string[] codes) {
+		foreach (string c in codes) {
+			bool armour = c.StartsWith("am");
+			UserWeapon w = new UserWeapon(c, c, 100, 5, 0, 10, armour ? 0 : PM.WeaponCodeToIndex(c), armour ? 1 : 0);
+			w.type = armour ? 1 : 0;
+			PM.userweapons.Add(w);
+		}
+	}
+
+	[Fact]
+	public void ADiaWeaponDrawIsPaidShownAndEquipped() {
+		Begin();
+		CUIWeaponGacha g = Gacha<CUIWeaponGacha>("gacha");
+		PD.dia = 30;
+		g.GachaForWeapon();
+		Host.Frames(110);
+		string code = g.newWeapone.itemindex;
+		Assert.Equal(12, PD.dia);
+		Assert.Contains(code, new[] { "sw_0002", "sw_0003", "ax_0001", "sw_09011", "sw_19011" });
+		Assert.True(g.transform.FindChild("Toggle").gameObject.activeSelf);
+		Assert.True(g.transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.activeSelf);
+		Assert.Equal(CTransLateSystemManager.Instance.getTransLation(code), g.transform.FindChild("gachapopup/Item/Labels/Name").GetComponent<Text>().text);
+		g.getWeaponeA();
+		Assert.Equal(1, Owned(code));
+		Assert.Equal(code, PM.default_weapone.name);
+		Assert.StartsWith(code, Player.weapon.parent.name);
+		Assert.Contains("\"strEquipWindex\":\"" + code + "\"", Play.Saved);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AGoldArmourDrawCanBeSoldForATenth() {
+		Begin();
+		CUIWeaponGachaGold g = Gacha<CUIWeaponGachaGold>("gachagold");
+		g.aprice = 300;
+		PD.gold = 1000;
+		g.GachaForAmmor();
+		Host.Frames(110);
+		UserWeapon w = g.newWeapone;
+		int owned = Owned(w.itemindex);
+		Assert.Equal(1, w.type);
+		Assert.Contains(w.itemindex, new[] { "am_001", "am_011", "am_021" });
+		Assert.Equal(CGameSystemManager.Instance.GetAmorInfo(w.itemindex).def, w.atk);
+		g.sellWeapone();
+		Assert.Equal(700 + w.price / 10, PD.gold);
+		Assert.False(g.transform.FindChild("Toggle").gameObject.activeSelf);
+		Assert.Equal(owned, Owned(w.itemindex));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ADrawOfAnOwnedWeaponUpgradesTheOwnedCopy() {
+		Begin();
+		Own("sw_0002", "sw_0003", "ax_0001");
+		CUIWeaponGachaGold g = Gacha<CUIWeaponGachaGold>("gachagold");
+		g.wprice = 100;
+		PD.gold = 1000;
+		g.GachaForWeapon();
+		Host.Frames(110);
+		UserWeapon owned = PM.GetUserData(g.newWeapone.itemindex);
+		int atk = owned.atk;
+		Assert.Equal(900, PD.gold);
+		Assert.True(g.transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.activeSelf);
+		Assert.True(g.transform.FindChild("Toggle2").gameObject.activeSelf);
+		g.strengthWeapone();
+		Assert.Equal(1, owned.strength);
+		Assert.True(owned.atk > atk);
+		Assert.Equal(1, Owned(owned.itemindex));
+		string code = owned.itemindex;
+		Play.Start(keepData: true);
+		Assert.Equal(1, PM.GetUserData(code).strength);
+	}
+
+	[Theory]
+	[InlineData(10, false)]
+	[InlineData(100, true)]
+	public void ADrawThatCannotGoAheadTakesNothing(int dia, bool fullBag) {
+		Begin();
+		Charge();
+		CUIWeaponGacha g = Gacha<CUIWeaponGacha>("gacha");
+		PD.dia = dia;
+		if (fullBag) while (!PM.IsBagFull) Own("sw_0001");
+		g.GachaForAmmor();
+		Assert.Equal(dia, PD.dia);
+		Assert.False(g.gameObject.activeSelf);
+		if (fullBag) Assert.Equal("Your bag is full.", PopupText);
+		else Assert.True(UI.FindChild("PopUpUI/Charge/Back/DiaON").gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void ThePetDrawGivesAPetNotYetOwnedUntilAllAreOwned() {
+		Begin();
+		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+		System.Collections.Generic.List<int> got = new System.Collections.Generic.List<int>();
+		for (int i = 0; i < 3; i++) got.Add(gs.CreatePetByGacha());
+		Assert.Equal(new[] { 1001, 1002, 1003 }, got.OrderBy(x => x));
+		Assert.Equal(0, gs.CreatePetByGacha());
+		Assert.Equal(3, PM.userPets.Count);
+		Play.Start(keepData: true);
+		Assert.Equal(3, PM.userPets.Count);
 	}
 }
