@@ -228,12 +228,15 @@ public class ShopTests
 		Txt(lv, "DisplayPrice", "1000");
 		CBuyAnyThing b = Scene.Node<CBuyAnyThing>(lv, "Button");
 		b.effect = Scene.Node(lv, "Effect").gameObject;
+		LeafGrademark mark = Scene.Node<LeafGrademark>(lv, "Mark", typeof(Image));
+		mark.imageGradeMark = mark.GetComponent<Image>();
 		int level = PD.lv;
 		b.popuplevelupBody();
 		Ok();
 		Assert.Equal(4000, PD.gold);
 		Assert.Equal(level + 1, PD.lv);
 		Assert.EndsWith("_" + level, PM.body_idx);
+		Assert.Equal(PM.bodybaseidx[PM.default_b_idx] + "_" + (level + 1).ToString("D2"), mark.imageGradeMark.sprite.name);
 		Assert.Contains(new System.Collections.Generic.KeyValuePair<string, long>("YOUR_LEADERBOARD_ID", level + 1),
 			SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.submittedScores);
 	}
@@ -480,5 +483,121 @@ public class ShopTests
 		Assert.Equal(3, PM.userPets.Count);
 		Play.Start(keepData: true);
 		Assert.Equal(3, PM.userPets.Count);
+	}
+
+	// ---------------------------------------------------------------- inventory
+
+	/// <summary>The inventory list (CWeaponFrame) in upgrade (1) or sell (2) view, its row prefab, and the upgrade result popup.</summary>
+	static CWeaponFrame Inventory(int view) {
+		GameObject row = Host.Prefab("Assets/InvenRow");
+		CUIWeaponData d = row.AddComponent<CUIWeaponData>();
+		d.label = Scene.Node(row.transform, "Labels");
+		foreach (string l in new[] { "Grade", "DisplayAtk", "Name" }) Txt(d.label, l);
+		d.strengthprice = Txt(row.transform, "Button_Reinforce/Price").transform;
+		d.sellhprice = Txt(row.transform, "ButtonSell/DisplayPrice").transform;
+		d._icon = Scene.Node(row.transform, "Icon", typeof(Image));
+		d.skill1 = Scene.Node<Image>(row.transform, "Skill1");
+		d.skill2 = Scene.Node<Image>(row.transform, "Skill2");
+		d.leafShowUpgrade = Pips(row.transform, "Upgrade").gameObject.AddComponent<LeafShowUpgrade>();
+		Pips(row.transform, "Strength");
+		for (int i = 1; i <= 3; i++) Scene.Node(row.transform, "add/Level/" + i);
+		Scene.Node(row.transform, "2");
+		Txt(row.transform, "02_Button_OFF/Label2/Equipment");
+		Scene.Node<CWeaponSell>(row.transform, "ButtonSell/Button").frame = row;
+		Transform list = Open("PopUpUI/Inven/Scroll/Frame");
+		CWeaponFrame f = list.gameObject.AddComponent<CWeaponFrame>();
+		f.prefb = row;
+		ItemPanel(UI, "PopUpUI/Popup_Item_R/Popup_Item_R/Item");
+		CWeaponFrame.type = view;
+		CWeaponFrame.itemType = 2;
+		CWeaponFrame.changed = true;
+		Host.Frame();
+		return f;
+	}
+
+	static CUIWeaponData Row(CWeaponFrame f, string code) {
+		foreach (Transform t in f.transform) if (t.GetComponent<CUIWeaponData>().data.itemindex == code) return t.GetComponent<CUIWeaponData>();
+		return null;
+	}
+
+	[Fact]
+	public void TheInventoryListsTheItemsAndUpgradesOneForGold() {
+		Begin();
+		Own("sw_0002");
+		PD.gold = 1000;
+		CWeaponFrame f = Inventory(1);
+		Assert.Equal(PM.userweapons.Count, f.transform.childCount);
+		CUIWeaponData row = Row(f, "sw_0002");
+		Assert.Equal("Iron Sword", row.label.FindChild("Name").GetComponent<Text>().text);
+		Assert.Equal("50", row.strengthprice.GetComponent<Text>().text);
+		row.popupstrength();
+		Ok();
+		Assert.Equal(950, PD.gold);
+		Assert.Equal(1, row.data.strength);
+		Assert.True(row.data.atk > 10);
+		Assert.Equal("100", row.strengthprice.GetComponent<Text>().text);
+		Assert.True(UI.FindChild("PopUpUI/Popup_Item_R").gameObject.activeSelf);
+		Assert.Equal("ATK + " + row.data.atk, UI.FindChild("PopUpUI/Popup_Item_R/Popup_Item_R/Item/Labels/DisplayAtk").GetComponent<Text>().text);
+		Play.Start(keepData: true);
+		Assert.Equal(1, PM.GetUserData("sw_0002").strength);
+	}
+
+	[Fact]
+	public void UpgradingArmourNotWornKeepsTheDefenceOfTheArmourWorn() {
+		Begin();
+		Own("am_011");
+		PD.gold = 1000;
+		CPlayerController.CalDefence();
+		int worn = PM.GetUserData(PM.BodyCode).atk;
+		Assert.Equal(worn, CPlayerController.defence);
+		CWeaponFrame f = Inventory(1);
+		CUIWeaponData row = Row(f, "am_011");
+		row.popupstrength();
+		Ok();
+		Assert.Equal(1, row.data.strength);
+		Assert.Equal(10 + CGameSystemManager.Instance.getStrengthArmor("am_011"), row.data.atk);
+		Assert.Equal(worn, CPlayerController.defence);
+	}
+
+	[Fact]
+	public void SellingAnItemPaysATenthAndRemovesItsRow() {
+		Begin();
+		Own("sw_0003");
+		PD.gold = 0;
+		CWeaponFrame f = Inventory(2);
+		int rows = f.transform.childCount;
+		CUIWeaponData row = Row(f, "sw_0003");
+		Assert.True(row.transform.FindChild("ButtonSell").gameObject.activeSelf);
+		Assert.False(Row(f, PM.default_weapone.name).transform.FindChild("ButtonSell").gameObject.activeSelf);
+		row.transform.FindChild("ButtonSell/Button").GetComponent<CWeaponSell>().pressSell();
+		Ok();
+		Assert.Equal(10, PD.gold);
+		Assert.Equal(rows - 1, f.transform.childCount);
+		Assert.Equal(0, Owned("sw_0003"));
+		Assert.DoesNotContain("sw_0003", Play.Saved);
+	}
+
+	[Fact]
+	public void TheInfoButtonShowsTheItemWithItsUpgrades() {
+		Begin();
+		Own("sw_0003");
+		PM.GetUserData("sw_0003").strength = 2;
+		CWeaponFrame f = Inventory(1);
+		CButtonInfoPopup info = Scene.Node<CButtonInfoPopup>(UI, "PopUpUI/Inven/Info", typeof(AudioSource));
+		Scene.Node(info.transform, "Sound", typeof(AudioSource));
+		info.callui = "Popup_Item_R";
+		info.weapondata = Row(f, "sw_0003");
+		Host.Frame();
+		UI.FindChild("PopUpUI/Popup_Item_R/Popup_Item_R").gameObject.SetActive(false);
+		LeafShowUpgrade pips = UI.FindChild("PopUpUI/Popup_Item_R/Popup_Item_R/Item/Upgrade").GetComponent<LeafShowUpgrade>();
+		pips.upgradeOn = Resources.Load<Sprite>("on");
+		info.popupon();
+		Transform item = UI.FindChild("PopUpUI/Popup_Item_R/Popup_Item_R/Item");
+		Assert.True(item.gameObject.activeInHierarchy);
+		Assert.Equal("Steel Sword", item.FindChild("Labels/Name").GetComponent<Text>().text);
+		Assert.True(item.FindChild("Labels/SkillName2").gameObject.activeSelf);
+		Assert.Same(pips.upgradeOn, item.FindChild("Upgrade/2").GetComponent<Image>().sprite);
+		Assert.NotSame(pips.upgradeOn, item.FindChild("Upgrade/3").GetComponent<Image>().sprite);
+		Assert.False(item.FindChild("Upgrade/7").gameObject.activeSelf);
 	}
 }
