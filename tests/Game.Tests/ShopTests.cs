@@ -600,4 +600,135 @@ public class ShopTests
 		Assert.NotSame(pips.upgradeOn, item.FindChild("Upgrade/3").GetComponent<Image>().sprite);
 		Assert.False(item.FindChild("Upgrade/7").gameObject.activeSelf);
 	}
+
+	// ---------------------------------------------------------------- coupons
+
+	static Text CouponResult { get { return UI.FindChild("PopUpUI/Coupon/Frame/Frame_moggle/Label/Text").GetComponent<Text>(); } }
+
+	static void Redeem(string code) {
+		Transform c = Open("PopUpUI/Coupon");
+		Scene.Node(c, "Frame/Frame_moggle").gameObject.SetActive(false);
+		foreach (string l in new[] { "Text", "Reward1", "Reward2", "Reward3" }) Txt(c, "Frame/Frame_moggle/Label/" + l).gameObject.SetActive(false);
+		CUICouponGet get = Scene.Node<CUICouponGet>(Open("PopUpUI/Coupon/Input/Panel/Box"), "Button");
+		get._text = Txt(c, "Input/Panel/Box/Code", code);
+		get.checkcoupon();
+	}
+
+	[Fact]
+	public void AValidCouponGrantsOnceAndIsThenRefused() {
+		Begin();
+		int gold = PD.gold;
+		Redeem("X174AAAA2J0G");
+		Assert.Equal(gold + 2000, PD.gold);
+		Assert.True(UI.FindChild("PopUpUI/Coupon/Frame/Frame_moggle").gameObject.activeSelf);
+		Assert.False(UI.FindChild("PopUpUI/Coupon/Input/Panel").gameObject.activeSelf);
+		Assert.Contains("X174", Play.Saved);
+		Play.Start(keepData: true);
+		Redeem("X174BBBB2J0G");
+		Assert.Equal(gold + 2000, PD.gold);
+		Assert.Equal("이미 사용한 쿠폰입니다.", CouponResult.text);
+	}
+
+	[Theory]
+	[InlineData("ZZZZAAAAQQQQ")]
+	[InlineData("X174AAAA2J0")]
+	[InlineData("1Q73AAAATED")]
+	public void AnUnknownOrMalformedCouponIsRefused(string code) {
+		Begin();
+		int gold = PD.gold, owned = PM.userweapons.Count;
+		Redeem(code);
+		Assert.Equal("잘못된 쿠폰 번호 입니다.", CouponResult.text);
+		Assert.Equal(gold, PD.gold);
+		Assert.Equal(owned, PM.userweapons.Count);
+		Assert.Empty(PD.usedcoupon);
+	}
+
+	[Fact]
+	public void ACouponWeaponIsAddedFromItsPrefab() {
+		Begin();
+		Redeem("1Q73AAAATED1");
+		UserWeapon w = PM.GetUserData("sw_09011");
+		Assert.NotNull(w);
+		Assert.Equal(PM.WeaponCodeToIndex("sw_09011"), w.tableindex);
+		Assert.Equal(w.name, UI.FindChild("PopUpUI/Coupon/Frame/Frame_moggle/Label/Reward1").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void TheCouponFieldKeepsAtMostThirteenCharacters() {
+		Begin();
+		InputField f = Scene.Node<InputField>(Open("PopUpUI/Coupon/Input"), "Field");
+		CUICouponInput input = f.gameObject.AddComponent<CUICouponInput>();
+		Host.Frame();
+		f.text = "X174-AAAA-2J0";
+		input.check();
+		f.text = "X174-AAAA-2J0G";
+		input.check();
+		Assert.Equal("X174-AAAA-2J0", f.text);
+	}
+
+	// ---------------------------------------------------------------- hero notes
+
+	static readonly string[] QuestIds = { "level0001", "level0002", "level0003", "object0001", "object0002", "object0003", "object0004", "level0011", "level0021" };
+
+	/// <summary>The hero-note list: one row per note from the A/B row prefabs, with the quest icons it copies.</summary>
+	static CUIHeroNoteFrameManager HeroNotes() {
+		Transform notes = Open("PopUpUI/HeroNote");
+		Transform old = notes.FindChild("List");
+		if (old != null) UnityEngine.Object.DestroyImmediate(old.gameObject);
+		GameObject[] rows = new GameObject[2];
+		for (int r = 0; r < 2; r++) {
+			rows[r] = Host.Prefab("Assets/NoteRow" + r);
+			Transform t = rows[r].transform;
+			for (int j = 0; j < 7; j++) Scene.Node(t, j + "/Icon", typeof(Image)).parent.gameObject.AddComponent<CUIHeroNoteIcon>();
+			Scene.Node(t, "Button02/GButton02/Button", typeof(CUIHeroNoteGetReward)).parent.gameObject.SetActive(false);
+			Scene.Node(t, "Button02/GButton01");
+			Scene.Node(t, "Button01").gameObject.SetActive(false);
+			Txt(t, "Button02/Label/Value");
+			for (int k = 0; k < 3; k++) Scene.Node(t, "Button02/Reward/Coin/" + k).gameObject.SetActive(k == 0);
+		}
+		GameObject icons = new GameObject("Icons");
+		foreach (string q in QuestIds) Scene.Node(icons.transform, q, typeof(SpriteRenderer));
+		Transform list = Scene.Node(notes, "List");
+		list.gameObject.SetActive(false);
+		CUIHeroNoteFrameManager m = list.gameObject.AddComponent<CUIHeroNoteFrameManager>();
+		m.typeA = rows[0];
+		m.typeB = rows[1];
+		m.icons = icons;
+		m.select = Scene.Node(notes, "Select").gameObject;
+		m._text = Txt(notes, "Text");
+		list.gameObject.SetActive(true);
+		Host.Frames(2);
+		return m;
+	}
+
+	[Fact]
+	public void AFinishedNotesRewardIsClaimedOnce() {
+		Begin();
+		foreach (string q in new[] { "level0011", "object0004" }) { PD.finishquests.Add(q); PD.timerecord.Add(0); }
+		int dia = PD.dia;
+		Transform list = HeroNotes().transform, row = list.GetChild(1);
+		Assert.True(row.FindChild("Button02/GButton02").gameObject.activeSelf);
+		Assert.False(list.GetChild(0).FindChild("Button02/GButton02").gameObject.activeSelf);
+		Assert.Equal("10", row.FindChild("Button02/Label/Value").GetComponent<Text>().text);
+		row.FindChild("Button02/GButton02/Button").GetComponent<CUIHeroNoteGetReward>().select();
+		Assert.Equal(dia + 10, PD.dia);
+		Assert.Equal(new[] { "achievement_note_2" }, GooglePlayGames.PlayGamesPlatform.Instance.achievements.Keys);
+		Play.Start(keepData: true);
+		CTransLateSystemManager.Instance.laniso = "en";
+		row = HeroNotes().transform.GetChild(1);
+		Assert.False(row.FindChild("Button02").gameObject.activeSelf);
+		Assert.True(row.FindChild("Button01").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ANotesIconShowsItsQuestText() {
+		Begin();
+		CUIHeroNoteFrameManager m = HeroNotes();
+		Transform row = m.transform.GetChild(2);
+		Assert.False(row.FindChild("1").gameObject.activeSelf);
+		Assert.Equal("Hero Sword", row.FindChild("Button02/Label/Value").GetComponent<Text>().text);
+		m.transform.GetChild(0).FindChild("3").GetComponent<CUIHeroNoteIcon>().select();
+		Assert.Contains(CTransLateSystemManager.Instance.getTransLation("object0001"), m._text.text);
+		Assert.Equal(m.transform.GetChild(0).FindChild("3").position, m.select.transform.position);
+	}
 }
