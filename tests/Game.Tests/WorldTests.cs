@@ -723,4 +723,224 @@ public class WorldTests
 		Assert.False(go.activeSelf);
 		Assert.False(guard.activeSelf);
 	}
+
+	/// <summary>Ends a wall-clock wait (a private millisecond countdown named currenttime) that frames cannot run down.</summary>
+	static void Expire(object o) { o.GetType().GetField("currenttime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, 0L); }
+
+	/// <summary>The catcher boss at x 6 facing left: arrow, missile, teleport points at -20/-10/0/10, barrage targets 1 | 2,3 | 4; end is its clear scene.</summary>
+	static CCatcherBoss Catcher(int maxhp, GameObject end = null) {
+		GameObject go = Off(new GameObject("CatcherBoss"));
+		CCatcherBoss boss = go.AddComponent<CCatcherBoss>();
+		Transform body = Node(go.transform, "Body", typeof(Rigidbody));
+		body.position = new Vector3(6, 0, 0);
+		Clips(body.gameObject, "Idle", "Attack01", "Attack02", "Fading", "Dead");
+		Col(body, "Coll", "Enemy", false);
+		boss.maxhitpoint = maxhp;
+		boss.hpbar = Node<Image>(go.transform, "Hp/Bar");
+		boss.font = Font("BossFont");
+		boss.effect = Host.Prefab("Assets/Hit");
+		boss.attackpoint = Node(body, "AttackPoint");
+		boss.attack = Host.Prefab("Assets/Arrow");
+		boss.attack.AddComponent<Rigidbody>();
+		boss.attack.AddComponent<CArrowComponent>().movespeed = 4f;
+		boss.missle = Host.Prefab("Assets/Missile");
+		boss.missle.AddComponent<CTraceBullet>().atk = 8;
+		boss.missle.GetComponent<CTraceBullet>().movespeed = 5f;
+		Col(boss.missle.transform, "", "EnemyBullet");
+		for (int i = 0; i < 4; i++) { boss.points.Add(Node(go.transform, "Points/" + i)); boss.points[i].position = new Vector3(i * 10 - 20, 0, 0); }
+		foreach (float x in new[] { 1f, 2f, 3f, 4f }) {
+			Transform t = Node(go.transform, "Targets/" + x);
+			t.position = new Vector3(x, 0, 0);
+			(x == 1f ? boss.targetpoint1 : x == 4f ? boss.targetpoint3 : boss.targetpoint2).Add(t);
+		}
+		boss.enddirection = boss.dummy = end;
+		go.SetActive(true);
+		return boss;
+	}
+
+	[Fact]
+	public void CatcherBossShootsAndAfterTwoHitsTeleportsToFireAHomingBarrage() {
+		Stage();
+		int atk = pc.weaponecollision.atk + pc.weaponecollision.addatk;
+		CCatcherBoss boss = Catcher(atk * 10);
+		Transform body = boss.transform.FindChild("Body");
+		Animation anim = body.GetComponent<Animation>();
+		Host.Frames(2);
+		Assert.Equal(1, boss.state);
+		Assert.True(anim["Attack01"].enabled);
+		boss.shot();
+		Host.Frame();
+		Assert.Equal(-4f, GameObject.Find("Arrow(Clone)").GetComponent<Rigidbody>().velocity.x, 3);
+		Collider coll = body.FindChild("Coll").GetComponent<Collider>();
+		Swing(coll);
+		Assert.Equal(0.9f, boss.hpbar.fillAmount, 3);
+		System.Threading.Thread.Sleep(210);
+		Host.Frame();
+		Swing(coll);
+		// The second hit fades it out to the far teleport point, facing right, for the barrage.
+		Assert.Equal(31, boss.state);
+		Host.Frames(12);
+		Assert.Equal(32, boss.state);
+		Assert.Equal(-20f, body.position.x, 3);
+		Assert.Equal(180f, body.eulerAngles.y, 1);
+		Host.Frames(12);
+		Assert.Equal(33, boss.state);
+		Assert.True(anim["Attack02"].enabled);
+		boss.pointshot();
+		CTraceBullet[] ms = UnityEngine.Object.FindObjectsOfType<CTraceBullet>();
+		Assert.Equal(8, ms.Length);
+		float[] xs = Array.ConvertAll(ms, b => b.transform.position.x);
+		Array.Sort(xs);
+		Assert.Equal(new float[] { 1, 1, 2, 2, 3, 3, 4, 4 }, xs);
+		CTraceBullet first = Array.Find(ms, b => b.currenttime == 0);
+		long[] delays = Array.ConvertAll(ms, b => b.currenttime);
+		Array.Sort(delays);
+		Assert.Equal(new long[] { 0, 500, 500, 1000, 1000, 1500, 1500, 2000 }, delays);
+		Host.Frame();
+		// The first one has turned toward the player and hurts it with its atk.
+		Vector3 to = (player.position - first.transform.position).normalized;
+		Assert.True((to * 5f - first.direction).magnitude < 1e-3f);
+		int hp = Hp;
+		HitPlayer(first.GetComponent<Collider>());
+		Assert.Equal(hp - Math.Max(1, 8 - pc.armor - CPlayerController.defence), Hp);
+		// It fades back to the near point and attacks again.
+		Host.Frames(40);
+		Assert.Equal(0f, body.position.x, 3);
+		Assert.True(boss.state <= 1);
+		Assert.Empty(Host.Errors);
+	}
+
+	/// <summary>The clear scene as the catcher boss's end direction: hero body, princess "princess_01" behind the jail, result and firework.</summary>
+	static CClearBossDirection Clear() {
+		GameObject go = Off(new GameObject("ClearDirection", typeof(Rigidbody)));
+		Clips(Node(go.transform, "Body").gameObject, "Run", "Idle", "Victory");
+		CClearBossDirection d = go.AddComponent<CClearBossDirection>();
+		d.direction = Vector3.right; d.prindirection = Vector3.left;
+		d.princessidx = "princess_01";
+		d.princessprefb = Host.Prefab("Assets/Princesses");
+		Clips(Node(d.princessprefb.transform, "princess_01").gameObject, "PrinHappy", "PrinThrob", "PrinLaugh", "PrinHello");
+		d.princess = Off(new GameObject("Princess", typeof(Rigidbody), typeof(BoxCollider)));
+		d.jail = new GameObject("Jail");
+		Node(d.jail.transform, "Close");
+		Off(Node(d.jail.transform, "Open").gameObject);
+		d.result = Off(Node(Off(new GameObject("ClearUI")).transform, "Result").gameObject);
+		d.firework = Off(new GameObject("Firework"));
+		d.nextscene = "Chapter2 Stage 1_0";
+		d.onDisable = new System.Collections.Generic.List<GameObject> { player.gameObject };
+		return d;
+	}
+
+	[Fact]
+	public void CatcherBossDeathFadesIntoTheClearSceneThatFreesThePrincessAndRecordsTheClear() {
+		Stage();
+		CClearBossDirection clear = Clear();
+		CCatcherBoss boss = Catcher(pc.weaponecollision.atk + pc.weaponecollision.addatk, clear.gameObject);
+		CPlayerData.Instance.questIndex = "princess_01";
+		Host.Frames(2);
+		Swing(boss.transform.FindChild("Body/Coll").GetComponent<Collider>());
+		Assert.Equal(40, boss.state);
+		Host.Frames(12);
+		Assert.Equal(41, boss.state);
+		Assert.True(Camera.main.GetComponent<Animation>()["FadeOut"].enabled);
+		Host.Frames(52);
+		Assert.Equal(12, boss.state);
+		Assert.True(clear.gameObject.activeSelf);
+		Host.Frame();
+		Assert.False(player.gameObject.activeSelf);
+		Assert.Equal(3f, clear.GetComponent<Rigidbody>().velocity.x, 3);
+		Assert.Contains("princess_01", CPlayerData.Instance.princess);
+		int n = CPlayerData.Instance.finishquests.IndexOf("princess_01");
+		Assert.Equal(0, CPlayerData.Instance.timerecord[n]);
+		Assert.Equal("", CPlayerData.Instance.questIndex);
+		// After its second the jail opens and the princess comes out; she meets the hero.
+		Expire(clear);
+		Host.Frame();
+		Assert.True(clear.princess.activeSelf);
+		Assert.False(clear.jail.transform.FindChild("Close").gameObject.activeSelf);
+		Assert.True(clear.jail.transform.FindChild("Open").gameObject.activeSelf);
+		Send(clear, "OnTriggerStay", clear.princess.GetComponent<Collider>());
+		Assert.Equal(Vector3.zero, clear.GetComponent<Rigidbody>().velocity);
+		Animation prin = clear.princess.transform.FindChild("Body").GetComponent<Animation>();
+		Assert.True(prin.isPlaying);
+		Host.Frame();
+		Assert.True(clear.transform.FindChild("Body").GetComponent<Animation>()["Victory"].enabled);
+		Assert.True(clear.firework.activeSelf);
+		// After the fireworks the result shows and the next chapter opens.
+		Expire(clear);
+		Host.Frame();
+		Assert.True(clear.result.activeInHierarchy);
+		Assert.Equal(1, CPlayerData.Instance.clearchapter);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CatcherBossOfAnAlreadyRescuedPrincessShowsTheResultInsteadOfTheClearScene() {
+		Stage();
+		CClearBossDirection clear = Clear();
+		CCatcherBoss boss = Catcher(1, clear.gameObject);
+		CPlayerData.Instance.princess.Add("princess_01");
+		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result_T").gameObject.SetActive(true);
+		Host.Frames(2);
+		Swing(boss.transform.FindChild("Body/Coll").GetComponent<Collider>());
+		Host.Frames(70);
+		Assert.Equal(40, boss.state);
+		Assert.False(Camera.main.GetComponent<Animation>()["FadeOut"].enabled);
+		Assert.False(clear.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void GolemIntroLocksTheHudThenBallsTheWeaponSendsBackEmptyItsBarAndEndTheStage() {
+		Stage();
+		GameObject bar = Host.Prefab("Assets/UI_BossHp");
+		bar.AddComponent<BossHpBar>().hpbar = Node<Image>(bar.transform, "Bar");
+		GameObject intro = Off(new GameObject("GolemDirection"));
+		CGolemDirection dir = intro.AddComponent<CGolemDirection>();
+		dir.uiBossHp = bar;
+		dir.warning = Host.Prefab("Assets/Warning");
+		dir.effectEmotion = Host.Prefab("Assets/Emotion");
+		intro.SetActive(true);
+		Host.Frame();
+		Transform hud = GameObject.Find("UICamera/HUD").transform;
+		Assert.Same(hud.FindChild("Canvas2/UI_BossHp").GetComponent<BossHpBar>(), BossHpBar.ins);
+		Assert.False(hud.FindChild("Joystick/Canvas/Attack").gameObject.activeSelf);
+		Assert.Equal(80000f, hud.FindChild("Canvas2/Resource_tap").position.y);
+		Assert.Equal(1, GameEvent.stopAction);
+		Host.Frames(26);
+		Assert.Equal(player.position.y + 2.4f, GameObject.Find("Emotion(Clone)").transform.position.y, 3);
+		Host.Frames(150);
+		Assert.True(hud.FindChild("Joystick/Canvas/Attack").gameObject.activeSelf);
+		Assert.Equal(0, GameEvent.stopAction);
+		// The fight: the golem on the right throws spike balls at the player.
+		GameObject ball = Host.Prefab("Assets/SpikeBall");
+		ball.AddComponent<Rigidbody>();
+		ball.AddComponent<CSpikeBall>().movespeed = 3f;
+		ball.GetComponent<CSpikeBall>().effect = Host.Prefab("Assets/Boom");
+		Col(ball.transform, "Body", "Enemy");
+		GameObject g = Off(new GameObject("Golem"));
+		g.transform.position = new Vector3(8, 0, 0);
+		CGolem golem = g.AddComponent<CGolem>();
+		golem.spikeball = ball; golem.atk = 10; golem.maxhitpoint = 40; golem.throwtime = 0.1f;
+		Collider gcoll = Col(g.transform, "GColl", "Enemy", false);
+		golem.end = Off(new GameObject("End")).AddComponent<CNextScene>();
+		golem.end.scenename = "Chapter0 Stage 1_1";
+		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result").gameObject.SetActive(true);
+		player.position = new Vector3(1, 0, 0);
+		g.SetActive(true);
+		for (int k = 1; k <= 2; k++) {
+			Host.Frames(6);
+			CSpikeBall thrown = GameObject.Find("SpikeBall(Clone)").GetComponent<CSpikeBall>();
+			Host.Frame();
+			Assert.Equal(-3f, thrown.GetComponent<Rigidbody>().velocity.x, 3);
+			Swing(thrown.transform.FindChild("Body").GetComponent<Collider>());
+			Host.Frame();
+			Assert.Equal(20, thrown.returndamage);
+			Assert.True(thrown.GetComponent<Rigidbody>().velocity.x > 0);
+			Send(thrown, "OnTriggerStay", gcoll);
+			Host.Frame();
+			Assert.True(thrown == null);
+			Assert.Equal(40 - 20 * k, golem.getHitPoint());
+			Assert.Equal(1f - k / 2f, BossHpBar.ins.hpbar.fillAmount, 3);
+		}
+		Assert.Equal("Chapter0 Stage 1_1", CGameSystemManager.Instance.nextscene);
+	}
 }
