@@ -1,0 +1,151 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class UiTests
+{
+	const string Hud = "HUD/Joystick/Canvas/";
+
+	static GameObject Ui(string path) { return GameObject.Find("UICamera").transform.FindChild(path).gameObject; }
+	static CPlayerController Hero { get { return GameObject.Find("Player").GetComponent<CPlayerController>(); } }
+	static void Down(string button) { Host.MouseDown(Scene.ScreenOf(Hud + button)); Host.Frame(); }
+	static void Up(string button) { Host.MouseUp(Scene.ScreenOf(Hud + button)); Host.Frame(); }
+
+	[Fact]
+	public void HudButtonsDriveTheHeroAndTheSkillWaitsForItsCooldown()
+	{
+		Play.Start("Chapter0 Stage 1_1");
+		CPlayerController hero = Hero;
+		Down("Left");
+		Host.Frames(2);
+		Assert.True(hero.unit.IsDirLeft);
+		Assert.Equal(FsmState.MoveGround, hero.unit.stateCur);
+		// A press on the right half belongs to the right-side buttons: Left stays held while Attack acts.
+		Down("Attack");
+		Assert.Equal(FsmState.Attack, hero.unit.stateCur);
+		Up("Attack");
+		Host.Frames(60);
+		Assert.Equal(FsmState.MoveGround, hero.unit.stateCur);
+		Assert.True(hero.GetComponent<Rigidbody>().velocity.x < 0f);
+		Up("Left");
+		Host.Frames(2);
+		Assert.Equal(FsmState.Idle, hero.unit.stateCur);
+		Play.Press(Hud + "Right");
+		Assert.False(hero.unit.IsDirLeft);
+
+		// The skill bound at the start begins on a full cooldown (5 s): a press now does nothing.
+		Image shadow = Ui(Hud + "Skill/Shadow").GetComponent<Image>();
+		Play.Press(Hud + "Skill");
+		Assert.NotEqual(FsmState.Skill, hero.unit.stateCur);
+		Assert.InRange(shadow.fillAmount, 0.01f, 0.99f);
+		Host.Frames(250);
+		Assert.True(shadow.fillAmount <= 0f);
+		Play.Press(Hud + "Skill");
+		Assert.Equal(FsmState.Skill, hero.unit.stateCur);
+		Assert.True(shadow.fillAmount > 0.95f);
+		Host.Frames(60);
+		Play.Press(Hud + "Jump");
+		Assert.Equal(FsmState.Jump, hero.unit.stateCur);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void BuffTimerRunsDownOnTheHudAndUndoesTheBuff()
+	{
+		Play.Start("Chapter0 Stage 1_1");
+		CPlayerController hero = Hero;
+		CPlayerSkillBullet skill = hero.weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>();
+		skill.power = 0.5f;
+		skill.range = 2f;
+		int atk = hero.weaponecollision.atk;
+		Assert.True(hero.UserSkill("AtkUp", 0));
+		Host.Frames(52);
+		GameObject buff = Ui(Hud + "Image/Buff");
+		Image fill = Ui(Hud + "Image/Buff/Shadow").GetComponent<Image>();
+		Assert.True(buff.activeSelf);
+		Assert.Single(CPlayerData.Instance.buff);
+		Assert.Equal(atk + atk / 2, hero.weaponecollision.atk);
+		Host.Frames(50);
+		Assert.InRange(fill.fillAmount, 0.4f, 0.6f);
+		Host.Frames(52);
+		Assert.False(buff.activeSelf);
+		Assert.Empty(CPlayerData.Instance.buff);
+		Assert.Equal(atk, hero.weaponecollision.atk);
+	}
+
+	static Animation Clips(GameObject go, params string[] names) {
+		Animation a = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+		foreach (string n in names) a.AddClip(new AnimationClip(n, 1f), n);
+		return a;
+	}
+
+	static UIPopupLayer Layer(GameObject popup, CCloseAnimation close) {
+		UIPopupLayer l = popup.AddComponent<UIPopupLayer>();
+		l.close = close;
+		return l;
+	}
+
+	static void Back() { Host.KeyDown(KeyCode.Escape); Host.Frame(); }
+
+	[Fact]
+	public void BackKeyClosesTheTopPopupThenAsksToLeaveTheStage()
+	{
+		Play.Start("Chapter0 Stage 1_0");
+		GameObject option = Ui("PopUpUI/OptionPopup"), pub = Ui("PopUpUI/Public_Popup");
+		Clips(option, "Start", "Out");
+		CCloseAnimation next = Ui("PopUpUI/OptionPopup/Option/Button_Next").GetComponent<CCloseAnimation>();
+		next.popup = option;
+		Layer(option, next);
+		Layer(pub, null);
+		// Outside scene 0 the example's scene starts the popup hidden, where CPublicPopup.Instance cannot find it.
+		pub.SetActive(true);
+		Assert.NotNull(CPublicPopup.Instance);
+		pub.SetActive(false);
+		option.SetActive(true);
+		CPlayerData.Instance.ispause = true;
+		Host.Frame();
+
+		Back();
+		Assert.True(option.GetComponent<Animation>()["Out"].enabled);
+		Assert.False(pub.activeSelf);
+		Assert.False(CPlayerData.Instance.ispause);
+		Host.Frames(52);
+		Assert.False(option.activeSelf);
+
+		Back();
+		Assert.True(pub.activeSelf);
+		Back();
+		Host.Frames(52);
+		Assert.False(pub.activeSelf);
+		Assert.Equal("Chapter0 Stage 1_0", Application.loadedLevelName);
+
+		Back();
+		CPublicPopup.Instance.accept();
+		Host.Frames(3);
+		Assert.Equal(0, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void BackKeyInTheFirstSceneAsksToQuit()
+	{
+		Play.Start();
+		Back();
+		GameObject pub = Ui("PopUpUI/Public_Popup");
+		Assert.True(pub.activeInHierarchy);
+		CPublicPopup.Instance.accept();
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void QuestPopupClosesWithItsOutClip()
+	{
+		Play.Start();
+		GameObject go = new GameObject("QuestPopup");
+		Animation a = Clips(go, "Start", "Out");
+		CUIQuestPopUp popup = go.AddComponent<CUIQuestPopUp>();
+		Host.Frame();
+		popup.close();
+		Assert.True(a["Out"].enabled);
+	}
+}
