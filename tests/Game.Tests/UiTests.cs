@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -147,5 +148,70 @@ public class UiTests
 		Host.Frame();
 		popup.close();
 		Assert.True(a["Out"].enabled);
+	}
+
+	static T Node<T>(Transform parent, string name) where T : Component {
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>The language list of the option popup with its two entries, a translated label, a
+	/// loading tip and a Korean-only notice; built inactive and then shown, as a popup opens.</summary>
+	static (CUIChangeLangague en, CUIChangeLangague ko, Text label, Text tip, GameObject koOnly) Languages() {
+		GameObject root = new GameObject("Languages");
+		root.SetActive(false);
+		Text on = Node<Text>(Node<Image>(root.transform, "On").transform, "Text");
+		CUIChangeLangague Entry(string iso, string shown) {
+			Text t = Node<Text>(root.transform, iso);
+			t.text = shown;
+			CUIChangeLangague c = Node<CUIChangeLangague>(t.transform, "Button");
+			c.onbutton = on.transform.parent;
+			return c;
+		}
+		CUIChangeLangague en = Entry("en", "English"), ko = Entry("ko", "한국어");
+		Text label = Node<Text>(root.transform, "Label");
+		label.gameObject.AddComponent<CTranslationComponent>()._LabelMark = "ui_0011";
+		Text tip = Node<Text>(root.transform, "Tip");
+		tip.gameObject.AddComponent<CUITranslationComment>().type = 0;
+		GameObject koOnly = new GameObject("KoNotice");
+		koOnly.transform.SetParent(root.transform, false);
+		root.AddComponent<CLangaueOnOff>().obejcts.Add(koOnly);
+		root.SetActive(true);
+		return (en, ko, label, tip, koOnly);
+	}
+
+	[Fact]
+	public void ChosenLanguageIsSavedAndEveryLabelFollowsIt()
+	{
+		Play.Start();
+		var ui = Languages();
+		Host.Frame();
+		Text shown = Ui("HUD/Canvas2/Resource_tap/Language").GetComponent<Text>();
+		ui.ko.setLanague();
+		Host.Frames(2);
+		Assert.Equal("영웅", ui.label.text);
+		Assert.True(ui.koOnly.activeSelf);
+		Assert.Equal("한국어", shown.text);
+		Assert.Equal("한국어", ui.ko.onbutton.FindChild("Text").GetComponent<Text>().text);
+		ui.en.setLanague();
+		Host.Frames(2);
+		Assert.Equal("Hero", ui.label.text);
+		Assert.False(ui.koOnly.activeSelf);
+		Assert.Equal("English", shown.text);
+		Assert.Contains("\"iso\":\"en\"", File.ReadAllText(Scene.DocumentsPath("VolatileData.dat")));
+
+		// The next launch reads English back and the labels are filled, also when a label of the
+		// first scene wakes the translation manager before the other managers.
+		Scene.Setup();
+		Action<string> build = Host.SceneBuilder;
+		Host.SceneBuilder = name => { ui = Languages(); build(name); };
+		Host.LoadFirstScene();
+		Host.Frames(3);
+		Assert.Equal("en", CTransLateSystemManager.Instance.laniso);
+		Assert.Equal("Hero", ui.label.text);
+		Assert.StartsWith("Tip:", ui.tip.text);
+		Assert.Equal("English", Ui("HUD/Canvas2/Resource_tap/Language").GetComponent<Text>().text);
+		Assert.Empty(Host.Errors);
 	}
 }
