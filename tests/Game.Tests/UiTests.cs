@@ -214,4 +214,66 @@ public class UiTests
 		Assert.Equal("English", Ui("HUD/Canvas2/Resource_tap/Language").GetComponent<Text>().text);
 		Assert.Empty(Host.Errors);
 	}
+
+	static Text Label(string prompt) {
+		Text t = Node<Text>(GameObject.Find("UICamera").transform, prompt);
+		t.gameObject.SetActive(false);
+		t.gameObject.AddComponent<CGetDataFromTable>().prompt = prompt;
+		t.gameObject.SetActive(true);
+		return t;
+	}
+
+	static string Text(string path) { return Ui("HUD/Canvas2/Resource_tap/" + path).GetComponent<Text>().text; }
+
+	/// <summary>The gold counter as shown: the visible digit of each visible place, highest first.</summary>
+	static string Gold() {
+		Transform fonts = Ui("HUD/Canvas2/Resource_tap/Gold/Fonts").transform;
+		string r = "";
+		for (int place = 10000000; place >= 1; place /= 10) {
+			Transform p = fonts.FindChild(place.ToString());
+			if (!p.gameObject.activeSelf) continue;
+			for (int d = 0; d < 10; d++) if (p.FindChild(d.ToString()).gameObject.activeSelf) r += d;
+		}
+		return r;
+	}
+
+	[Fact]
+	public void HudShowsThePlayersValuesAndRollsTheChangedGoldDigits()
+	{
+		Play.Start("Chapter0 Stage 1_1");
+		Text lap = Label("Laptime"), potion = Label("potion0");
+		Host.Frames(2);
+		Assert.Equal("1000", Gold());
+		CPlayerData d = CPlayerData.Instance;
+		d.gold = 1203;
+		d.dia = 77;
+		d.lv = 5;
+		d.ticektcount = 4;
+		d.playerHitPoint = 30;
+		d.potions[0] = 7;
+		Host.Frame();
+		Assert.Equal("5", Text("Level"));
+		Assert.Equal("77", Text("Dia"));
+		Assert.Equal("4", Text("Ticket"));
+		Assert.Equal("30", Text("Hitpoint"));
+		Assert.Equal("007", potion.text);
+		// The two changed digits roll one after the other, 0.1 s apart.
+		for (int i = 0; i < 500 && Gold() != "1203"; i++) { System.Threading.Thread.Sleep(1); Host.Frame(); }
+		Assert.Equal("1203", Gold());
+		d.gold = 0;
+		Host.Frames(2);
+		Assert.Equal("0", Gold());
+
+		d.laptime = 0;
+		Host.Frames(160);
+		Assert.Equal("00:03", lap.text);
+		d.ispause = true;
+		Host.Frames(100);
+		Assert.Equal("00:03", lap.text);
+		d.ispause = false;
+		d.laptime = 125000;
+		Host.Frame();
+		Assert.Equal("02:05", lap.text);
+		Assert.Empty(Host.Errors);
+	}
 }
