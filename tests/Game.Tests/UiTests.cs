@@ -276,4 +276,90 @@ public class UiTests
 		Assert.Equal("02:05", lap.text);
 		Assert.Empty(Host.Errors);
 	}
+
+	static GameObject Go(Transform parent, string path, bool active = true) {
+		Transform t = Scene.Node(parent, path);
+		t.gameObject.SetActive(active);
+		return t.gameObject;
+	}
+
+	/// <summary>The world map of chapter 1 (stages 1..3 with their lock overlays), built as the map popup holds it.</summary>
+	static (CUIMapScroll map, CSelectedStage[] stages, CInGameButtons start, Transform locks) Map() {
+		Transform ui = GameObject.Find("UICamera").transform;
+		GameObject root = Go(ui, "WorldMap", false);
+		Go(ui, "PurchasePopup", false);
+		Go(root.transform, "Right"); Go(root.transform, "Left", false);
+		Node<AudioSource>(root.transform, "Sound");
+		CInGameButtons start = Node<CInGameButtons>(root.transform, "MainStart");
+		Transform select = Go(root.transform, "Select").transform;
+		Transform chapter = Go(root.transform, "Scroll/Background/Chapter1").transform;
+		CSelectedStage[] stages = new CSelectedStage[3];
+		for (int i = 0; i < 3; i++) {
+			CSelectedStage s = Node<CSelectedStage>(Go(chapter, "off_0" + (i + 1)).transform, "1");
+			s.Selected = "Chapter1 Stage " + (i + 1) + "_0";
+			s.button = start;
+			s.selecteffect = select;
+			s.on = new GameObject[3]; s.off = new GameObject[3];
+			for (int j = 0; j < 3; j++) { s.on[j] = Go(s.transform, "on" + j); s.off[j] = Go(s.transform, "off" + j); }
+			s.timelap = Node<Text>(s.transform, "Time");
+			s.gold = Node<Text>(s.transform, "Gold");
+			Node<AudioSource>(s.transform, "Sound");
+			for (int j = 1; j <= 3; j++) Go(s.transform, "Clear/" + j, false);
+			Go(s.transform, "Clear", false);
+			stages[i] = s;
+		}
+		Transform locks = Go(chapter, "Lock").transform;
+		for (int j = 1; j <= 3; j++) Go(locks, j.ToString());
+		locks.gameObject.AddComponent<CStageLock>().chapter = 1;
+		CUIMapScroll map = root.AddComponent<CUIMapScroll>();
+		map.scroll = root.transform.FindChild("Scroll");
+		map.select = select.gameObject;
+		map.chpaters = 1;
+		map.speed = 64f;
+		root.SetActive(true);
+		Host.Frame();
+		return (map, stages, start, locks);
+	}
+
+	static bool On(Transform t, string path) { return t.FindChild(path).gameObject.activeSelf; }
+
+	[Fact]
+	public void WorldMapOpensOnTheNextStageAndStartsTheChosenOne()
+	{
+		Play.Start();
+		Host.Scenes.Add("Chapter1 Stage 1_0");
+		CPlayerData d = CPlayerData.Instance;
+		d.clearstage = 1;
+		d.finishquests.Add("object0001");
+		d.timerecord.Add(125);
+		var m = Map();
+		// Stage 2 is next: it is selected, and the lock is off stages 1 and 2.
+		Assert.Equal("Chapter1 Stage 2_0", m.start.properties);
+		Assert.Equal(m.stages[1].transform.parent.position, m.map.select.transform.position);
+		Assert.Equal("00 : 00", m.stages[1].timelap.text);
+		Assert.Equal("200", m.stages[1].gold.text);
+		Assert.False(On(m.locks, "1") || On(m.locks, "2"));
+		Assert.True(On(m.locks, "3"));
+		// Stage 1 is cleared with one star and its lap time; chosen, it is played at the next level.
+		Transform s1 = m.stages[0].transform;
+		Assert.True(On(s1, "Clear") && On(s1, "Clear/1") && !On(s1, "Clear/2"));
+		Assert.False(On(m.stages[1].transform, "Clear"));
+		m.stages[0].setStage();
+		Assert.Equal("02 : 05", m.stages[0].timelap.text);
+		Assert.Equal("300", m.stages[0].gold.text);
+		Assert.Equal(1, d.gamelevel);
+		Assert.True(m.stages[0].on[1].activeSelf && !m.stages[0].on[0].activeSelf);
+
+		m.map.scrollobjectright();
+		Host.Frames(12);
+		Assert.Equal(-1280f, m.map.scroll.localPosition.x);
+		Assert.False(On(m.map.transform, "Right"));
+		Assert.True(On(m.map.transform, "Left"));
+
+		m.start.main();
+		Host.Frames(3);
+		Assert.Equal("Chapter1 Stage 1_0", Application.loadedLevelName);
+		Assert.Equal(1, d.gamelevel);
+		Assert.Empty(Host.Errors);
+	}
 }
