@@ -362,4 +362,48 @@ public class UiTests
 		Assert.Equal(1, d.gamelevel);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void FinishedStageIsPlayedAgainstTheClockAndItsStarsShowOneByOne()
+	{
+		Play.Start();
+		Host.Scenes.Add("Chapter1 Stage 1_0");
+		CPlayerData d = CPlayerData.Instance;
+		d.finishquests.Add("object0001");
+		d.timerecord.Add(125);
+		d.gamelevel = 2;
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Chapter1 Stage 1_0");
+		Host.Frames(3);
+
+		Transform canvas = Ui("HUD/Joystick/Canvas").transform;
+		GameObject lap = Go(canvas, "LapTime", false);
+		GameObject icons = Go(canvas, "Icons", false);
+		Go(icons.transform, "object0001");
+		GameObject wanted = Go(canvas, "Quest_Tap/Image", false);
+		Node<RectTransform>(wanted.transform, "Clear");
+		CWantedSetting w = wanted.AddComponent<CWantedSetting>();
+		w.icon = w.icon2 = icons;
+		w._image = wanted.AddComponent<Image>();
+		wanted.SetActive(true);
+
+		GameObject result = Go(canvas, "Result", false);
+		LeafLapTimeStar stars = result.AddComponent<LeafLapTimeStar>();
+		stars.delaySatr = 1f;
+		stars.animStars = new Animation[3];
+		for (int i = 0; i < 3; i++) stars.animStars[i] = Clips(Go(result.transform, "Star" + i), "Star");
+		result.SetActive(true);
+		Host.Frames(3);
+		Assert.True(On(wanted.transform, "Clear"));
+		Assert.NotNull(wanted.transform.FindChild("object0001(Clone)"));
+		Assert.False(Ui(Hud + "Quest_Tap").activeSelf);
+		Assert.True(lap.activeSelf);
+
+		bool[] Shown() { return Array.ConvertAll(stars.animStars, a => a.gameObject.activeSelf); }
+		Assert.Equal(new[] { true, false, false }, Shown());
+		Host.Frames(50);
+		Assert.Equal(new[] { true, true, false }, Shown());
+		Host.Frames(50);
+		Assert.Equal(new[] { true, true, true }, Shown());
+		Assert.Empty(Host.Errors);
+	}
 }
