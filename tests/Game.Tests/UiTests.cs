@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -87,6 +88,15 @@ public class UiTests
 		return l;
 	}
 
+	/// <summary>Outside scene 0 the example's scene starts the public popup hidden, where
+	/// CPublicPopup.Instance cannot find it: let it find the popup once.</summary>
+	static void Reach() {
+		GameObject pub = Ui("PopUpUI/Public_Popup");
+		pub.SetActive(true);
+		Assert.NotNull(CPublicPopup.Instance);
+		pub.SetActive(false);
+	}
+
 	static void Back() { Host.KeyDown(KeyCode.Escape); Host.Frame(); }
 
 	[Fact]
@@ -99,10 +109,7 @@ public class UiTests
 		next.popup = option;
 		Layer(option, next);
 		Layer(pub, null);
-		// Outside scene 0 the example's scene starts the popup hidden, where CPublicPopup.Instance cannot find it.
-		pub.SetActive(true);
-		Assert.NotNull(CPublicPopup.Instance);
-		pub.SetActive(false);
+		Reach();
 		option.SetActive(true);
 		CPlayerData.Instance.ispause = true;
 		Host.Frame();
@@ -404,6 +411,94 @@ public class UiTests
 		Assert.Equal(new[] { true, true, false }, Shown());
 		Host.Frames(50);
 		Assert.Equal(new[] { true, true, true }, Shown());
+		Assert.Empty(Host.Errors);
+	}
+
+	/// <summary>The tutorial scene as its file holds it: the player runs CTutorialPlayerController, and
+	/// "Tutorial" holds the steps "0".."4", the first one showing.</summary>
+	static void TutorialScene(Action<string> build, string name) {
+		build(name);
+		if (name != "Chapter0 Stage 1_0") return;
+		GameObject player = GameObject.Find("Player");
+		CPlayerController old = player.GetComponent<CPlayerController>();
+		CTutorialPlayerController t = player.AddComponent<CTutorialPlayerController>();
+		foreach (FieldInfo f in typeof(CPlayerController).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			f.SetValue(t, f.GetValue(old));
+		UnityEngine.Object.DestroyImmediate(old);
+		t.tutorial = new GameObject("Tutorial");
+		for (int i = 0; i < 5; i++) Go(t.tutorial.transform, i.ToString(), i == 0).AddComponent<CTutorialController>();
+		Transform ui = GameObject.Find("UICamera").transform;
+		Go(ui, "FireWork", false);
+		foreach (string b in new[] { "Attack", "Jump", "Skill", "Skill2" }) {
+			GameObject button = ui.FindChild(Hud + b).gameObject;
+			UnityEngine.Object.DestroyImmediate(button.GetComponent<CButtonGetEventRight>());
+			button.AddComponent<CTutorialButtonGetEventRight>().dir = b;
+		}
+	}
+
+	static GameObject Trigger(string name, string tag) {
+		GameObject go = new GameObject(name);
+		go.tag = tag;
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		return go;
+	}
+
+	[Fact]
+	public void TutorialStepsAdvanceAndItsClearRewardsOnce()
+	{
+		Play.Start();
+		Action<string> build = Host.SceneBuilder;
+		Host.SceneBuilder = name => TutorialScene(build, name);
+		new GameObject("Intro").AddComponent<IntroAni>().GoTutorial();
+		Host.Frames(3);
+		Assert.Equal("Chapter0 Stage 1_0", Application.loadedLevelName);
+		// As the inspector sets it: the option popup's close button closes the option popup.
+		Ui("PopUpUI/OptionPopup/Option/Button_Close/Button").GetComponent<CCloseAnimation>().popup = Ui("PopUpUI/OptionPopup");
+		GameObject player = GameObject.Find("Player");
+		Transform steps = GameObject.Find("Tutorial").transform;
+		Assert.True(TutorialMode.active);
+		string Step() { for (int i = 0; i < 5; i++) if (steps.FindChild(i.ToString()).gameObject.activeSelf) return i.ToString(); return ""; }
+
+		player.SendMessage("OnTriggerStay", Trigger("Shop", "ObjectTrigger").GetComponent<Collider>());
+		Assert.Equal("1", Step());
+
+		CRommController room = Trigger("Room", "Untagged").AddComponent<CRommController>();
+		room.tutorial = steps.gameObject;
+		room.dooranimations = new Animation[0];
+		room.enemyGrup.Add(new GameObject("Wave").transform);
+		room.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+		Host.Frames(2);
+		Assert.Equal("2", Step());
+
+		// The shop's weapon: buying opens the confirm (step 3), confirming it moves to step 4.
+		GameObject frame = new GameObject("Frame");
+		frame.SetActive(false);
+		frame.AddComponent<CUIShopFrame>().index = "sw_0002";
+		Node<Text>(Go(frame.transform, "Labels").transform, "Name").text = "Iron Sword";
+		Node<Text>(frame.transform, "DisplayPrice").text = "500";
+		CBuyAnyThing buy = Node<CBuyAnyThing>(frame.transform, "Buy");
+		buy.rootframe = frame.transform;
+		frame.SetActive(true);
+		Reach();
+		Host.Frame();
+		buy.popgetActBuyWeapone();
+		Assert.Equal("3", Step());
+		Host.Frame();
+		CPublicPopup.Instance.accept();
+		Assert.Equal("4", Step());
+		Host.Frames(60);
+
+		int dia = CPlayerData.Instance.dia, tickets = CPlayerData.Instance.ticektcount;
+		player.SendMessage("OnTriggerStay", Trigger("Clear_DStart", "Untagged").GetComponent<Collider>());
+		Host.Frames(3);
+		Assert.True(CPlayerData.Instance.ispause);
+		Assert.False(Ui("PopUpUI/Result").activeSelf);
+		player.GetComponent<CTutorialPlayerController>().currenttime = 0;
+		Host.Frames(2);
+		Assert.True(Ui("PopUpUI/Result").activeSelf);
+		Assert.Equal(dia + 10, CPlayerData.Instance.dia);
+		Assert.Equal(tickets + 3, CPlayerData.Instance.ticektcount);
+		Assert.Contains("\"tuto\":true", File.ReadAllText(Scene.DocumentsPath("VolatileData.dat")));
 		Assert.Empty(Host.Errors);
 	}
 }
