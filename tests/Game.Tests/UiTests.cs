@@ -501,4 +501,32 @@ public class UiTests
 		Assert.Contains("\"tuto\":true", File.ReadAllText(Scene.DocumentsPath("VolatileData.dat")));
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void ReviewAndLinkPopupsCloseWithTheirClipsAndAreRememberedOnce()
+	{
+		Play.Start();
+		Transform ui = GameObject.Find("UICamera").transform;
+		GameObject review = Go(ui, "Review", false), link = Go(ui, "Link", false);
+		Clips(review, "Start", "Out"); Clips(link, "Start", "Out");
+		CUIReviewPopup r = review.AddComponent<CUIReviewPopup>();
+		CUIOpenUrl u = link.AddComponent<CUIOpenUrl>();
+		u.url = "https://example.org/";
+		review.SetActive(true); link.SetActive(true);
+		Host.Frame();
+		r.accept();
+		u.openurl();
+		Assert.True(CGameSystemManager.Instance.isreview);
+		Assert.Contains("\"review\":true", Play.Saved);
+		Host.Frames(52);
+		Assert.False(review.activeSelf);
+		Assert.False(link.activeSelf);
+
+		Assert.False(StageSetting.IsWhatchedReview() || StageSetting.IsWhatchedPoll());
+		StageSetting.WhatchedReview();
+		Play.Start(keepData: true);
+		Assert.True(StageSetting.IsWhatchedReview());
+		Assert.False(StageSetting.IsWhatchedPoll());
+		Assert.True(CGameSystemManager.Instance.isreview);
+	}
 }
