@@ -18,8 +18,8 @@ public static class Play
 
 	/// <summary>Wipes the saved data (unless keepData), resets the stand-ins and loads the scene.</summary>
 	public static void Start(string scene = null, int frames = 3, bool keepData = false) {
-		Host.Reset();
 		if (!keepData && Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+		Host.Reset();
 		PhotonHost.Reset();
 		GarageInappManager.Reset();
 		BannerView.Reset();
