@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using GooglePlayGames;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -12,14 +15,25 @@ public static class Play
 {
 	public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
+	/// <summary>The game's static fields as a new process has them, put back at every start.</summary>
+	static readonly List<(FieldInfo field, object value)> statics = new List<(FieldInfo, object)>();
+
 	static Play() {
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+		foreach (Type t in typeof(CGameSystemManager).Assembly.GetTypes()) {
+			if (t.IsGenericTypeDefinition) continue;
+			RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) statics.Add((f, f.GetValue(null)));
+		}
 	}
 
 	/// <summary>Wipes the saved data (unless keepData), resets the stand-ins and loads the scene.</summary>
 	public static void Start(string scene = null, int frames = 3, bool keepData = false) {
 		if (!keepData && Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
 		Host.Reset();
+		foreach ((FieldInfo field, object value) in statics) field.SetValue(null, value);
+		AudioListener.pause = false;
 		PhotonHost.Reset();
 		GarageInappManager.Reset();
 		BannerView.Reset();
