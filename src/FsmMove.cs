@@ -1,4 +1,4 @@
-public class FsmMove : FsmBase {
+public class FsmMove : FsmIdle {
 
 	public override FsmState state { get { return FsmState.MoveGround; } }
 
@@ -28,17 +28,5 @@ public class FsmMove : FsmBase {
 		moved = true;
 		unit.SetDir(dir);
 		unit.SetVelocityX(dir * unit.Speed());
-	}
-
-	public override void OnJump() {
-		unit.ChangeState(FsmState.Jump);
-	}
-
-	public override void OnAttack() {
-		unit.ChangeState(FsmState.Attack);
-	}
-
-	public override void OnSkill(int i) {
-		unit.ChangeState(FsmState.Skill);
 	}
 }
