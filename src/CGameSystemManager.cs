@@ -1550,7 +1550,7 @@ public class CGameSystemManager : MonoBehaviour {
 	/// writeStringToFile writes the JSON with a single trailing newline, which ReadLine drops.
 	/// Returns null when the file does not exist, and setting() treats that as a first launch.
 	/// </summary>
-	private string readStringFromFile(string fileName) {
+	public string readStringFromFile(string fileName) {
 		
 		string filePath = pathForDocumentsFile(fileName);	
 		

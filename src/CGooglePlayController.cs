@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text;
 using UnityEngine;
 using GooglePlayGames;
@@ -122,7 +121,7 @@ public class CGooglePlayController : MonoBehaviour {
 	/// lobby's last-save label reads it.
 	/// </summary>
 	void saveGame(ISavedGameMetadata game) {
-		string data = readStringFromFile("Playerdata.dat");
+		string data = CGameSystemManager.Instance.readStringFromFile("Playerdata.dat");
 		if(data == null) {
 			Debug.Log("CGooglePlayController: no Playerdata.dat to save");
 			return;
@@ -202,40 +201,6 @@ public class CGooglePlayController : MonoBehaviour {
 		if(banner != null) {
 			banner.Hide();
 		}
-	}
-	#endregion
-
-	#region file
-	/// <summary>
-	/// Same place and first-line read as CGameSystemManager's player file.
-	/// </summary>
-	string pathForDocumentsFile(string fileName) {
-		if(Application.platform == RuntimePlatform.IPhonePlayer) {
-			string path = Application.dataPath.Substring(0, Application.dataPath.Length - 5);
-			path = path.Substring(0, path.LastIndexOf('/'));
-			return Path.Combine(Path.Combine(path, "Documents"), fileName);
-		}
-		else if(Application.platform == RuntimePlatform.Android) {
-			string path = Application.persistentDataPath;
-			path = path.Substring(0, path.LastIndexOf('/'));
-			return Path.Combine(path, fileName);
-		}
-		else {
-			string path = Application.dataPath;
-			path = path.Substring(0, path.LastIndexOf('/'));
-			return Path.Combine(path, fileName);
-		}
-	}
-
-	string readStringFromFile(string fileName) {
-		string filePath = pathForDocumentsFile(fileName);
-		if(File.Exists(filePath)) {
-			StreamReader r = new StreamReader(filePath);
-			string data = r.ReadLine();
-			r.Close();
-			return data;
-		}
-		return null;
 	}
 	#endregion
 }
