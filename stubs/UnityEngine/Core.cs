@@ -300,7 +300,7 @@ namespace UnityEngine
 				Transform t = g._transform;
 				for (int i = 1; i < parts.Length && t != null; i++) {
 					Transform next = null;
-					foreach (Transform c in t.children) if (c.go.name == parts[i] && c.go._activeSelf) { next = c; break; }
+					foreach (Transform c in t.children) if (c.go.name == parts[i]) { next = c; break; }
 					t = next;
 				}
 				if (t != null) return t.go;

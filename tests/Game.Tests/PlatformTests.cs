@@ -153,7 +153,6 @@ public class PlatformTests
 	public void TheBackKeysQuitPromptShowsTheBannerAndClosingItHidesIt()
 	{
 		Play.Start();
-		GameObject.Find("UICamera").transform.FindChild("PopUpUI/OptionPopup").gameObject.SetActive(true);
 		Assert.False(BannerView.anyShown);
 		Host.KeyDown(KeyCode.Escape);
 		Host.Frame();

@@ -24,7 +24,7 @@ public class ResultTests
 
 	/// <summary>The result popup; its counting script is added when the stage is cleared, so that it starts as the popup opens.</summary>
 	static Transform Result() {
-		Transform r = Open("PopUpUI/Result");
+		Transform r = Scene.Node(UI, "PopUpUI/Result");
 		Counter(r, "Stage").gameObject.SetActive(false);
 		Counter(r, "Total").gameObject.SetActive(false);
 		Scene.Node(Counter(r, "Quest"), "Sound").gameObject.SetActive(false);
@@ -69,11 +69,16 @@ public class ResultTests
 	public void TheResultPaysClearGoldAndQuestRewardAndCountsThemUp() {
 		Begin("Chapter0 Stage 1_0");
 		CUICheckQuestResult q = Counting(Result());
+		GameObject poll = Scene.Node(q.transform, "Poll_Popup").gameObject;
+		poll.SetActive(false);
+		new GameObject("StageSetting").AddComponent<StageSetting>().showPoll = true;
 		PD.questIndex = string.Empty;
 		PD.addgold = 30;
 		int gold = PD.gold;
 		q.gameObject.SetActive(true);
 		Host.Frames(80);
+		Assert.True(poll.activeSelf);
+		Assert.True(StageSetting.IsWhatchedPoll());
 		Assert.Equal(gold + 100 + 50 + 30, PD.gold);
 		Assert.Equal(0, PD.addgold);
 		Assert.Contains("\"iGold\":" + PD.gold, Play.Saved);

@@ -16,12 +16,6 @@ public class ShopTests
 		Play.Start(scene);
 		CTransLateSystemManager.Instance.laniso = "en";
 		Host.Frame();
-		// Outside scene 0 the popup starts hidden, where neither of its lookups can find it: reach it once while shown.
-		if (scene != null) {
-			Popup.gameObject.SetActive(true);
-			Assert.NotNull(CPublicPopup.Instance);
-			Popup.gameObject.SetActive(false);
-		}
 	}
 
 	internal static Text Txt(Transform root, string path, string text = "") {

@@ -88,15 +88,6 @@ public class UiTests
 		return l;
 	}
 
-	/// <summary>Outside scene 0 the example's scene starts the public popup hidden, where
-	/// CPublicPopup.Instance cannot find it: let it find the popup once.</summary>
-	static void Reach() {
-		GameObject pub = Ui("PopUpUI/Public_Popup");
-		pub.SetActive(true);
-		Assert.NotNull(CPublicPopup.Instance);
-		pub.SetActive(false);
-	}
-
 	static void Back() { Host.KeyDown(KeyCode.Escape); Host.Frame(); }
 
 	[Fact]
@@ -109,7 +100,6 @@ public class UiTests
 		next.popup = option;
 		Layer(option, next);
 		Layer(pub, null);
-		Reach();
 		option.SetActive(true);
 		CPlayerData.Instance.ispause = true;
 		Host.Frame();
@@ -141,6 +131,8 @@ public class UiTests
 		Back();
 		GameObject pub = Ui("PopUpUI/Public_Popup");
 		Assert.True(pub.activeInHierarchy);
+		Assert.False(Ui("PopUpUI/OptionPopup").activeSelf);
+		Assert.Empty(Host.Errors);
 		CPublicPopup.Instance.accept();
 		Assert.True(Host.QuitRequested);
 	}
@@ -479,7 +471,6 @@ public class UiTests
 		CBuyAnyThing buy = Node<CBuyAnyThing>(frame.transform, "Buy");
 		buy.rootframe = frame.transform;
 		frame.SetActive(true);
-		Reach();
 		Host.Frame();
 		buy.popgetActBuyWeapone();
 		Assert.Equal("3", Step());

@@ -686,7 +686,6 @@ public class WorldTests
 		Assert.Equal(new Vector3(-2, 1, 0), boss.plasma.worldVelocity);
 		Swing(coll);
 		Assert.Equal(0.5f, bar.hpbar.fillAmount, 3);
-		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result").gameObject.SetActive(true);
 		Host.Frames(12);
 		Swing(coll);
 		Host.Frames(5);
@@ -879,7 +878,6 @@ public class WorldTests
 		CClearBossDirection clear = Clear();
 		CCatcherBoss boss = Catcher(1, clear.gameObject);
 		CPlayerData.Instance.princess.Add("princess_01");
-		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result_T").gameObject.SetActive(true);
 		Host.Frames(2);
 		Swing(boss.transform.FindChild("Body/Coll").GetComponent<Collider>());
 		Host.Frames(70);
@@ -923,7 +921,6 @@ public class WorldTests
 		Collider gcoll = Col(g.transform, "GColl", "Enemy", false);
 		golem.end = Off(new GameObject("End")).AddComponent<CNextScene>();
 		golem.end.scenename = "Chapter0 Stage 1_1";
-		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result").gameObject.SetActive(true);
 		player.position = new Vector3(1, 0, 0);
 		g.SetActive(true);
 		for (int k = 1; k <= 2; k++) {
