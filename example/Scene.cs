@@ -32,6 +32,7 @@ public static class Scene
 		Host.Scenes.Clear();
 		Host.Scenes.AddRange(BuildList);
 		Host.SceneBuilder = Build;
+		Host.ExecutionOrder[typeof(CGameSystemManager)] = -100;
 		Prefabs();
 	}
 
@@ -174,6 +175,7 @@ public static class Scene
 		b.skillname = skill;
 		b.skilltext = text;
 		b._skillIcon = Resources.Load<Sprite>("Icon/" + skill);
+		Node(t, "Coll");
 		t.gameObject.SetActive(false);
 		return t.gameObject;
 	}
@@ -188,10 +190,13 @@ public static class Scene
 	}
 
 	/// <summary>What the hero object carries besides its controller: physics, sounds and the children the controller looks up.</summary>
-	static void PlayerParts(GameObject go) {
+	public static void PlayerParts(GameObject go) {
 		go.tag = "Player";
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<CapsuleCollider>();
+		Transform trigger = Node(go.transform, "Trigger", typeof(BoxCollider));
+		trigger.tag = "PlayerTrigger";
+		trigger.GetComponent<BoxCollider>().isTrigger = true;
 		Node(go.transform, "Up/ME").gameObject.SetActive(false);
 		Off(go.transform, "Up/Flag");
 		Node(go.transform, "FootStep", typeof(AudioSource)).gameObject.SetActive(false);
@@ -245,7 +250,7 @@ public static class Scene
 		Clips(cam, "FadeIn", "FadeOut", "MaskFadeIn", "MaskFadeOut");
 		Off(cam.transform, "Canvas/Lock");
 
-		Transform ui = UICamera();
+		Transform ui = UICamera(name);
 		new GameObject("PlayerPoint");
 		new GameObject("AndroidManager", typeof(AndroidManager));
 		new GameObject("AD_CPI_CDN", typeof(AD_CPI_CDN));
@@ -269,7 +274,6 @@ public static class Scene
 		("HUD/Joystick/Canvas/Hpbar/Shiled_Bar", new[] { typeof(Image) }),
 		("HUD/Joystick/Canvas/Image/Buff/Shadow", new[] { typeof(Image), typeof(CUITimerFillAmount) }),
 		("HUD/Joystick/Canvas/Quest_Tap", new[] { typeof(Animation) }),
-		("HUD/Canvas2/StageName", new[] { typeof(Text) }),
 		("HUD/Canvas2/Hpbar (1)/HP_Bar_Special", new[] { typeof(Image) }),
 		("HUD/Canvas2/Resource_tap/Toggle", new[] { typeof(Animation) }),
 		("HUD/Canvas2/Resource_tap/Complete", new[] { typeof(Animation) }),
@@ -330,7 +334,7 @@ public static class Scene
 		return ui.GetComponent<Camera>().WorldToScreenPoint(ui.transform.FindChild(uiPath).position);
 	}
 
-	static Transform UICamera() {
+	static Transform UICamera(string scene) {
 		GameObject go = new GameObject("UICamera", typeof(Camera), typeof(AudioSource));
 		Transform ui = go.transform;
 		ui.position = UiOrigin;
@@ -346,7 +350,9 @@ public static class Scene
 			}
 			t.gameObject.AddComponent<CGetDataFromTable>().prompt = l.prompt;
 		}
-		foreach (var b in UiButtons) {
+		if (scene.StartsWith("Chapter")) Node(ui, "HUD/Canvas2/StageName", typeof(Text));
+		// The joystick is in the scenes whose player controller looks it up.
+		if (scene.Equals("main2") || scene.StartsWith("Chapter") || scene.StartsWith("PVP")) foreach (var b in UiButtons) {
 			Transform t = Node(ui, "HUD/Joystick/Canvas/" + b.name, typeof(Image), typeof(BoxCollider));
 			t.position = ui.position + new Vector3(b.x, b.y, 10f);
 			t.localScale = new Vector3(1.5f, 1.5f, 1f);
@@ -371,6 +377,9 @@ public static class Scene
 		// The option popup's close buttons name it (else they would close the first animated parent).
 		foreach (string b in new[] { "Button_Close/Button", "Button_Next" })
 			ui.FindChild("PopUpUI/OptionPopup/Option/" + b).GetComponent<CCloseAnimation>().popup = ui.FindChild("PopUpUI/OptionPopup").gameObject;
+		// The back key's layers, on the popups whose names UIPopupLayer handles.
+		foreach (string p in new[] { "Public_Popup", "Info", "Map", "Shop", "Hospital" }) Node<UIPopupLayer>(ui, "PopUpUI/" + p);
+		Node<UIPopupLayer>(ui, "PopUpUI/OptionPopup").close = ui.FindChild("PopUpUI/OptionPopup/Option/Button_Close/Button").GetComponent<CCloseAnimation>();
 
 		CUIController c = go.AddComponent<CUIController>();
 		c.hpbar = ui.FindChild("HUD/Joystick/Canvas/Hpbar/HP_Bar").GetComponent<Image>();

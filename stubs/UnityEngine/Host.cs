@@ -13,6 +13,9 @@ namespace UnityEngine
 		/// <summary>Called with the scene name each time a scene is loaded, to build its objects. Awake and
 		/// OnEnable of what it builds run after it returns, as in a scene load. Kept by Reset.</summary>
 		public static Action<string> SceneBuilder;
+		/// <summary>The Script Execution Order setting: an order number by script type, lower first, 0 by
+		/// default; scripts with equal numbers run in the order their objects were made. Kept by Reset.</summary>
+		public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 		/// <summary>Errors and exceptions logged through Debug since the last Reset.</summary>
 		public static readonly List<string> Errors = new List<string>();
 		/// <summary>Set by Application.Quit.</summary>

@@ -120,9 +120,7 @@ public class ResultTests
 		qi.sprite = Scene.Node<SpriteRenderer>(item.transform, "Sprite");
 		Host.Frame();
 		Assert.Equal("object0000", PD.questIndex);
-		GameObject body = new GameObject("PlayerTrigger", typeof(BoxCollider));
-		body.tag = "PlayerTrigger";
-		item.SendMessage("OnTriggerStay", body.GetComponent<Collider>());
+		item.SendMessage("OnTriggerStay", Player.transform.FindChild("Trigger").GetComponent<Collider>());
 		Host.Frame();
 		Assert.Equal(1, PD.finishquests.Count(q => q == "object0000"));
 		Assert.Equal(PD.finishquests.Count, PD.timerecord.Count);

@@ -82,12 +82,6 @@ public class UiTests
 		return a;
 	}
 
-	static UIPopupLayer Layer(GameObject popup, CCloseAnimation close) {
-		UIPopupLayer l = popup.AddComponent<UIPopupLayer>();
-		l.close = close;
-		return l;
-	}
-
 	static void Back() { Host.KeyDown(KeyCode.Escape); Host.Frame(); }
 
 	[Fact]
@@ -95,21 +89,15 @@ public class UiTests
 	{
 		Play.Start("Chapter0 Stage 1_0");
 		GameObject option = Ui("PopUpUI/OptionPopup"), pub = Ui("PopUpUI/Public_Popup");
-		Clips(option, "Start", "Out");
-		CCloseAnimation next = Ui("PopUpUI/OptionPopup/Option/Button_Next").GetComponent<CCloseAnimation>();
-		next.popup = option;
-		Layer(option, next);
-		Layer(pub, null);
+		// The option button opens its popup and pauses the stage.
 		option.SetActive(true);
 		CPlayerData.Instance.ispause = true;
 		Host.Frame();
 
 		Back();
-		Assert.True(option.GetComponent<Animation>()["Out"].enabled);
+		Assert.False(option.activeSelf);
 		Assert.False(pub.activeSelf);
 		Assert.False(CPlayerData.Instance.ispause);
-		Host.Frames(52);
-		Assert.False(option.activeSelf);
 
 		Back();
 		Assert.True(pub.activeSelf);
@@ -122,19 +110,25 @@ public class UiTests
 		CPublicPopup.Instance.accept();
 		Host.Frames(3);
 		Assert.Equal(0, Application.loadedLevel);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
-	public void BackKeyInTheFirstSceneAsksToQuit()
+	public void BackKeyInTheFirstSceneAsksToQuitAndAgainClosesThePrompt()
 	{
 		Play.Start();
 		Back();
 		GameObject pub = Ui("PopUpUI/Public_Popup");
 		Assert.True(pub.activeInHierarchy);
 		Assert.False(Ui("PopUpUI/OptionPopup").activeSelf);
-		Assert.Empty(Host.Errors);
+		Back();
+		Host.Frames(52);
+		Assert.False(pub.activeInHierarchy);
+		Assert.False(Host.QuitRequested);
+		Back();
 		CPublicPopup.Instance.accept();
 		Assert.True(Host.QuitRequested);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

@@ -23,7 +23,7 @@ public class WorldTests
 		return c;
 	}
 
-	static Collider PlayerTrigger { get { return Col(player, "Trigger", "PlayerTrigger"); } }
+	static Collider PlayerTrigger { get { return player.FindChild("Trigger").GetComponent<Collider>(); } }
 	static Collider PlayerBody { get { return player.GetComponent<Collider>(); } }
 
 	static void Send(Component to, string msg, Collider c) { to.gameObject.SendMessage(msg, c); }
@@ -502,8 +502,9 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void SkillBulletBreaksABoxThatClearsItsQuest() {
+	public void SkillBulletHurtsAMobAndBreaksABoxThatClearsItsQuest() {
 		Stage();
+		CSimpleMob mob = Mob("Slime", 4f);
 		GameObject box = new GameObject("Box");
 		box.tag = "MapObject";
 		box.AddComponent<BoxCollider>();
@@ -516,6 +517,9 @@ public class WorldTests
 		GameObject shot = UnityEngine.Object.Instantiate(pc.weaponecollision.skillbullet[0]);
 		shot.SetActive(true);
 		CPlayerSkillBullet bullet = shot.GetComponent<CPlayerSkillBullet>();
+		Send(bullet, "OnTriggerStay", mob.transform.FindChild("Body/Coll").GetComponent<Collider>());
+		Assert.True(mob.getHitPoint() < mob.maxhitpoint);
+		Assert.Empty(Host.Errors);
 		Send(bullet, "OnTriggerStay", box.GetComponent<Collider>());
 		Assert.Equal("", CPlayerData.Instance.questIndex);
 		Assert.True(box.GetComponent<Animation>()["Item01 02"].enabled);
