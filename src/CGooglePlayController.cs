@@ -38,10 +38,6 @@ public class CGooglePlayController : MonoBehaviour {
 		if(_instance == this) {
 			_instance = null;
 		}
-		if(banner != null) {
-			banner.Destroy();
-			banner = null;
-		}
 	}
 
 	public void Init() {
@@ -50,7 +46,6 @@ public class CGooglePlayController : MonoBehaviour {
 		}
 		PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().EnableSavedGames().Build();
 		PlayGamesPlatform.InitializeInstance(config);
-		PlayGamesPlatform.DebugLogEnabled = true;
 		PlayGamesPlatform.Activate();
 		PlayGamesPlatform.Instance.Authenticate((bool success) => {
 			Debug.Log("CGooglePlayController: sign-in " + (success ? "ok" : "failed"));
@@ -168,20 +163,12 @@ public class CGooglePlayController : MonoBehaviour {
 	/// The score is the lap time in milliseconds.
 	/// </summary>
 	public void posLeaderBoardT(long score, string leaderboardId) {
-		if(string.IsNullOrEmpty(leaderboardId)) {
-			Debug.Log("CGooglePlayController: no leaderboard for this stage");
-			return;
-		}
 		PlayGamesPlatform.Instance.ReportScore(score, leaderboardId, (bool success) => {
 			Debug.Log("CGooglePlayController: score " + score + " to " + leaderboardId + (success ? " posted" : " not posted"));
 		});
 	}
 
 	public void unLockAchievement(string id) {
-		if(string.IsNullOrEmpty(id)) {
-			Debug.Log("CGooglePlayController: no achievement id");
-			return;
-		}
 		PlayGamesPlatform.Instance.ReportProgress(id, 100.0, (bool success) => {
 			Debug.Log("CGooglePlayController: achievement " + id + (success ? " unlocked" : " not unlocked"));
 		});

@@ -10,7 +10,6 @@ using UnityEngine;
 public class CNetWork : MonoBehaviour {
 	public string host = "127.0.0.1";
 	public int port = 9009;
-	public int timeoutms = 1000;
 
 	TcpClient client;
 	StreamWriter writer;
@@ -44,10 +43,6 @@ public class CNetWork : MonoBehaviour {
 		close();
 	}
 
-	void OnApplicationQuit() {
-		close();
-	}
-
 	public void Init() {
 		if(connected) {
 			return;
@@ -55,9 +50,7 @@ public class CNetWork : MonoBehaviour {
 		close();
 		TcpClient c = new TcpClient();
 		try {
-			if(!c.ConnectAsync(host, port).Wait(timeoutms)) {
-				throw new TimeoutException();
-			}
+			c.Connect(host, port);
 			client = c;
 			client.NoDelay = true;
 			writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false));
@@ -75,14 +68,8 @@ public class CNetWork : MonoBehaviour {
 			Debug.Log("CNetWork: not connected, dropped: " + line);
 			return;
 		}
-		try {
-			writer.WriteLine(line);
-			writer.Flush();
-		}
-		catch(Exception e) {
-			Debug.Log("CNetWork: send failed, dropped: " + line + " (" + e.Message + ")");
-			close();
-		}
+		writer.WriteLine(line);
+		writer.Flush();
 	}
 
 	void close() {

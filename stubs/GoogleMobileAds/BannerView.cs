@@ -39,7 +39,6 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) { isShown = true; }
 		public void Show() { isShown = true; }
 		public void Hide() { isShown = false; }
-		public void Destroy() { isShown = false; banners.Remove(this); }
 
 		/// <summary>Stand-in only: whether any banner is on screen.</summary>
 		public static bool anyShown {

@@ -35,7 +35,6 @@ namespace GooglePlayGames
 		/// <summary>Stand-in only: how often each built-in UI was asked for.</summary>
 		public int leaderboardUIShown, achievementsUIShown;
 
-		public static bool DebugLogEnabled;
 
 		public static PlayGamesPlatform Instance {
 			get {
