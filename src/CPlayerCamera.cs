@@ -212,7 +212,7 @@ public class CPlayerCamera : MonoBehaviour {
 	#region Character Camera Relate
 	// By state fix X and Y regardles of the player moving
 	public void setFix(bool b){
-		isfixedcamera = b;
+		fixX = fixY = b;
 	}
 	public void setFixY(bool b){
 		isFixY = b;
@@ -224,7 +224,7 @@ public class CPlayerCamera : MonoBehaviour {
 	}
 	// used in transition
 	public void setFix(bool b, float x, float y){
-		isfixedcamera = b;
+		fixX = fixY = b;
 		transform.position = new Vector3(x,y,transform.position.z);
 	}
 	public void setFixX(bool b, float x){

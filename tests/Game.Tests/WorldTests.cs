@@ -635,7 +635,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void CameraFixZoneLocksTheCameraXAndReleasesItOnExit() {
+	public void CameraFixZonesLockTheCameraAndReleaseItOnExit() {
 		Stage();
 		CCameraFixZone zone = new GameObject("FixZone").AddComponent<CCameraFixZone>();
 		zone.isfixx = zone.isfixy = true;
@@ -648,6 +648,18 @@ public class WorldTests
 		Send(zone, "OnTriggerExit", PlayerTrigger);
 		Host.Frames(15);
 		Assert.Equal(4f, Cam.position.x, 3);
+		// A zone with isfixy off holds both axes at the zone.
+		CCameraFixZone both = new GameObject("FixZone").AddComponent<CCameraFixZone>();
+		both.transform.position = new Vector3(20, 4, 0);
+		Host.Frame();
+		Send(both, "OnTriggerStay", PlayerTrigger);
+		player.position = new Vector3(24, 0, 0);
+		Host.Frames(10);
+		Assert.Equal(20f, Cam.position.x, 3);
+		Assert.Equal(4f, Cam.position.y, 3);
+		Send(both, "OnTriggerExit", PlayerTrigger);
+		Host.Frames(15);
+		Assert.Equal(24f, Cam.position.x, 3);
 	}
 
 	// ---------------------------------------------------------------- bosses
