@@ -63,8 +63,8 @@ public class CSpikeBall : InterfaceNonePlayer
     override public void hit(int i, float x, float s, float r)
     {
         Vector3 tmp = Vector3.zero;
-        tmp.x = x;
-        // Deflection keeps only the x component, so the ball returns horizontally.
+        tmp.x = transform.position.x > x ? 1 : -1;
+        // The struck ball flies horizontally, away from the hitter.
         direction = tmp;
         movespeed *= 2;
         // returndamage becomes non-zero only after a hit, and only then can the ball damage a

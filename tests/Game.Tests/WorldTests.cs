@@ -936,7 +936,7 @@ public class WorldTests
 		golem.end = Off(new GameObject("End")).AddComponent<CNextScene>();
 		golem.end.scenename = "Chapter0 Stage 1_1";
 		GameObject.Find("UICamera").transform.FindChild("PopUpUI/Result").gameObject.SetActive(true);
-		player.position = new Vector3(1, 0, 0);
+		player.position = new Vector3(2, 0, 0);
 		g.SetActive(true);
 		for (int k = 1; k <= 2; k++) {
 			Host.Frames(6);
@@ -946,7 +946,8 @@ public class WorldTests
 			Swing(thrown.transform.FindChild("Body").GetComponent<Collider>());
 			Host.Frame();
 			Assert.Equal(20, thrown.returndamage);
-			Assert.True(thrown.GetComponent<Rigidbody>().velocity.x > 0);
+			// Struck, it flies away from the hero at twice its speed.
+			Assert.Equal(6f, thrown.GetComponent<Rigidbody>().velocity.x, 3);
 			Send(thrown, "OnTriggerStay", gcoll);
 			Host.Frame();
 			Assert.True(thrown == null);
