@@ -23,6 +23,19 @@ public class CPlayer_Training : MonoBehaviour {
 		if (wapone == null) {
 			wapone = GetComponentInChildren<CCheckWeapontoMob>(true);
 		}
+		string[] mobs = CGameSystemManager.Instance.getMobTrainning(CPlayerData.Instance.trainningcount);
+		int[] hp = CGameSystemManager.Instance.getMobTrainningHp(CPlayerData.Instance.trainningcount);
+		int[] atk = CGameSystemManager.Instance.getMobTrainningAtk(CPlayerData.Instance.trainningcount);
+		int[] gold = CGameSystemManager.Instance.getMobTrainningGold(CPlayerData.Instance.trainningcount);
+		foreach (CMob_Training mob in FindObjectsOfType<CMob_Training>()) {
+			for (int i = 0; i < mobs.Length; i++) {
+				if (mob.name.Equals(mobs[i])) {
+					mob.maxhitpoint = hp[i];
+					mob.atk = atk[i];
+					mob.igold = gold[i];
+				}
+			}
+		}
 		play("Run");
 	}
 

@@ -78,15 +78,21 @@ public class TrainingTests
 		Dummy.SendMessage("OnTriggerStay", Trigger);
 		Host.Frames(2);
 		int hp = CPlayerData.Instance.playerHitPoint;
+		// The room's table row, not the scene's values, sets the dummy: 100 hit points, 5 attack, 50 gold.
 		Player.SendMessage("OnTriggerEnter", Dummy.GetComponent<Collider>());
-		Assert.Equal(hp - 7, CPlayerData.Instance.playerHitPoint);
+		Assert.Equal(hp - 5, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(0f, Player.GetComponent<Rigidbody>().velocity.x);
 
 		CCheckWeapontoMob weapon = Player.GetComponent<CPlayer_Training>().wapone;
 		Assert.True(weapon.gameObject.activeSelf);
 		weapon.atk = 30;
-		weapon.SendMessage("OnTriggerStay", Dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
-		Assert.Equal(20, Dummy.state);
+		CMob_Training dummy = Dummy;
+		int swings = 0;
+		for (; swings < 10 && dummy.state != 20; swings++) {
+			weapon.SendMessage("OnTriggerStay", dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
+			if (dummy.state != 20) Host.Frames(51);
+		}
+		Assert.Equal(4, swings);
 		int strength = CPrefabManager.Instance.GetUserData("sw_0001").strength;
 		Host.Frames(60);
 		Assert.Equal(strength + 1, CPrefabManager.Instance.GetUserData("sw_0001").strength);
@@ -96,8 +102,8 @@ public class TrainingTests
 		Play.Press("HUD/Training/Home");
 		Host.Frames(2);
 		Assert.Equal("main2", SceneManager.GetActiveScene().name);
-		Assert.Equal(600, CPlayerData.Instance.gold);
-		Assert.Contains("\"iGold\":600", Play.Saved);
+		Assert.Equal(150, CPlayerData.Instance.gold);
+		Assert.Contains("\"iGold\":150", Play.Saved);
 		NoErrors();
 	}
 
@@ -126,7 +132,7 @@ public class TrainingTests
 		Dummy.transform.FindChild("Stop").SendMessage("OnTriggerStay", Trigger);
 		Host.Frames(2);
 		CCheckWeapontoMob weapon = Player.GetComponent<CPlayer_Training>().wapone;
-		weapon.atk = 30;
+		weapon.atk = 300;
 		weapon.SendMessage("OnTriggerStay", Dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
 		Host.Frames(60);
 		Assert.Equal(to, w.strength);
