@@ -894,8 +894,8 @@ public class CGameSystemManager : MonoBehaviour {
 	/// <summary>
 	/// When focus is lost during a started online match, the match counts as a loss. The player is
 	/// sent back to JoinRoom and the file is saved. The nextlevelprogress null check stops a second
-	/// focus loss from loading the scene twice. While Connected or Disconnected the method returns
-	/// before pausing.
+	/// focus loss from loading the scene twice. While Connected the method returns before pausing;
+	/// while Disconnected it returns only after a forfeited match.
 	/// </summary>
 	private void OnApplicationFocus(bool focusStatus)
 	{
@@ -925,8 +925,8 @@ public class CGameSystemManager : MonoBehaviour {
 					GameObject.Find("UICamera").transform.FindChild("NextSeneLoading").gameObject.SetActive(true);
 					CPlayerData.Instance.nextlevelprogress.allowSceneActivation = true;
 					writePlayerData();
+					return;
 				}
-				return;
 			}
 			// Pausing runs only when timeScale is above zero. The earlier ispause is kept in
 			// systempause so that regaining focus restores it instead of forcing it off.

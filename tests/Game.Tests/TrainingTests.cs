@@ -139,9 +139,22 @@ public class TrainingTests
 	}
 
 	[Fact]
-	public void QuittingMidStageDropsTheQuestInProgress()
+	public void LeavingTheAppMidStagePausesItAndQuittingDropsTheQuestInProgress()
 	{
 		Play.Start("Chapter0 Stage 1_0");
+		// Leaving the app for a while pauses the stage and its lap clock; coming back resumes them.
+		Host.Focus(false);
+		long lap = CPlayerData.Instance.laptime;
+		Host.Frames(5);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(CPlayerData.Instance.ispause);
+		Assert.Equal(lap, CPlayerData.Instance.laptime);
+		Assert.Contains("LogEvent(Stage Focus Out, Chapter0 Stage 1_0, dummy, 3)", CGameSystemManager.Instance.googleAnalytics.logged);
+		Host.Focus(true);
+		Host.Frames(5);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(CPlayerData.Instance.ispause);
+		Assert.Equal(lap + 100, CPlayerData.Instance.laptime);
 		CPlayerData.Instance.finishquests.Add("q_test");
 		CPlayerData.Instance.timerecord.Add(1234);
 		CPlayerData.Instance.prevquest = "q_test";
