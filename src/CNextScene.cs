@@ -169,6 +169,7 @@ public class CNextScene : MonoBehaviour {
 					{
 						result = GameObject.Find("UICamera/PopUpUI/Result_T");
 					}
+				}
 
 					//보통 모드에 따라 클리어 시점 기록
 					if(CPlayerData.Instance.gamelevel == 0)
@@ -196,7 +197,6 @@ public class CNextScene : MonoBehaviour {
 						string noamlindex = split3[1] + "_" +  split2[1];
 						CPlayerData.Instance.hard.Add(noamlindex);
 					}
-				}
 
 				CGameSystemManager.Instance.writePlayerData();
 

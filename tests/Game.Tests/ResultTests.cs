@@ -51,13 +51,16 @@ public class ResultTests
 	[Fact]
 	public void TheStageExitRecordsProgressSavesAndOpensTheResult() {
 		Begin("Chapter0 Stage 1_0");
+		Assert.True(PD.gamelevel == 0 && PD.clearchapter == 0 && PD.clearstage == 0);
 		Transform r = Result();
-		GameObject exit = Exit("Chapter1 Stage 1_0");
+		GameObject exit = Exit("Chapter1 Stage 2_0");
 		Counting(r);
 		System.IO.File.Delete(Scene.DocumentsPath("Playerdata.dat"));
 		exit.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
 		Assert.True(r.gameObject.activeInHierarchy);
-		Assert.Equal("Chapter1 Stage 1_0", CGameSystemManager.Instance.nextscene);
+		Assert.Equal("Chapter1 Stage 2_0", CGameSystemManager.Instance.nextscene);
+		Assert.Equal(1, PD.clearstage);
+		Assert.Contains("\"iClearStage\":1", Play.Saved);
 		Assert.True(PD.ispause);
 		Assert.Equal("Chapter0 Stage 1_0", PD.prevscene);
 		Assert.Equal(new Vector3(3f, 1f, 0f), PD.prevpos);
