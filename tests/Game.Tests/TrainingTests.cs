@@ -76,15 +76,21 @@ public class TrainingTests
 		Dummy.SendMessage("OnTriggerStay", Trigger);
 		Host.Frames(2);
 		int hp = CPlayerData.Instance.playerHitPoint;
+		// The room's table row, not the scene's values, sets the dummy: 100 hit points, 5 attack, 50 gold.
 		Player.SendMessage("OnTriggerEnter", Dummy.GetComponent<Collider>());
-		Assert.Equal(hp - 7, CPlayerData.Instance.playerHitPoint);
+		Assert.Equal(hp - 5, CPlayerData.Instance.playerHitPoint);
 		Assert.Equal(0f, Player.GetComponent<Rigidbody>().velocity.x);
 
 		CCheckWeapontoMob weapon = Player.GetComponent<CPlayer_Training>().wapone;
 		Assert.True(weapon.gameObject.activeSelf);
 		weapon.atk = 30;
-		weapon.SendMessage("OnTriggerStay", Dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
-		Assert.Equal(20, Dummy.state);
+		CMob_Training dummy = Dummy;
+		int swings = 0;
+		for (; swings < 10 && dummy.state != 20; swings++) {
+			weapon.SendMessage("OnTriggerStay", dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
+			if (dummy.state != 20) Host.Frames(51);
+		}
+		Assert.Equal(4, swings);
 		int strength = CPrefabManager.Instance.GetUserData("sw_0001").strength;
 		Host.Frames(60);
 		Assert.Equal(strength + 1, CPrefabManager.Instance.GetUserData("sw_0001").strength);
@@ -94,8 +100,8 @@ public class TrainingTests
 		Play.Press("HUD/Training/Home");
 		Host.Frames(2);
 		Assert.Equal("main2", SceneManager.GetActiveScene().name);
-		Assert.Equal(600, CPlayerData.Instance.gold);
-		Assert.Contains("\"iGold\":600", Play.Saved);
+		Assert.Equal(150, CPlayerData.Instance.gold);
+		Assert.Contains("\"iGold\":150", Play.Saved);
 		NoErrors();
 	}
 
@@ -124,16 +130,29 @@ public class TrainingTests
 		Dummy.transform.FindChild("Stop").SendMessage("OnTriggerStay", Trigger);
 		Host.Frames(2);
 		CCheckWeapontoMob weapon = Player.GetComponent<CPlayer_Training>().wapone;
-		weapon.atk = 30;
+		weapon.atk = 300;
 		weapon.SendMessage("OnTriggerStay", Dummy.transform.FindChild("Body/Coll").GetComponent<Collider>());
 		Host.Frames(60);
 		Assert.Equal(to, w.strength);
 	}
 
 	[Fact]
-	public void QuittingMidStageDropsTheQuestInProgress()
+	public void LeavingTheAppMidStagePausesItAndQuittingDropsTheQuestInProgress()
 	{
 		Play.Start("Chapter0 Stage 1_0");
+		// Leaving the app for a while pauses the stage and its lap clock; coming back resumes them.
+		Host.Focus(false);
+		long lap = CPlayerData.Instance.laptime;
+		Host.Frames(5);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(CPlayerData.Instance.ispause);
+		Assert.Equal(lap, CPlayerData.Instance.laptime);
+		Assert.Contains("LogEvent(Stage Focus Out, Chapter0 Stage 1_0, dummy, 3)", CGameSystemManager.Instance.googleAnalytics.logged);
+		Host.Focus(true);
+		Host.Frames(5);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(CPlayerData.Instance.ispause);
+		Assert.Equal(lap + 100, CPlayerData.Instance.laptime);
 		CPlayerData.Instance.finishquests.Add("q_test");
 		CPlayerData.Instance.timerecord.Add(1234);
 		CPlayerData.Instance.prevquest = "q_test";

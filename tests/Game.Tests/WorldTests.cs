@@ -639,7 +639,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void CameraFixZoneLocksTheCameraXAndReleasesItOnExit() {
+	public void CameraFixZonesLockTheCameraAndReleaseItOnExit() {
 		Stage();
 		CCameraFixZone zone = new GameObject("FixZone").AddComponent<CCameraFixZone>();
 		zone.isfixx = zone.isfixy = true;
@@ -652,6 +652,18 @@ public class WorldTests
 		Send(zone, "OnTriggerExit", PlayerTrigger);
 		Host.Frames(15);
 		Assert.Equal(4f, Cam.position.x, 3);
+		// A zone with isfixy off holds both axes at the zone.
+		CCameraFixZone both = new GameObject("FixZone").AddComponent<CCameraFixZone>();
+		both.transform.position = new Vector3(20, 4, 0);
+		Host.Frame();
+		Send(both, "OnTriggerStay", PlayerTrigger);
+		player.position = new Vector3(24, 0, 0);
+		Host.Frames(10);
+		Assert.Equal(20f, Cam.position.x, 3);
+		Assert.Equal(4f, Cam.position.y, 3);
+		Send(both, "OnTriggerExit", PlayerTrigger);
+		Host.Frames(15);
+		Assert.Equal(24f, Cam.position.x, 3);
 	}
 
 	// ---------------------------------------------------------------- bosses
@@ -925,7 +937,7 @@ public class WorldTests
 		Collider gcoll = Col(g.transform, "GColl", "Enemy", false);
 		golem.end = Off(new GameObject("End")).AddComponent<CNextScene>();
 		golem.end.scenename = "Chapter0 Stage 1_1";
-		player.position = new Vector3(1, 0, 0);
+		player.position = new Vector3(2, 0, 0);
 		g.SetActive(true);
 		for (int k = 1; k <= 2; k++) {
 			Host.Frames(6);
@@ -935,7 +947,8 @@ public class WorldTests
 			Swing(thrown.transform.FindChild("Body").GetComponent<Collider>());
 			Host.Frame();
 			Assert.Equal(20, thrown.returndamage);
-			Assert.True(thrown.GetComponent<Rigidbody>().velocity.x > 0);
+			// Struck, it flies away from the hero at twice its speed.
+			Assert.Equal(6f, thrown.GetComponent<Rigidbody>().velocity.x, 3);
 			Send(thrown, "OnTriggerStay", gcoll);
 			Host.Frame();
 			Assert.True(thrown == null);
