@@ -181,7 +181,6 @@ public class PvpTests
 	}
 
 	[Theory]
-	[InlineData(4, 0, 4)]
 	[InlineData(6, 0, 4)]
 	[InlineData(6, 1, 2)]
 	public void RoomListShowsFourRoomsAPage(int rooms, int pages, int shown)

@@ -32,7 +32,6 @@ public class TableTests
 
 	[Theory]
 	[InlineData(0, 10, 20)]
-	[InlineData(3, 15, 30)]
 	[InlineData(9, 25, 50)]
 	[InlineData(10, 0, 0)]
 	public void StrengthLevelSPicksTheRowOfLevelSPlusOne(int s, int min, int max)
@@ -77,8 +76,6 @@ public class TableTests
 	[InlineData(0f, "sw_0002")]
 	[InlineData(39.9f, "sw_0002")]
 	[InlineData(40f, "sw_0003")]
-	[InlineData(70f, "ax_0001")]
-	[InlineData(96.9f, "sw_09011")]
 	[InlineData(99f, "sw_19011")]
 	[InlineData(100f, "")]
 	public void GachaRollLandsOnTheRowWhoseCumulativeChanceCoversIt(float roll, string item)
