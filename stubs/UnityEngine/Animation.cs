@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 		public WrapMode wrapMode = WrapMode.Default;
-		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 	}
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
-		public static bool isEditor { get { return true; } }
 		public static bool runInBackground { get; set; }
 
 		static string Root() {

@@ -4,11 +4,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		float m_Aspect = -1f;
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
@@ -24,9 +21,6 @@ namespace UnityEngine
 			get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
 			set { m_Aspect = value; }
 		}
-		public void ResetAspect() { m_Aspect = -1f; }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public Vector3 WorldToViewportPoint(Vector3 position) {
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
@@ -51,10 +45,6 @@ namespace UnityEngine
 			return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
 		}
 
-		public Vector3 ViewportToScreenPoint(Vector3 position) {
-			return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-		}
-
 		public Ray ScreenPointToRay(Vector3 position) {
 			Vector3 v = ScreenToViewportPoint(position);
 			v.z = nearClipPlane;
@@ -66,7 +56,6 @@ namespace UnityEngine
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static bool fullScreen;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
 }

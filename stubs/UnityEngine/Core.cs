@@ -8,8 +8,6 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int nextId;
-		internal int id = ++nextId;
 		internal bool destroyed;
 		string _name = "";
 
@@ -28,15 +26,10 @@ namespace UnityEngine
 		public override bool Equals(object o) { return base.Equals(o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public int GetInstanceID() { return id; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, null, null, parent); }
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation, null); }
 		public static void Destroy(Object o) { Loop.Destroy(o, 0f); }
-		public static void Destroy(Object o, float t) { Loop.Destroy(o, t); }
 		public static void DestroyImmediate(Object o) { Loop.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) {
 			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -73,24 +66,14 @@ namespace UnityEngine
 		internal virtual void EngineMessage(string message) { }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public bool CompareTag(string tag) { return go.CompareTag(tag); }
 		public void SendMessage(string method) { go.SendMessage(method); }
 		public void SendMessage(string method, object value) { go.SendMessage(method, value); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
-		public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
-		public void BroadcastMessage(string method) { go.BroadcastMessage(method); }
-		public void BroadcastMessage(string method, object value) { go.BroadcastMessage(method, value); }
-		public void SendMessageUpwards(string method) {
-			for (Transform t = transform; t != null; t = t._parent) Messages.SendTo(t.go, method, null, false, false);
-		}
 	}
 
 	public enum Space { World, Self }
@@ -108,7 +91,6 @@ namespace UnityEngine
 				if (value) Loop.Activate(this); else Loop.Deactivate(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledState && !destroyed; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -116,15 +98,9 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return Coroutines.Start(this, methodName, null, false); }
 		public Coroutine StartCoroutine(string methodName, object value) { return Coroutines.Start(this, methodName, value, true); }
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.method == methodName); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 		public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Invokes.Cancel(this, null); }
-		public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-		public bool IsInvoking(string methodName) { return Invokes.Has(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -132,7 +108,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
@@ -151,16 +126,7 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type t) {
-			ScriptableObject o = (ScriptableObject)Activator.CreateInstance(t, true);
-			Messages.Call(o, "Awake");
-			Messages.Call(o, "OnEnable");
-			return o;
-		}
-	}
+	public class ScriptableObject : Object { }
 
 	public sealed class GameObject : Object
 	{
@@ -170,7 +136,6 @@ namespace UnityEngine
 		internal bool _activeSelf = true, keep, prefab;
 		string _tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			_transform = new Transform();
@@ -227,10 +192,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (t.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type) {
-			foreach (Component c in components) if (c.GetType().Name == type || c.GetType().FullName == type) return c;
-			return null;
-		}
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) {
 			foreach (GameObject g in Walk(includeInactive)) {
@@ -282,13 +243,6 @@ namespace UnityEngine
 			if (!Messages.SendTo(this, method, value, hasValue, false) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void BroadcastMessage(string method) { Broadcast(method, null, false); }
-		public void BroadcastMessage(string method, object value) { Broadcast(method, value, true); }
-		void Broadcast(string method, object value, bool hasValue) {
-			bool any = false;
-			foreach (GameObject g in new List<GameObject>(Walk(false))) any |= Messages.SendTo(g, method, value, hasValue, false);
-			if (!any) Debug.LogError("BroadcastMessage " + method + " has no receiver!");
-		}
 
 		public static GameObject Find(string name) {
 			if (string.IsNullOrEmpty(name)) return null;
@@ -306,16 +260,6 @@ namespace UnityEngine
 				if (t != null) return t.go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) {
-			foreach (GameObject g in all) if (g._tag == tag && g.activeInHierarchy) return g;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject g in all) if (g._tag == tag && g.activeInHierarchy) r.Add(g);
-			return r.ToArray();
 		}
 	}
 
@@ -365,9 +309,6 @@ namespace UnityEngine
 		}
 		bool ParentUnrotated() { return _parent == null || _parent.rotation == Quaternion.identity; }
 		public Vector3 lossyScale { get { return _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
@@ -403,8 +344,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers) { localRotation = lr * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers, Space relativeTo) {
@@ -426,15 +365,12 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(lr) * (p - lp);
 			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index) {
 			if (_parent == null) return;
 			_parent.children.Remove(this);
 			_parent.children.Insert(Math.Max(0, Math.Min(index, _parent.children.Count)), this);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 			Console.WriteLine("Exception: " + exception);
 			Host.Errors.Add(exception.GetType().Name + ": " + exception.Message);
 		}
-		public static void Break() { Console.WriteLine("Debug.Break"); }
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}

@@ -44,16 +44,6 @@ namespace UnityEngine
 			QuitRequested = false;
 		}
 
-		/// <summary>Registers go as the prefab Resources.Load finds at path. A prefab is out of the scene:
-		/// no messages, not found by Find/FindObjectOfType. Register it before adding components, or
-		/// build it under Prefab(path), so that its scripts do not wake up.</summary>
-		public static void Prefab(string path, GameObject go) {
-			bool was = go.activeInHierarchy;
-			if (go.transform._parent != null) go.transform.SetParent(null, false);
-			go.prefab = true;
-			if (was) Loop.HierarchyActiveChanged(go, false);
-			Resources.prefabs[path] = go;
-		}
 		/// <summary>A new empty prefab, named after the last part of path, registered at path.</summary>
 		public static GameObject Prefab(string path) {
 			bool was = Loop.deferring;
@@ -72,8 +62,5 @@ namespace UnityEngine
 		public static void MouseUp(Vector3 screenPos) { Input.mousePosition = screenPos; Input.held[0] = false; Input.up[0] = true; }
 		public static void MouseHold(Vector3 screenPos, bool held) { Input.mousePosition = screenPos; Input.held[0] = held; }
 		public static void KeyDown(KeyCode key) { Input.keysDown.Add(key); }
-		/// <summary>The touches of the next frame. After it, Began ones become Stationary and Ended or
-		/// Canceled ones are gone.</summary>
-		public static void Touches(params Touch[] touches) { Input.current = (Touch[])touches.Clone(); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input. The host sets the mouse, keys and touches (UnityEngine.Host);
+// Stand-in for the Unity engine: Input. The host sets the mouse and keys (UnityEngine.Host);
 // the Down/Up states last for the one frame after they were set.
 using System.Collections.Generic;
 

@@ -243,7 +243,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.Dead(mb) ? "null" : mb.name) + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = mb, root = routine, method = method };
+			Coroutine co = new Coroutine { owner = mb, method = method };
 			co.stack.Push(routine);
 			list.Add(co);
 			Step(co);
@@ -326,7 +326,6 @@ namespace UnityEngine
 			list.Add(new Entry { mb = mb, name = name, time = Time.now + time, repeat = repeat });
 		}
 		internal static void Cancel(MonoBehaviour mb, string name) { list.RemoveAll(e => e.mb == (object)mb && (name == null || e.name == name)); }
-		internal static bool Has(MonoBehaviour mb, string name) { return list.Exists(e => e.mb == (object)mb && e.name == name); }
 		internal static void Clear() { list.Clear(); }
 
 		internal static void Run() {

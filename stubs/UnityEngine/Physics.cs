@@ -13,17 +13,14 @@ namespace UnityEngine
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-		public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction); }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
@@ -34,17 +31,13 @@ namespace UnityEngine
 		public static bool queriesHitTriggers = true;
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance); }
 
 		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 
 		/// <summary>Every active, enabled BoxCollider whose world box the ray enters within maxDistance, nearest first.
 		/// Rotation is ignored; a ray that starts inside a box does not hit it (as in Unity).</summary>
@@ -59,7 +52,6 @@ namespace UnityEngine
 				Bounds b = box.bounds;
 				Vector3 min = b.min, max = b.max;
 				float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-				int axis = -1;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++) {
 					if (d[i] == 0f) {
@@ -68,14 +60,12 @@ namespace UnityEngine
 					}
 					float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
 					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-					if (t1 > tmin) { tmin = t1; axis = i; }
+					if (t1 > tmin) tmin = t1;
 					if (t2 < tmax) tmax = t2;
 					if (tmin > tmax) miss = true;
 				}
 				if (miss || tmin < 0f || tmin > maxDistance) continue;
-				Vector3 n = Vector3.zero;
-				if (axis >= 0) n[axis] = d[axis] > 0f ? -1f : 1f;
-				hits.Add(new RaycastHit { point = ray.GetPoint(tmin), normal = n, distance = tmin, collider = box });
+				hits.Add(new RaycastHit { point = ray.GetPoint(tmin), distance = tmin, collider = box });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
@@ -87,10 +77,6 @@ namespace UnityEngine
 		static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		/// <summary>User layers (8 to 31) by name; set by the host as the project's tag manager would.</summary>
 		public static readonly Dictionary<string, int> userLayers = new Dictionary<string, int>();
-		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask m) { return m.m_Mask; }
-		public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
 		public static int NameToLayer(string layerName) {
 			if (string.IsNullOrEmpty(layerName)) return -1;
 			int i = Array.IndexOf(builtin, layerName);
@@ -98,18 +84,12 @@ namespace UnityEngine
 			int l;
 			return userLayers.TryGetValue(layerName, out l) ? l : -1;
 		}
-		public static string LayerToName(int layer) {
-			if (layer >= 0 && layer < builtin.Length) return builtin[layer];
-			foreach (var kv in userLayers) if (kv.Value == layer) return kv.Key;
-			return "";
-		}
 	}
 
 	public struct Bounds
 	{
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 	}
@@ -118,7 +98,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -135,23 +114,14 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-	}
+	public class CapsuleCollider : Collider { }
 
 	public class Collision
 	{
-		public Collision(Collider collider) : this(collider, Vector3.zero) { }
-		public Collision(Collider collider, Vector3 relativeVelocity) { this.collider = collider; this.relativeVelocity = relativeVelocity; }
+		public Collision(Collider collider) { this.collider = collider; }
 		public Collider collider { get; }
-		public Vector3 relativeVelocity { get; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
@@ -171,7 +141,6 @@ namespace UnityEngine
 		public float drag;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public RigidbodyConstraints constraints;
 		public Vector3 force;
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
@@ -183,20 +152,13 @@ namespace UnityEngine
 				default: force += f; break;
 			}
 		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
 	}
 
-	public class Collider2D : Behaviour { public bool isTrigger; }
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 offset;
-		public Vector2 size = Vector2.one;
-	}
+	public class Collider2D : Behaviour { }
+	public class BoxCollider2D : Collider2D { }
 	public class Collision2D
 	{
-		public Collision2D(Collider2D collider) { this.collider = collider; }
 		public Collider2D collider { get; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 	}
 }

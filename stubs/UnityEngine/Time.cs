@@ -3,27 +3,22 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double now, unscaled;
+		internal static double now;
 		internal const float step = 0.02f;
 
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return step * timeScale; } }
 		public static float fixedDeltaTime { get { return step * timeScale; } }
-		public static float unscaledDeltaTime { get { return step; } }
 		public static float time { get { return (float)now; } }
-		public static float fixedTime { get { return (float)now; } }
-		public static float unscaledTime { get { return (float)unscaled; } }
-		public static float realtimeSinceStartup { get { return (float)unscaled; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance() {
 			frameCount++;
 			now += deltaTime;
-			unscaled += step;
 		}
 
 		internal static void Reset() {
-			now = unscaled = 0;
+			now = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}

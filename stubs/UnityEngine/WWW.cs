@@ -17,10 +17,7 @@ namespace UnityEngine
 		string _error;
 		bool _done;
 
-		public string url { get; private set; }
-
 		public WWW(string url) {
-			this.url = url;
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) { Finish(null, "Invalid URL: " + url); return; }
 			if (uri.IsFile) {

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal string scene;
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 }
@@ -37,21 +36,19 @@ namespace UnityEngine.SceneManagement
 
 		static AsyncOperation Request(string name, bool async) {
 			AsyncOperation op = new AsyncOperation { scene = name };
-			if (!async && !Loop.inFrame) { Load(name); op.isDone = true; op.progress = 1f; return op; }
+			if (!async && !Loop.inFrame) { Load(name); op.isDone = true; return op; }
 			pending.Add(op);
 			return op;
 		}
 
-		/// <summary>At the end of a frame: loads the scenes requested so far, in order; a held activation waits at 0.9.</summary>
+		/// <summary>At the end of a frame: loads the scenes requested so far, in order; a held activation waits.</summary>
 		internal static void EndOfFrame() {
 			int n = pending.Count;
 			while (n-- > 0 && pending.Count > 0) {
 				AsyncOperation op = pending[0];
-				op.progress = 0.9f;
 				if (!op.allowSceneActivation) break;
 				pending.RemoveAt(0);
 				Load(op.scene);
-				op.progress = 1f;
 				op.isDone = true;
 			}
 		}
