@@ -18,15 +18,6 @@ public static class PhotonHost
 		return p;
 	}
 
-	/// <summary>That phone leaves: its objects go, OnPhotonPlayerDisconnected arrives on the next frame.</summary>
-	public static void RemovePlayer(PhotonPlayer p)
-	{
-		int id = p.ID;
-		PhotonNetwork.DestroyWhere(v => v.ownerId == id || v.phoneId == id);
-		if (p.room != null) p.room.Remove(p);
-		PhotonNetwork.Later(() => PhotonNetwork.Send("OnPhotonPlayerDisconnected", p));
-	}
-
 	/// <summary>A room made by another phone, listed in the lobby; its maker is in it as master client.</summary>
 	public static Room AddRoom(string roomName, string makerNickName, Hashtable customProperties, int maxPlayers = 2, Hashtable makerProperties = null)
 	{
@@ -48,21 +39,6 @@ public static class PhotonHost
 		return PhotonNetwork.Spawn(Resources.Load<GameObject>(prefabName), p.ID, 0, null, position, rotation);
 	}
 
-	/// <summary>The copy on phone p of a networked object made here: the same view ids and owner, not p's own.</summary>
-	public static GameObject InstantiateCopy(GameObject networked, PhotonPlayer phone)
-	{
-		PhotonView[] pvs = networked.GetComponentsInChildren<PhotonView>(true);
-		int[] ids = new int[pvs.Length];
-		for (int i = 0; i < pvs.Length; i++) ids[i] = pvs[i].viewID;
-		return PhotonNetwork.Spawn(PhotonNetwork.prefabOf[networked], pvs[0].ownerId, phone.ID, ids, networked.transform.position, networked.transform.rotation);
-	}
-
-	/// <summary>Delivers now what would arrive on the next frame (server answers, callbacks, remote RPCs).</summary>
-	public static void Dispatch()
-	{
-		PhotonNetwork.Dispatch();
-	}
-
 	public static void Reset()
 	{
 		refuseConnect = false;
@@ -73,7 +49,6 @@ public static class PhotonHost
 		PhotonNetwork.currentRoom = null;
 		PhotonNetwork.views.Clear();
 		PhotonNetwork.instantiated.Clear();
-		PhotonNetwork.prefabOf.Clear();
 		PhotonNetwork.pending.Clear();
 		PhotonNetwork.handler = null;
 	}

@@ -25,7 +25,6 @@ public static class PhotonNetwork
 	internal static Room currentRoom;
 	internal static List<PhotonView> views = new List<PhotonView>();
 	internal static List<GameObject> instantiated = new List<GameObject>();
-	internal static Dictionary<GameObject, GameObject> prefabOf = new Dictionary<GameObject, GameObject>();
 	internal static List<Action> pending = new List<Action>();
 	internal static PhotonHandler handler;
 
@@ -239,11 +238,10 @@ public static class PhotonNetwork
 	internal static void DestroyWhere(Predicate<PhotonView> match)
 	{
 		foreach (GameObject go in instantiated.ToArray()) {
-			if (go == null) { instantiated.Remove(go); prefabOf.Remove(go); continue; }
+			if (go == null) { instantiated.Remove(go); continue; }
 			PhotonView v = go.GetComponentInChildren<PhotonView>(true);
 			if (v != null && match(v)) {
 				instantiated.Remove(go);
-				prefabOf.Remove(go);
 				UnityEngine.Object.Destroy(go);
 			}
 		}
@@ -268,7 +266,6 @@ public static class PhotonNetwork
 			pvs[i].viewIdField = old[i * 3]; pvs[i].ownerId = old[i * 3 + 1]; pvs[i].phoneId = old[i * 3 + 2];
 		}
 		instantiated.Add(go);
-		prefabOf[go] = prefab;
 		foreach (PhotonView v in go.GetComponentsInChildren<PhotonView>(true))
 			if (!views.Contains(v)) views.Add(v);
 		return go;

@@ -28,8 +28,5 @@ public class PunRPC : Attribute { }
 
 namespace Photon
 {
-	public class MonoBehaviour : UnityEngine.MonoBehaviour
-	{
-		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
-	}
+	public class MonoBehaviour : UnityEngine.MonoBehaviour { }
 }

@@ -32,7 +32,6 @@ public class RoomInfo
 	protected int maxPlayers;
 	protected bool isOpen = true;
 	protected bool isVisible = true;
-	protected int playerCount;
 
 	internal RoomInfo() { }
 
@@ -42,17 +41,12 @@ public class RoomInfo
 		maxPlayers = room.MaxPlayers;
 		isOpen = room.IsOpen;
 		isVisible = room.IsVisible;
-		playerCount = room.PlayerCount;
 		foreach (string key in room.propertiesListedInLobby)
 			if (room.CustomProperties.ContainsKey(key)) customProperties[key] = room.CustomProperties[key];
 	}
 
 	public string Name { get { return name; } }
 	public Hashtable CustomProperties { get { return customProperties; } }
-	public int PlayerCount { get { return playerCount; } }
-	public int MaxPlayers { get { return maxPlayers; } }
-	public bool IsOpen { get { return isOpen; } }
-	public bool IsVisible { get { return isVisible; } }
 }
 
 public class Room : RoomInfo
@@ -71,10 +65,10 @@ public class Room : RoomInfo
 		if (options.CustomRoomPropertiesForLobby != null) propertiesListedInLobby = options.CustomRoomPropertiesForLobby;
 	}
 
-	public new int PlayerCount { get { return players.Count; } }
-	public new int MaxPlayers { get { return maxPlayers; } set { maxPlayers = value; } }
-	public new bool IsOpen { get { return isOpen; } set { isOpen = value; } }
-	public new bool IsVisible { get { return isVisible; } set { isVisible = value; } }
+	public int PlayerCount { get { return players.Count; } }
+	public int MaxPlayers { get { return maxPlayers; } set { maxPlayers = value; } }
+	public bool IsOpen { get { return isOpen; } set { isOpen = value; } }
+	public bool IsVisible { get { return isVisible; } set { isVisible = value; } }
 
 	internal bool IsFull { get { return maxPlayers > 0 && players.Count >= maxPlayers; } }
 
