@@ -7,7 +7,6 @@ namespace GoogleMobileAds.Api
 
 	public class AdSize
 	{
-		public static readonly AdSize Banner = new AdSize();
 		public static readonly AdSize SmartBanner = new AdSize();
 	}
 
@@ -24,15 +23,11 @@ namespace GoogleMobileAds.Api
 		/// <summary>Stand-in only: the banners made and not destroyed, oldest first.</summary>
 		public static List<BannerView> banners = new List<BannerView>();
 
-		public string adUnitId;
-		public AdPosition position;
 		/// <summary>Stand-in only: whether the banner is on screen (a loaded banner shows until hidden).</summary>
 		public bool isShown;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
-			this.adUnitId = adUnitId;
-			this.position = position;
 			banners.Add(this);
 		}
 

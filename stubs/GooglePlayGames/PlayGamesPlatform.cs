@@ -9,13 +9,10 @@ namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration
 	{
-		public bool savedGamesEnabled;
-
 		public class Builder
 		{
-			bool savedGames;
-			public Builder EnableSavedGames() { savedGames = true; return this; }
-			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration() { savedGamesEnabled = savedGames }; }
+			public Builder EnableSavedGames() { return this; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }
@@ -75,11 +72,6 @@ namespace GooglePlayGames
 		public bool IsAuthenticated()
 		{
 			return authenticated;
-		}
-
-		public void SignOut()
-		{
-			authenticated = false;
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)

@@ -20,32 +20,24 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		bool IsOpen { get; }
 		string Filename { get; }
 		string Description { get; }
-		TimeSpan TotalTimePlayed { get; }
-		DateTime LastModifiedTimestamp { get; }
 	}
 
 	public struct SavedGameMetadataUpdate
 	{
 		string description;
-		TimeSpan? playedTime;
 
 		public bool IsDescriptionUpdated { get { return description != null; } }
 		public string UpdatedDescription { get { return description; } }
-		public bool IsPlayedTimeUpdated { get { return playedTime.HasValue; } }
-		public TimeSpan? UpdatedPlayedTime { get { return playedTime; } }
 
 		public struct Builder
 		{
 			string description;
-			TimeSpan? playedTime;
 
 			public Builder WithUpdatedDescription(string description) { this.description = description; return this; }
-			public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime) { playedTime = newPlayedTime; return this; }
 			public SavedGameMetadataUpdate Build()
 			{
 				SavedGameMetadataUpdate u = new SavedGameMetadataUpdate();
 				u.description = description;
-				u.playedTime = playedTime;
 				return u;
 			}
 		}
@@ -63,11 +55,9 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		public bool IsOpen { get; set; }
 		public string Filename { get; set; }
 		public string Description { get; set; }
-		public TimeSpan TotalTimePlayed { get; set; }
-		public DateTime LastModifiedTimestamp { get; set; }
 	}
 
-	/// <summary>Saved games as files: &lt;persistentDataPath&gt;/SavedGames/&lt;filename&gt;.bin (the bytes) and .meta (description, then played milliseconds).</summary>
+	/// <summary>Saved games as files: &lt;persistentDataPath&gt;/SavedGames/&lt;filename&gt;.bin (the bytes) and .meta (the description).</summary>
 	class FolderSavedGameClient : ISavedGameClient
 	{
 		static readonly Regex ValidFilename = new Regex(@"\A[a-zA-Z0-9\-._~]{1,100}\Z");
@@ -85,9 +75,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			if (File.Exists(MetaPath(filename))) {
 				string[] lines = File.ReadAllLines(MetaPath(filename));
 				m.Description = lines.Length > 0 ? lines[0] : string.Empty;
-				m.TotalTimePlayed = TimeSpan.FromMilliseconds(lines.Length > 1 ? long.Parse(lines[1]) : 0);
 			}
-			if (File.Exists(DataPath(filename))) m.LastModifiedTimestamp = File.GetLastWriteTime(DataPath(filename));
 			callback(SavedGameRequestStatus.Success, m);
 		}
 
@@ -103,14 +91,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			StoredMetadata m = metadata as StoredMetadata;
 			if (m == null || !m.IsOpen || updatedBinaryData == null) { callback(SavedGameRequestStatus.BadInputError, null); return; }
 			if (updateForMetadata.IsDescriptionUpdated) m.Description = updateForMetadata.UpdatedDescription;
-			if (updateForMetadata.IsPlayedTimeUpdated) m.TotalTimePlayed = updateForMetadata.UpdatedPlayedTime.Value;
 			Directory.CreateDirectory(Folder);
 			File.WriteAllBytes(DataPath(m.Filename), updatedBinaryData);
-			File.WriteAllLines(MetaPath(m.Filename), new string[] { m.Description, ((long)m.TotalTimePlayed.TotalMilliseconds).ToString() });
+			File.WriteAllLines(MetaPath(m.Filename), new string[] { m.Description });
 			m.IsOpen = false;
-			m.LastModifiedTimestamp = File.GetLastWriteTime(DataPath(m.Filename));
 			Debug.Log("PlayGamesPlatform: saved game " + m.Filename + " committed, " + updatedBinaryData.Length + " bytes");
-			callback(SavedGameRequestStatus.Success, new StoredMetadata() { Filename = m.Filename, Description = m.Description, TotalTimePlayed = m.TotalTimePlayed, LastModifiedTimestamp = m.LastModifiedTimestamp });
+			callback(SavedGameRequestStatus.Success, new StoredMetadata() { Filename = m.Filename, Description = m.Description });
 		}
 	}
 }
