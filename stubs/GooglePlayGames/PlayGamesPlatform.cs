@@ -32,7 +32,6 @@ namespace GooglePlayGames
 		/// <summary>Stand-in only: how often each built-in UI was asked for.</summary>
 		public int leaderboardUIShown, achievementsUIShown;
 
-
 		public static PlayGamesPlatform Instance {
 			get {
 				if (instance == null) instance = new PlayGamesPlatform();

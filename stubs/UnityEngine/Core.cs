@@ -247,16 +247,11 @@ namespace UnityEngine
 		public static GameObject Find(string name) {
 			if (string.IsNullOrEmpty(name)) return null;
 			bool rooted = name[0] == '/';
-			string[] parts = name.TrimStart('/').Split('/');
+			string[] parts = name.TrimStart('/').Split('/', 2);
 			foreach (GameObject g in all) {
 				if (g.destroyed || g.name != parts[0] || !g.activeInHierarchy) continue;
 				if (rooted && g._transform._parent != null) continue;
-				Transform t = g._transform;
-				for (int i = 1; i < parts.Length && t != null; i++) {
-					Transform next = null;
-					foreach (Transform c in t.children) if (c.go.name == parts[i]) { next = c; break; }
-					t = next;
-				}
+				Transform t = parts.Length == 1 ? g._transform : g._transform.Find(parts[1]);
 				if (t != null) return t.go;
 			}
 			return null;
