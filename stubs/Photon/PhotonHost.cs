@@ -18,6 +18,15 @@ public static class PhotonHost
 		return p;
 	}
 
+	/// <summary>That phone leaves: its objects go, OnPhotonPlayerDisconnected arrives on the next frame.</summary>
+	public static void RemovePlayer(PhotonPlayer p)
+	{
+		int id = p.ID;
+		PhotonNetwork.DestroyWhere(v => v.ownerId == id || v.phoneId == id);
+		if (p.room != null) p.room.Remove(p);
+		PhotonNetwork.Later(() => PhotonNetwork.Send("OnPhotonPlayerDisconnected", p));
+	}
+
 	/// <summary>A room made by another phone, listed in the lobby; its maker is in it as master client.</summary>
 	public static Room AddRoom(string roomName, string makerNickName, Hashtable customProperties, int maxPlayers = 2, Hashtable makerProperties = null)
 	{

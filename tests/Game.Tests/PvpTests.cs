@@ -286,6 +286,24 @@ public class PvpTests
 		Assert.Contains("\"losecount\":1", Play.Saved);
 	}
 
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheRivalLeavingDropsItFromTheScoreboardAndListsTheRoomUnlessStarted(bool started)
+	{
+		PhotonView rv = started ? Started() : Versus(1000);
+		CPhotonNetWorkAnimation board = Me.GetComponent<CPhotonNetWorkAnimation>();
+		Assert.Equal(2, board.players.Count);
+		Assert.Equal(!started, PhotonNetwork.room.IsVisible);
+		PhotonHost.RemovePlayer(PhotonNetwork.otherPlayers[0]);
+		Host.Frames(2);
+		Assert.True(rv == null);
+		Assert.False(Ui.FindChild("HUD/Canvas2/Hpbar (1)").gameObject.activeSelf);
+		Assert.Equal(PhotonNetwork.player.ID, Assert.Single(board.players).roomid);
+		Assert.Equal(!started, PhotonNetwork.room.IsVisible);
+		NoErrors();
+	}
+
 	static CNetworkMovePlatform Platform() {
 		GameObject go = new GameObject("Platform");
 		Transform body = Scene.Node(go.transform, "Body", typeof(Rigidbody), typeof(BoxCollider), typeof(CNetworkPlatformbody));
