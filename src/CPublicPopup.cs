@@ -116,9 +116,12 @@ public class CPublicPopup : MonoBehaviour {
 
                     isfull = false;
                 }
-                // Clears the charge so a popup opened without setting a price does not deduct the
-                // previous one.
+                // Clears the charge and the callback's arguments so a popup opened without setting
+                // them does not deduct the previous price or pass on the previous argument.
                 _price = 0;    
+                g = null;
+                sendi = -1;
+                savegame = null;
             
             }
             
@@ -427,8 +430,7 @@ public class CPublicPopup : MonoBehaviour {
     }
 
     /// <summary>
-    /// A non-negative i is passed to the callback; sendi keeps its last value after the popup
-    /// closes.
+    /// A non-negative i is passed to the callback; sendi is cleared when the popup closes.
     /// </summary>
     public void setTextint(MonoBehaviour m, string f, int i, string target, string price, string action)
     {

@@ -31,6 +31,7 @@ public class CUIOpenUrl : MonoBehaviour {
 		// An animation state is disabled when it stops playing, which is when the "Out" clip has
 		// ended.
 		if(_animationstate.clip.name.Equals("Out") && !_animationstate.enabled){
+			_animationstate = _animation["Start"];
 			this.gameObject.SetActive(false);
 		}
 	}

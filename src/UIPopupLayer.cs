@@ -6,14 +6,16 @@ using UnityEngine;
 /// </summary>
 public class UIPopupLayer : MonoBehaviour {
     public CCloseAnimation close;
+    static int backframe = -1;
     
 
     // Update is called once per frame
     void Update() {
         // Back key 구현
-        if (Input.GetKeyDown(KeyCode.Escape) &&
+        if (Input.GetKeyDown(KeyCode.Escape) && backframe != Time.frameCount &&
         CGameSystemManager.Instance.nowPopup.Count > 0 &&
         CGameSystemManager.Instance.nowPopup[CGameSystemManager.Instance.nowPopup.Count - 1] == this) {
+            backframe = Time.frameCount;
             // Scene 0 and TrainingRoom accept different popup names. Any close animation takes
             // priority over the name-based fallback.
             if (Application.loadedLevel == 0) {

@@ -121,6 +121,21 @@ public class ShopTests
 		Assert.Equal(1, Owned("sw_0002"));
 	}
 
+	[Fact]
+	public void AfterTheCloudSavePromptIsCancelledAPurchaseIsCharged() {
+		Begin();
+		CUIController ui = UI.GetComponent<CUIController>();
+		ui.saveCloud();
+		ui.saveCloud();
+		CPublicPopup.Instance.cancel();
+		Host.Frames(60);
+		PD.gold = 1000;
+		ShopRow("sw_0002").popgetActBuyWeapone();
+		Ok();
+		Assert.Equal(500, PD.gold);
+		Assert.Equal(1, Owned("sw_0002"));
+	}
+
 	[Theory]
 	[InlineData(50, "Not enough gold.")]
 	[InlineData(5000, "Your bag is full.")]

@@ -132,6 +132,39 @@ public class UiTests
 	}
 
 	[Fact]
+	public void OneBackPressClosesOnlyThePopupOnTop()
+	{
+		Play.Start("Chapter0 Stage 1_0");
+		GameObject shop = Ui("PopUpUI/Shop"), pub = Ui("PopUpUI/Public_Popup");
+		shop.SetActive(true);
+		CPublicPopup.Instance.setTextGold();
+		Host.Frame();
+		Back();
+		Host.Frames(52);
+		Assert.False(pub.activeSelf);
+		Assert.True(shop.activeSelf);
+		Back();
+		Assert.False(shop.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AnUrlPopupShowsAgainAfterItClosed()
+	{
+		Play.Start();
+		GameObject go = new GameObject("UrlPopup");
+		Clips(go, "Start", "Out");
+		CUIOpenUrl popup = go.AddComponent<CUIOpenUrl>();
+		Host.Frame();
+		popup.cancel();
+		Host.Frames(52);
+		Assert.False(go.activeSelf);
+		go.SetActive(true);
+		Host.Frame();
+		Assert.True(go.activeSelf);
+	}
+
+	[Fact]
 	public void QuestPopupClosesWithItsOutClip()
 	{
 		Play.Start();
