@@ -140,10 +140,13 @@ public class CUIButton : CButtons
                                 else
                                 {
                                     // A new touch landing on another object clears this button's
-                                    // highlight even when a different finger is still holding it.
-                                    touchid = -1;
-                                    _color.a = 0;
-                                    GetComponent<Image>().color = _color;
+                                    // highlight only when it is the finger that pressed it.
+                                    if (myTouches[i].fingerId == touchid)
+                                    {
+                                        touchid = -1;
+                                        _color.a = 0;
+                                        GetComponent<Image>().color = _color;
+                                    }
                                 }
                             }
                             else
@@ -178,6 +181,21 @@ public class CUIButton : CButtons
 
                                     }
                                 }
+                            }
+                            if (myTouches[i].fingerId == touchid)
+                            {
+                                touchid = -1;
+                                _color.a = 0;
+                                GetComponent<Image>().color = _color;
+                            }
+                        break;
+
+                        case TouchPhase.Canceled:
+                            if (myTouches[i].fingerId == touchid)
+                            {
+                                touchid = -1;
+                                _color.a = 0;
+                                GetComponent<Image>().color = _color;
                             }
                         break;
 
