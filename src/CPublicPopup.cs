@@ -116,6 +116,7 @@ public class CPublicPopup : MonoBehaviour {
 
                     isfull = false;
                 }
+                isfull = false;
                 // Clears the charge and the callback's arguments so a popup opened without setting
                 // them does not deduct the previous price or pass on the previous argument.
                 _price = 0;    

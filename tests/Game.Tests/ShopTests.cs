@@ -122,6 +122,21 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AfterTheFullBagNoticeInAStageTheNextPurchaseGoesThrough() {
+		Begin("Chapter0 Stage 1_0");
+		PD.gold = 1000;
+		while (PM.userweapons.Count < 19) PM.userweapons.Add(new UserWeapon("x", "sw_0001", 1, 1, 0, 1, 0, 0));
+		CBuyAnyThing buy = ShopRow("sw_0002");
+		buy.popgetActBuyWeapone();
+		Ok();
+		PM.userweapons.RemoveAt(0);
+		buy.popgetActBuyWeapone();
+		Ok();
+		Assert.Equal(500, PD.gold);
+		Assert.Equal(1, Owned("sw_0002"));
+	}
+
+	[Fact]
 	public void AfterTheCloudSavePromptIsCancelledAPurchaseIsCharged() {
 		Begin();
 		CUIController ui = UI.GetComponent<CUIController>();
