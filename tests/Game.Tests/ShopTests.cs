@@ -121,6 +121,36 @@ public class ShopTests
 		Assert.Equal(1, Owned("sw_0002"));
 	}
 
+	[Fact]
+	public void AfterTheFullBagNoticeInAStageTheNextPurchaseGoesThrough() {
+		Begin("Chapter0 Stage 1_0");
+		PD.gold = 1000;
+		while (PM.userweapons.Count < 19) PM.userweapons.Add(new UserWeapon("x", "sw_0001", 1, 1, 0, 1, 0, 0));
+		CBuyAnyThing buy = ShopRow("sw_0002");
+		buy.popgetActBuyWeapone();
+		Ok();
+		PM.userweapons.RemoveAt(0);
+		buy.popgetActBuyWeapone();
+		Ok();
+		Assert.Equal(500, PD.gold);
+		Assert.Equal(1, Owned("sw_0002"));
+	}
+
+	[Fact]
+	public void AfterTheCloudSavePromptIsCancelledAPurchaseIsCharged() {
+		Begin();
+		CUIController ui = UI.GetComponent<CUIController>();
+		ui.saveCloud();
+		ui.saveCloud();
+		CPublicPopup.Instance.cancel();
+		Host.Frames(60);
+		PD.gold = 1000;
+		ShopRow("sw_0002").popgetActBuyWeapone();
+		Ok();
+		Assert.Equal(500, PD.gold);
+		Assert.Equal(1, Owned("sw_0002"));
+	}
+
 	[Theory]
 	[InlineData(50, "Not enough gold.")]
 	[InlineData(5000, "Your bag is full.")]
