@@ -290,6 +290,30 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void ProjectileTrapWaitsItsFullDelayAgainAfterFallingBack() {
+		Stage();
+		CProjectileTrap trap = Trap<CProjectileTrap>("Projectile", 9);
+		trap.waittime = 0.1f;
+		trap.gameObject.SetActive(true);
+		Host.Frames(2);
+		Transform body = trap.transform.FindChild("Body");
+		Send(trap, "OnTriggerStay", PlayerBody);
+		System.Threading.Thread.Sleep(150);
+		Host.Frames(2);
+		Assert.True(body.GetComponent<Rigidbody>().useGravity);
+		// It flies and falls back below the bottom, as the physics would carry it.
+		System.Threading.Thread.Sleep(150);
+		body.position = new Vector3(0, -1, 0);
+		Host.Frame();
+		Assert.Equal(-0.5f, body.position.y, 3);
+		Host.Frames(2);
+		Assert.False(body.GetComponent<Rigidbody>().useGravity);
+		System.Threading.Thread.Sleep(150);
+		Host.Frames(2);
+		Assert.True(body.GetComponent<Rigidbody>().useGravity);
+	}
+
+	[Fact]
 	public void RotationTrapSpinsAndItsLinkedBladeHurts() {
 		Stage();
 		CRotationTrap trap = Trap<CRotationTrap>("Rotation", 11);
