@@ -57,10 +57,11 @@ public class CComponentGround : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Unlike the cannon, starttime is not reset here, so the first frame after a pause takes
-		// off the whole pause time.
+		// As in the cannon, starttime is moved on while paused, so the pause time is not taken off
+		// the countdown.
 		if(CPlayerData.Instance.ispause)
 		{
+			starttime = System.DateTime.Now.Ticks / (10 * 1000);
 			return;
 		}
 
@@ -75,10 +76,8 @@ public class CComponentGround : MonoBehaviour {
 				{
 					if(alpha > 0)
 					{
-						// The fade uses fixedDeltaTime inside Update, so the fade speed depends on
-						// the frame rate. At the default 0.02 and speed 1, alpha drops 0.002 a
-						// frame, about 500 frames.
-						alpha -= Time.fixedDeltaTime * 0.1f * speed;
+						// At speed 1, alpha drops 0.1 a second, so the fade takes about 10 seconds.
+						alpha -= Time.deltaTime * 0.1f * speed;
 						colors.a = alpha;
 						spriterender.color = colors;
 					}
@@ -118,7 +117,7 @@ public class CComponentGround : MonoBehaviour {
 				{
 					if(alpha < 1)
 					{
-						alpha += Time.fixedDeltaTime * 0.1f * speed;							
+						alpha += Time.deltaTime * 0.1f * speed;							
 						colors.a = alpha;
 						spriterender.color = colors;
 					}
