@@ -160,11 +160,11 @@ public class CEnemyBat : InterfaceNonePlayer {
 	public override void hit(int i, float x, float strangth, float r)
 	{
 		// Knocks the bat one unit away from the x of the hit.
-		if( x-base.transform.position.x > 0)
+		if( x-body.position.x > 0)
 		{
 			body.transform.position += Vector3.left;
 		}
-		else if( x-base.transform.position.x < 0)
+		else if( x-body.position.x < 0)
 		{
 			body.transform.position += Vector3.right;
 		}

@@ -233,6 +233,27 @@ public class WorldTests
 		Assert.True(bat == null);
 	}
 
+	[Fact]
+	public void BatThatDivedPastItsSpawnIsPushedAwayFromTheHit() {
+		Stage();
+		GameObject go = Off(new GameObject("Bat"));
+		go.transform.position = new Vector3(2, 4, 0);
+		Transform body = Node<Animator>(go.transform, "Body").transform;
+		CEnemyBat bat = go.AddComponent<CEnemyBat>();
+		bat.maxhitpoint = 100; bat.movespeed = 5f;
+		bat.effect = Host.Prefab("Assets/Hit");
+		Collider c = Col(go.transform, "Body/Coll", "Enemy", false);
+		go.SetActive(true);
+		Host.Frames(2);
+		Send(bat, "OnTriggerStay", PlayerBody);
+		Host.Frames(52);
+		for (int i = 0; i < 200 && body.position.x > player.position.x - 0.5f; i++) { System.Threading.Thread.Sleep(5); Host.Frame(); }
+		float x = body.position.x;
+		Assert.True(x < player.position.x);
+		Swing(c);
+		Assert.True(body.position.x < x);
+	}
+
 	// ---------------------------------------------------------------- traps
 
 	static T Trap<T>(string name, int damage, params string[] clips) where T : InterfaceTrap {
