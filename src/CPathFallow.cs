@@ -58,15 +58,14 @@ public class CPathFallow : MonoBehaviour
 
     void Start()
     {
-        // InitPath reads Path.Points before the null check below, so a missing Path throws here
-        // before the error can be logged.
-        InitPath();
         myRigidbody = GetComponent<Rigidbody>();
         if (Path == null)
         {
             Debug.LogError("Path Cannot be null", gameObject);
+            enabled = false;
             return;
         }
+        InitPath();
         _currentPoint = Path.GetPathEnumerator();
         _currentPoint.MoveNext();
         localscale = _localscale = transform.localScale;

@@ -37,7 +37,7 @@ public class CRedMushroom : InterfaceNonePlayer
 
     int prevstate;
 
-    int dir;
+    int dir = -1;
     bool prevdir = false;
 
     // Use this for initialization
@@ -62,6 +62,7 @@ public class CRedMushroom : InterfaceNonePlayer
     {
         if (CPlayerData.Instance.ispause)
         {
+            starttime = System.DateTime.Now.Ticks / 10000;
             return;
         }
         // Waits for the hit animation to end, then resumes the earlier state, or destroys itself

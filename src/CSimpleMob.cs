@@ -152,6 +152,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 		if(CPlayerData.Instance.ispause) {
 			path.setIsAbleMove(false);
 			_rigidbody.velocity = Vector3.zero;
+			starttime = System.DateTime.Now.Ticks / 10000;
 			return;
 		}
 		if(state == 1) {

@@ -34,9 +34,7 @@ public class CSpikeBall : InterfaceNonePlayer
         }
         if (lifetime > 0)
         {
-            // This runs in Update but counts down by fixedDeltaTime, so the lifetime follows frame
-            // count, not wall time.
-            lifetime -= Time.fixedDeltaTime;
+            lifetime -= Time.deltaTime;
         }
         else
         {

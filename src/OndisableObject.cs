@@ -21,7 +21,8 @@ public class OndisableObject : MonoBehaviour {
     }
 
     void OnEnable() {
-        _target.SetActive(false);
+        if (_target != null)
+            _target.SetActive(false);
         if (_ondisable != null)
             _ondisable.SetActive(false);
     }
