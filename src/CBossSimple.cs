@@ -65,6 +65,7 @@ public class CBossSimple : InterfaceNonePlayer {
 		if( CPlayerData.Instance.ispause)
 		{
 			_rigidobdy.velocity = Vector3.zero;
+			starttime = DateTime.Now.Ticks/10000;
 			return;
 		}
 

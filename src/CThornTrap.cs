@@ -48,6 +48,7 @@ public class CThornTrap : InterfaceTrap {
 		{
 			ani = body.GetComponent<Animation>(); 
 			ani.enabled = false; 
+			starttime = System.DateTime.Now.Ticks/10000;
 			return; 
 		}
 		
