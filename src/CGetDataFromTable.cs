@@ -557,17 +557,19 @@ public class CGetDataFromTable : MonoBehaviour {
 			// evaluate again on each enable.
 			if(idx == CPrefabManager.Instance.default_w_idx)		return;
 
-			if(CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length >0)
+			if(CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length >0) {
 				GetComponent<Image>().sprite =  CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[0].GetComponent<CPlayerSkillBullet>()._skillIcon;
-			else
-				CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[0].SetActive(false);
+				GetComponent<Image>().enabled = true;
+			} else
+				GetComponent<Image>().enabled = false;
 
 		} else if(prompt.Equals ("wskillicon2")) {
 			if(idx == CPrefabManager.Instance.default_w_idx)		return;
-			if(CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length>1)
+			if(CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length>1) {
 				GetComponent<Image>().sprite =  CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[1].GetComponent<CPlayerSkillBullet>()._skillIcon;
-			else
-				CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet[1].SetActive(false);
+				GetComponent<Image>().enabled = true;
+			} else
+				GetComponent<Image>().enabled = false;
 		} else if(prompt.Equals ("questreward")) {
 			string[] stageName = Application.loadedLevelName.Split ('_');
 			GetComponent<Text>().text = CGameSystemManager.Instance.getReward(stageName[0]);

@@ -492,13 +492,12 @@ public class CPlayerController : MonoBehaviour {
 
         if(unbeatabletime2 > 0)
         {
-            // Both immunity timers go down by the fixed timestep once per rendered frame, not by
-            // elapsed time. So their real length depends on the frame rate.
-            unbeatabletime2 -= Time.fixedDeltaTime;
+            // Both immunity timers go down by the frame time, in seconds.
+            unbeatabletime2 -= Time.deltaTime;
         }
         if (unbeatabletime > 0)
         {
-            unbeatabletime -= Time.fixedDeltaTime;
+            unbeatabletime -= Time.deltaTime;
             if(changetime > 0)
             {
                 this.changetime -= (DateTime.Now.Ticks / 10000 - starttime);
@@ -534,8 +533,8 @@ public class CPlayerController : MonoBehaviour {
 					}
 				}
 				if(!br)
-					breathtime -= Time.fixedDeltaTime;
-				else breathtime -= Time.fixedDeltaTime * value;
+					breathtime -= Time.deltaTime;
+				else breathtime -= Time.deltaTime * value;
 				breath.GetComponent<Image>().fillAmount = breathtime/breathtimer;
 			} 
 
@@ -1085,7 +1084,7 @@ public class CPlayerController : MonoBehaviour {
             }
 
             //방어막이 있으면 방어막을 다 깍을때 까지 충분하다.
-            if (shiled > 0)
+            if (shiled > 0 && colHitted.transform.GetComponent<InterfaceNonePlayer>() != null)
             {
                 int dmg = 0;
                 dmg = colHitted.transform.GetComponent<InterfaceNonePlayer>().atk;
@@ -1158,14 +1157,12 @@ public class CPlayerController : MonoBehaviour {
                 GetComponent<Rigidbody>().velocity = v3;
 
                 int dmg = 0;
-                // The shield was emptied by this hit, so the overflow plus armor comes off hit
-                // points. Example: shiled -8 and armor 3 takes 11 points and shows 11. In the
-                // bullet path this branch never runs, because a shield hit sets unbeatabletime2
-                // and returns on the next stay.
+                // The shield was emptied by this hit, so the overflow less armor comes off hit
+                // points. Example: shiled -8 and armor 3 takes 5 points and shows 5.
                 if(shiled <0)
                 {
-                    CPlayerData.Instance.playerHitPoint += shiled - armor;
-                    dmg = Mathf.Abs(shiled + armor);
+                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
+                    dmg = Mathf.Max(-shiled - armor, 0);
                     shiled = 0;
                 }
                 else
@@ -1469,10 +1466,10 @@ public class CPlayerController : MonoBehaviour {
                 int dmg = 0;
                 if (shiled < 0)
                 {
-                    // Example: shiled -30 and armor 5 gives hitPoint += -35, and the popup shows
-                    // 35.
-                    CPlayerData.Instance.playerHitPoint += shiled - armor;
-                    dmg = Mathf.Abs(shiled + armor);
+                    // Example: shiled -30 and armor 5 gives hitPoint += -25, and the popup shows
+                    // 25.
+                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
+                    dmg = Mathf.Max(-shiled - armor, 0);
                     shiled = 0;
                 }
                 else

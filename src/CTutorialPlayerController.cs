@@ -183,13 +183,12 @@ public class CTutorialPlayerController : CPlayerController {
         if (lostcontrolltime > 0)
             lostcontrolltime -= DateTime.Now.Ticks / 10000 - starttime;
 
-        // unbeatabletime2 and unbeatabletime count down by Time.fixedDeltaTime once per Update,
-        // not per physics step, so their real length depends on the frame rate.
+        // unbeatabletime2 and unbeatabletime count down in seconds of frame time.
         if (unbeatabletime2 > 0)
-            unbeatabletime2 -= Time.fixedDeltaTime;
+            unbeatabletime2 -= Time.deltaTime;
 
         if (unbeatabletime > 0) {
-            unbeatabletime -= Time.fixedDeltaTime;
+            unbeatabletime -= Time.deltaTime;
             if (changetime > 0) {
                 // changetime cycles from 100 ms down to zero and back while the player is
                 // invincible.
@@ -219,9 +218,9 @@ public class CTutorialPlayerController : CPlayerController {
                     }
                 }
                 if (!isresister)
-                    breathtime -= Time.fixedDeltaTime;
+                    breathtime -= Time.deltaTime;
                 else
-                    breathtime -= Time.fixedDeltaTime * vamount;
+                    breathtime -= Time.deltaTime * vamount;
                 breath.GetComponent<Image>().fillAmount = breathtime / breathtimer;
             } else {
                 // When breath runs out, the player dies in water: paused, kinematic, collider off
@@ -483,7 +482,7 @@ public class CTutorialPlayerController : CPlayerController {
 
         for (int i = 0; i < CPlayerData.Instance.buff.Count; i++) {
             if (CPlayerData.Instance.buff[i].currenttime > 0) {
-                CPlayerData.Instance.buff[i].currenttime -= (DateTime.Now.Ticks / 10000 - starttime);
+                CPlayerData.Instance.buff[i].currenttime -= Time.fixedDeltaTime * 1000f;
             } else {
                 if (CPlayerData.Instance.buff[i].buff.Equals("Shiled")) {
                     shiled = 0;
@@ -796,12 +795,11 @@ public class CTutorialPlayerController : CPlayerController {
                 delta = 0;
 
                 int total = 0;
-                // Shield overflow: a negative shield is the damage left over and goes to hit
-                // points. Example: shield -15, armor 5 takes 20 hit points, while the popup shows
-                // |-15 + 5| = 10.
+                // Shield overflow: a negative shield is the damage left over; armor takes its share
+                // and the rest goes to hit points. Example: shield -15, armor 5 takes and shows 10.
                 if (shiled < 0) {
-                    CPlayerData.Instance.playerHitPoint += (shiled - armor);
-                    total = Mathf.Abs(shiled + armor);
+                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
+                    total = Mathf.Max(-shiled - armor, 0);
                     shiled = 0;
                 } else {
                     if (collider.transform.parent.GetComponent<InterfaceTrap>() != null)
@@ -868,7 +866,7 @@ public class CTutorialPlayerController : CPlayerController {
                 unbeatabletime = 2f;
             if (unbeatabletime2 > 0)
                 return;
-            if (shiled > 0) {
+            if (shiled > 0 && collider.transform.GetComponent<InterfaceNonePlayer>() != null) {
                 int total = 0;
                 total = collider.transform.GetComponent<InterfaceNonePlayer>().atk;
 
@@ -927,8 +925,8 @@ public class CTutorialPlayerController : CPlayerController {
 
                 int total = 0;
                 if (shiled < 0) {
-                    CPlayerData.Instance.playerHitPoint += (shiled - armor);
-                    total = Mathf.Abs(shiled + armor);
+                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
+                    total = Mathf.Max(-shiled - armor, 0);
 
                     shiled = 0;
                 } else {
