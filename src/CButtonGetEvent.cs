@@ -83,7 +83,7 @@ public class CButtonGetEvent : CButtons {
 						return;
 					}
 				}
-				if(Physics.Raycast(ray, out hit)){
+				if(touched || Physics.Raycast(ray, out hit)){
 					_color.r = _color.g = _color.b = 0.5f;
 					touched = false;
 					_button.color = _color;
@@ -129,10 +129,9 @@ public class CButtonGetEvent : CButtons {
 							touchid = -1;
 						}
 					}
-				} else if(touches[i].phase == TouchPhase.Ended){
+				} else if(touches[i].phase == TouchPhase.Ended || touches[i].phase == TouchPhase.Canceled){
 					if(touched){
-						ray = uiCamera.ScreenPointToRay(touches[i].position);
-						if(Physics.Raycast(ray, out hit) && uiCamera.WorldToViewportPoint(hit.point).x < 0.5f && touches[i].fingerId == touchid) {
+						if(touches[i].fingerId == touchid) {
 							_color.r = _color.g = _color.b = 0.5f;
 							touched = false;
 							_button.color = _color; 

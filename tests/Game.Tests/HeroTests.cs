@@ -105,6 +105,23 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void ReleasingLeftAfterSlidingOffTheButtonsStopsTheHero()
+	{
+		Play.Start(Stage);
+		Host.MouseDown(Scene.ScreenOf(Hud + "Left"));
+		Host.Frame();
+		Vector3 off = Ui.GetComponent<Camera>().WorldToScreenPoint(Ui.position + new Vector3(-7f, 2f, 10f));
+		Host.MouseHold(off, true);
+		Host.Frame();
+		Assert.Equal(-5.25f, Velocity.x, 3);
+		Host.MouseUp(off);
+		Host.Frames(2);
+		Assert.Equal(0f, Velocity.x);
+		Assert.True(Playing("Idle"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void JumpButtonJumpsTwiceNotThriceAndTheGroundLandsHim()
 	{
 		Play.Start(Stage);
