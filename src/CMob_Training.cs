@@ -184,6 +184,7 @@ public class CMob_Training : InterfaceNonePlayer {
 				_animation.Play("Idle");
 				_animationstate = _animation["Idle"];
 			}
+			starttime = System.DateTime.Now.Ticks/10000;
 			return;
 		}
 		

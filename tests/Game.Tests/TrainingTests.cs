@@ -117,6 +117,22 @@ public class TrainingTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void APauseDoesNotCountAgainstTheDummysWaitBetweenAttacks()
+	{
+		Start();
+		Dummy.movespeed = 1f;
+		Dummy.SendMessage("OnTriggerStay", Trigger);
+		Host.Frames(51);
+		Assert.Equal(2, Dummy.state);
+		Host.Focus(false);
+		for (int i = 0; i < 12; i++) { System.Threading.Thread.Sleep(100); Host.Frame(); }
+		Host.Focus(true);
+		Host.Frames(3);
+		Assert.Equal(2, Dummy.state);
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData("BlackSmith", 3, 4)]
 	[InlineData("BlackSmith", 4, 4)]
