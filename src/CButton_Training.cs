@@ -162,14 +162,22 @@ public class CButton_Training : CButtons {
 								
 								touchid = -1;
 								
-								// On Android only "Home" acts on release; jump and skill are not
-								// handled here.
-								if(button.Equals("Home")){
+								// On Android the button acts on release, as in the editor.
+								if(button.Equals("Jump")){
+									player.jump();
+								}else if(button.Equals("Home")){
 									CPlayerData.Instance.gold += CPlayerData.Instance.addgold;
 									CPlayerData.Instance.addgold = 0;
 									CGameSystemManager.Instance.writePlayerData();
 									CPlayerData.Instance.istrainning = false;
 									Application.LoadLevel(0);
+								}else if(button.Equals("Skill")){
+									if(cooltime <= 0){
+										player.SkillAttack();
+										cooltime = player.wapone.skillbullet[0].GetComponent<CPlayerSkillBullet>().cooltime;
+										fixcooltime = cooltime;
+										transform.FindChild("CoolTime").GetComponent<UnityEngine.UI.Image>().fillAmount = 1f;
+									}
 								}
 								
 							}

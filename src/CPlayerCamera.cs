@@ -66,6 +66,7 @@ public class CPlayerCamera : MonoBehaviour {
 
 		if(!isInit){
 			init();
+			if(!isInit) return;
 		}
 		
 		
@@ -216,7 +217,7 @@ public class CPlayerCamera : MonoBehaviour {
 	}
 	public void setFixY(bool b){
 		isFixY = b;
-		fixCamY = transform.position.y;
+		fixCamY = transform.position.y - pos_y;
 	}
 	public void setFixX(bool b){
 		isFixX = b;

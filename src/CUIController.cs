@@ -149,6 +149,8 @@ public class CUIController : MonoBehaviour {
 			if (CPlayerData.Instance.playerPrevHitPoint > CPlayerData.Instance.playerHitPoint) {
 			
 				CPlayerData.Instance.playerPrevHitPoint--;
+			} else {
+				CPlayerData.Instance.playerPrevHitPoint = CPlayerData.Instance.playerHitPoint;
 			}
 
 			float ratio = CPlayerData.Instance.playerPrevHitPoint / (float)CPlayerData.Instance.playerMaxHitPoint;

@@ -211,12 +211,12 @@ public class GameUtil : MonoBehaviour
 		wp.unit = unit;
 		ChangeAnimationByWeaponType (unit, unit.weaponKit.weaponType);
 
-		// Attack comes from the default weapon's name and is written to both the prefab and the
-		// clone, so later clones inherit it.
-		int atk = CGameSystemManager.Instance.getWeaponAttack (CPrefabManager.Instance.default_weapone.name);
-		CPrefabManager.Instance.default_weapone.transform.FindChild ("WeaponArea").gameObject.GetComponent<CCheckWeapontoMob> ().atk = atk;
+		// Attack comes from the weapon's name and is written to both the prefab and the clone, so
+		// later clones inherit it.
+		int atk = CGameSystemManager.Instance.getWeaponAttack (res.name);
+		res.transform.FindChild ("WeaponArea").gameObject.GetComponent<CCheckWeapontoMob> ().atk = atk;
 
-		int iWeaponPrice = System.Int32.Parse (CPrefabManager.Instance.default_weapone.GetComponent<CPrebfSettingData> ().price);
+		int iWeaponPrice = System.Int32.Parse (res.GetComponent<CPrebfSettingData> ().price);
 
 		weaponclone.transform.FindChild ("WeaponArea").gameObject.GetComponent<CCheckWeapontoMob> ().atk = atk;
 
@@ -267,7 +267,9 @@ public class GameUtil : MonoBehaviour
 			}
 		}
 
-		cc.gameObject.AddComponent<FsmSkill> ();
+		if (cc.gameObject.GetComponent<FsmSkill> () == null) {
+			cc.gameObject.AddComponent<FsmSkill> ();
+		}
 		unit.In_Idle ();
 
 		return weaponclone; 

@@ -71,7 +71,7 @@ public class Unit : MonoBehaviour {
 	}
 
 	FsmBase FindFsm(FsmState state) {
-		// A weapon change adds another FsmSkill, so the newest state component wins.
+		// Should a state be held twice, the newest state component wins.
 		FsmBase[] all = GetComponents<FsmBase>();
 		for (int i = all.Length - 1; i >= 0; i--) {
 			if (all[i].state == state) return all[i];
