@@ -1466,7 +1466,7 @@ public class CPlayerController : MonoBehaviour {
                 int dmg = 0;
                 if (shiled < 0)
                 {
-                    // Example: shiled -30 and armor 5 gives hitPoint += -25, and the popup shows
+                    // Example: shiled -30 and armor 5 takes 25 hit points, and the popup shows
                     // 25.
                     CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
                     dmg = Mathf.Max(-shiled - armor, 0);
