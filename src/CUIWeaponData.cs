@@ -255,9 +255,11 @@ public class CUIWeaponData : MonoBehaviour {
 		popupGreat.FindChild ("Popup_Item_R/Item").GetComponent<CUIPopupdatasetting> ().setData (this);
 
 		if (data.type == 0) {
-			// Pushes the new attack to the equipped weapon instance, even when this slot is not
-			// the equipped item; armour recalculates the player defence from what is worn.
-			CPrefabManager.Instance.default_weapone.transform.FindChild ("WeaponArea").GetComponent<CCheckWeapontoMob>().atk =  data.atk;
+			// Pushes the new attack to the equipped weapon instance only when this slot is the
+			// equipped item; armour recalculates the player defence from what is worn.
+			if (data.itemindex.Equals (CPrefabManager.Instance.default_weapone.name)) {
+				CPrefabManager.Instance.default_weapone.transform.FindChild ("WeaponArea").GetComponent<CCheckWeapontoMob>().atk =  data.atk;
+			}
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/DisplayAtk").GetComponent<Text> ().text = "ATK + " + data.atk;
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/AddAtk").GetComponent<Text> ().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
 			

@@ -554,6 +554,20 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void UpgradingAWeaponNotHeldKeepsTheAttackOfTheWeaponHeld() {
+		Begin();
+		Own("sw_0002");
+		PD.gold = 1000;
+		CCheckWeapontoMob held = PM.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>();
+		int atk = held.atk;
+		CUIWeaponData row = Row(Inventory(1), "sw_0002");
+		row.popupstrength();
+		Ok();
+		Assert.Equal(1, row.data.strength);
+		Assert.Equal(atk, held.atk);
+	}
+
+	[Fact]
 	public void SellingAnItemPaysATenthAndRemovesItsRow() {
 		Begin();
 		Own("sw_0003");
