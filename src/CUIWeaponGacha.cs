@@ -259,8 +259,10 @@ public class CUIWeaponGacha : MonoBehaviour {
           Debug.Log("after (" + CPrefabManager.Instance.userweapons[i].atk + ")");
           label.FindChild("DisplayAtk").GetComponent<Text>().text = "ATK + " + CPrefabManager.Instance.userweapons[i].atk;
           // Pushes the new attack into the equipped weapon's hit area so combat uses it straight
-          // away.
-          CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = CPrefabManager.Instance.userweapons[i].atk;
+          // away, when the upgraded weapon is the equipped one.
+          if(newWeapone.itemindex.Equals(CPrefabManager.Instance.default_weapone.name)) {
+            CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = CPrefabManager.Instance.userweapons[i].atk;
+          }
           gachapopup_r.FindChild("Item/Labels/AddAtk").GetComponent<Text>().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
         }
         else if(newWeapone.type == 1) {

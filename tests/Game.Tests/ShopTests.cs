@@ -467,6 +467,21 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ADiaDrawOfAWeaponOwnedButNotHeldKeepsTheAttackOfTheWeaponHeld() {
+		Begin();
+		Own("sw_0002", "sw_0003", "ax_0001", "sw_09011", "sw_19011");
+		CUIWeaponGacha g = Gacha<CUIWeaponGacha>("gacha");
+		PD.dia = 30;
+		CCheckWeapontoMob held = PM.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>();
+		int atk = held.atk;
+		g.GachaForWeapon();
+		Host.Frames(110);
+		g.strengthWeapone();
+		Assert.Equal(1, PM.GetUserData(g.newWeapone.itemindex).strength);
+		Assert.Equal(atk, held.atk);
+	}
+
+	[Fact]
 	public void ThePetDrawGivesAPetNotYetOwnedUntilAllAreOwned() {
 		Begin();
 		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
