@@ -153,17 +153,15 @@ public class CUILoadingFromCDN : MonoBehaviour {
 				{
 					if(vd.prinver != this.CDNTable.Table.Rows[i].ver)
 					{
+						// downloadXML updates the stored version once the file is saved; it is
+						// written out only when write() is called.
 						StartCoroutine("downloadXML",this.CDNTable.Table.Rows[i].name +"_" + this.CDNTable.Table.Rows[i].ver + ".xml");
-						// The stored version is updated as soon as the download starts, before it
-						// has finished; it is saved only when write() is called.
-						vd.prinver = this.CDNTable.Table.Rows[i].ver;
 					}
 				}else if(this.CDNTable.Table.Rows[i].name.Equals("DailyRewardTable"))
 				{
 					if(vd.dailyver != this.CDNTable.Table.Rows[i].ver)
 					{
 						StartCoroutine("downloadXML",this.CDNTable.Table.Rows[i].name +"_" + this.CDNTable.Table.Rows[i].ver + ".xml");
-						vd.dailyver = this.CDNTable.Table.Rows[i].ver;
 					}
 					
 				}else if(this.CDNTable.Table.Rows[i].name.Equals("NoticeTable"))
@@ -171,7 +169,6 @@ public class CUILoadingFromCDN : MonoBehaviour {
 					if(vd.noticever != this.CDNTable.Table.Rows[i].ver)
 					{
 						StartCoroutine("downloadXML", this.CDNTable.Table.Rows[i].name +"_" + this.CDNTable.Table.Rows[i].ver + ".xml");
-						vd.noticever = this.CDNTable.Table.Rows[i].ver;
 					}
 				}
 			}
@@ -197,7 +194,7 @@ public class CUILoadingFromCDN : MonoBehaviour {
 	
 	/// <summary>
 	/// Saves a downloaded table under the part of its name before the first '_', so
-	/// PrincessTable_3.xml becomes PrincessTable.xml, then reloads that table.
+	/// PrincessTable_3.xml becomes PrincessTable.xml, then reloads that table and keeps its version.
 	/// </summary>
 	IEnumerator downloadXML(string path){
 		WWW myWWW = new WWW(this.url[0]+path);
@@ -209,15 +206,19 @@ public class CUILoadingFromCDN : MonoBehaviour {
 			jsonData = myWWW.text;
 			string[] s = path.Split(new char[]{'_'});
 			writeStringToFile(jsonData,s[0] + ".xml");
+			string ver = Path.GetFileNameWithoutExtension(path).Substring(s[0].Length + 1);
 			if(s[0].Equals("PrincessTable"))
 			{
 				CGameSystemManager.Instance.getDataFromPrincessFile(s[0] + ".xml");
+				vd.prinver = ver;
 			}else if(s[0].Equals("NoticeTable"))
 			{
 				CGameSystemManager.Instance.getDataFromNoticeFile(s[0] + ".xml");
+				vd.noticever = ver;
 			}else if(s[0].Equals("DailyRewardTable"))
 			{
 				CGameSystemManager.Instance.getDataFromDailyFile(s[0] + ".xml");
+				vd.dailyver = ver;
 			}
 		}
 	}

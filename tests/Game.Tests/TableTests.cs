@@ -30,6 +30,22 @@ public class TableTests
 		Assert.Empty(Host.Errors);
 	}
 
+	[Fact]
+	public void ATableWhoseDownloadFailedIsFetchedAtTheNextLaunch()
+	{
+		Play.Start(frames: 0);
+		string listOnly = Path.Combine(Play.DataDir, "cdn-list-only");
+		Directory.CreateDirectory(listOnly);
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "cdn", "CDNTable.xml"), Path.Combine(listOnly, "CDNTable.xml"));
+		CUILoadingFromCDN.Instance.url = new[] { "file://" + listOnly + "/" };
+		Host.Frames(3);
+		Play.Find("UICamera").GetComponent<CUIController>().soundOff();
+		Assert.False(File.Exists(Scene.DocumentsPath("PrincessTable.xml")));
+		Play.Start(keepData: true);
+		Assert.True(File.Exists(Scene.DocumentsPath("PrincessTable.xml")));
+		Assert.Equal("1", CUILoadingFromCDN.Instance.vd.prinver);
+	}
+
 	[Theory]
 	[InlineData(0, 10, 20)]
 	[InlineData(9, 25, 50)]
