@@ -144,8 +144,9 @@ public class GameSystem : MonoBehaviour {
                 }
             }
         }
-        // If every remaining chance is zero, pet stays 0 and a pet with item code 0 is still added
-        // and saved.
+        // If every remaining chance is zero, pet stays 0 and, as when all are owned, nothing is saved.
+        if (pet == 0)
+            return 0;
         PetData newPet = new PetData();
         newPet.itemCode = (pet);
         CPrefabManager.Instance.userPets.Add(newPet);

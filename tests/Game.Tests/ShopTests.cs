@@ -494,6 +494,17 @@ public class ShopTests
 		Assert.Equal(3, PM.userPets.Count);
 	}
 
+	[Fact]
+	public void ThePetDrawGivesNothingWhenOnlyPetsWithNoChanceAreLeft() {
+		Begin();
+		CGameSystemManager.Instance.petTableFile.Table.Rows[2].chance = 0;
+		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+		gs.CreatePetByGacha();
+		gs.CreatePetByGacha();
+		Assert.Equal(0, gs.CreatePetByGacha());
+		Assert.Equal(new[] { 1001, 1002 }, PM.userPets.Select(p => p.itemCode).OrderBy(x => x));
+	}
+
 	// ---------------------------------------------------------------- inventory
 
 	/// <summary>The inventory list (CWeaponFrame) in upgrade (1) or sell (2) view, its row prefab, and the upgrade result popup.</summary>
