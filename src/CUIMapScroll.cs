@@ -70,9 +70,9 @@ public class CUIMapScroll : MonoBehaviour {
 					transform.FindChild("Left").gameObject.SetActive(false);
 				}
 			}else if(scrolllevel >0 ){
-				// The map overshoots in either direction and is then snapped back to its exact
-				// chapter position.
-				if (scroll.localPosition.x > -1280*scrolllevel || scroll.localPosition.x < -1280*scrolllevel) {
+				// The map moves until it reaches or passes its chapter position in the direction
+				// it slides, and is then snapped back to that exact position.
+				if (dir*scroll.localPosition.x < dir*-1280*scrolllevel) {
 					scroll.localPosition+=Vector3.right*dir*speed*Time.fixedDeltaTime*100f;
 				}else {
 					scroll.localPosition = new Vector3(-1280 * scrolllevel, 0 , 0);

@@ -357,6 +357,18 @@ public class UiTests
 	}
 
 	[Fact]
+	public void TheMapStopsOnTheNextChapterWhenItsStepsDoNotLandOnIt()
+	{
+		Play.Start();
+		var m = Map();
+		m.map.speed = 30f;
+		m.map.scrollobjectright();
+		Host.Frames(30);
+		Assert.Equal(-1280f, m.map.scroll.localPosition.x);
+		Assert.True(On(m.map.transform, "Left"));
+	}
+
+	[Fact]
 	public void FinishedStageIsPlayedAgainstTheClockAndItsStarsShowOneByOne()
 	{
 		Play.Start();
