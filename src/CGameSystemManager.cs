@@ -869,7 +869,7 @@ public class CGameSystemManager : MonoBehaviour {
 	
 	/// <summary>
 	/// On quit, the equipped weapon's attack goes back to its table value. If prevquest is in the
-	/// finished list, it is removed together with the last lap time, so a quest still in progress
+	/// finished list, it is removed together with its lap time, so a quest still in progress
 	/// is not saved as finished.
 	/// </summary>
 	private void OnApplicationQuit()
@@ -881,7 +881,7 @@ public class CGameSystemManager : MonoBehaviour {
 				// Remove changes the list while the loop is running. Duplicates of prevquest are
 				// all removed by the first Remove call, and the loop keeps its index.
 				CPlayerData.Instance.finishquests.Remove(CPlayerData.Instance.prevquest);
-				CPlayerData.Instance.timerecord.Remove(CPlayerData.Instance.timerecord[CPlayerData.Instance.timerecord.Count-1]);
+				CPlayerData.Instance.timerecord.RemoveAt(i);
 				
 			}
 		}
