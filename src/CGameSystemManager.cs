@@ -712,8 +712,8 @@ public class CGameSystemManager : MonoBehaviour {
 					CPlayerData.Instance.finishquests.Add(tempstr[i]);
 				}
 				// Files written before lap times existed get one 0 per finished quest, so both
-				// lists keep the same length. OnApplicationQuit relies on this when it removes the
-				// last lap time.
+				// lists keep the same length. OnApplicationQuit relies on this when it removes a
+				// quest's lap time.
 				if(!p.ContainsKey("arrLapTime")) {
 					for (int i = 0; i < tempstr.Length; i++) {
 						CPlayerData.Instance.timerecord.Add(0);
