@@ -497,6 +497,21 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ADiaDrawOfAWeaponOwnedButNotHeldKeepsTheAttackOfTheWeaponHeld() {
+		Begin();
+		Own("sw_0002", "sw_0003", "ax_0001", "sw_09011", "sw_19011");
+		CUIWeaponGacha g = Gacha<CUIWeaponGacha>("gacha");
+		PD.dia = 30;
+		CCheckWeapontoMob held = PM.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>();
+		int atk = held.atk;
+		g.GachaForWeapon();
+		Host.Frames(110);
+		g.strengthWeapone();
+		Assert.Equal(1, PM.GetUserData(g.newWeapone.itemindex).strength);
+		Assert.Equal(atk, held.atk);
+	}
+
+	[Fact]
 	public void ThePetDrawGivesAPetNotYetOwnedUntilAllAreOwned() {
 		Begin();
 		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
@@ -507,6 +522,17 @@ public class ShopTests
 		Assert.Equal(3, PM.userPets.Count);
 		Play.Start(keepData: true);
 		Assert.Equal(3, PM.userPets.Count);
+	}
+
+	[Fact]
+	public void ThePetDrawGivesNothingWhenOnlyPetsWithNoChanceAreLeft() {
+		Begin();
+		CGameSystemManager.Instance.petTableFile.Table.Rows[2].chance = 0;
+		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+		gs.CreatePetByGacha();
+		gs.CreatePetByGacha();
+		Assert.Equal(0, gs.CreatePetByGacha());
+		Assert.Equal(new[] { 1001, 1002 }, PM.userPets.Select(p => p.itemCode).OrderBy(x => x));
 	}
 
 	// ---------------------------------------------------------------- inventory
@@ -581,6 +607,20 @@ public class ShopTests
 		Assert.Equal(1, row.data.strength);
 		Assert.Equal(10 + CGameSystemManager.Instance.getStrengthArmor("am_011"), row.data.atk);
 		Assert.Equal(worn, CPlayerController.defence);
+	}
+
+	[Fact]
+	public void UpgradingAWeaponNotHeldKeepsTheAttackOfTheWeaponHeld() {
+		Begin();
+		Own("sw_0002");
+		PD.gold = 1000;
+		CCheckWeapontoMob held = PM.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>();
+		int atk = held.atk;
+		CUIWeaponData row = Row(Inventory(1), "sw_0002");
+		row.popupstrength();
+		Ok();
+		Assert.Equal(1, row.data.strength);
+		Assert.Equal(atk, held.atk);
 	}
 
 	[Fact]
