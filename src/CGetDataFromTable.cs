@@ -511,6 +511,7 @@ public class CGetDataFromTable : MonoBehaviour {
 		} else if (prompt.Equals ("jobicon_other")) {
 
 			PhotonPlayer[] otherName = PhotonNetwork.otherPlayers;
+			if(otherName.Length<=0)		return;
 			string classname = "" +otherName[0].CustomProperties["class"];
 				
 			if (n.Equals (classname))
@@ -699,6 +700,7 @@ public class CGetDataFromTable : MonoBehaviour {
 						GetComponent<Text> ().text = "W" + CPlayerData.Instance.wincount + "/L" + CPlayerData.Instance.losecount;
 				} else if (prompt.Equals ("wincountother")) {
 						PhotonPlayer[] otherName = PhotonNetwork.otherPlayers;
+						if(otherName.Length<=0)		return;
 						// The opponent's record is shown with one extra win ("wincountother") or
 						// one extra loss ("losecountother"). That counts the match just finished
 						// before the stored properties reflect it.

@@ -177,11 +177,14 @@ public class CPhotonNetWorkAnimation : Photon.MonoBehaviour {
                     player2 = players[i];
                 }
             }
+            if (player2 == null)
+                return;
 
             canvas.FindChild("Hpbar (1)/Image/PlayerName").GetComponent<Text>().text = player2.id;
             canvas.FindChild("Hpbar (1)/ScoreBoard/Players/score").GetComponent<Text>().text = player2.score + "";
             canvas.FindChild("Hpbar (1)/Label/MaxHP").GetComponent<Text>().text = otherPlayers[0].CustomProperties["mhp"].ToString();
-            canvas.FindChild("Hpbar (1)/Label/HP").GetComponent<Text>().text = otherPlayers[0].CustomProperties["mhp"].ToString();
+            if (player2.state != CNetWorkPlayerController.PlayerState.start)
+                canvas.FindChild("Hpbar (1)/Label/HP").GetComponent<Text>().text = otherPlayers[0].CustomProperties["mhp"].ToString();
             if (player2.state == CNetWorkPlayerController.PlayerState.ready)
             {
                 canvas.FindChild("Hpbar (1)/ScoreBoard/Players/ready").gameObject.SetActive(true);
