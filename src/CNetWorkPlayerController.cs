@@ -15,6 +15,7 @@ public class CNetWorkPlayerController : CPlayerController {
 	public int totlagold;
 	public float waittime = 5;
 	public float gametime = 300;
+	bool iscounted = false;
 
 	/// <summary>
 	/// Defence is the atk value of the owned item that matches the equipped body code; if several
@@ -105,6 +106,7 @@ public class CNetWorkPlayerController : CPlayerController {
 		// Hero.ready counts live local controllers, and OnDestroy takes one off again. The two
 		// must stay paired.
 		Hero.ready += 1;
+		iscounted = true;
 		if (CPlayerData.Instance.equipmentpotion>=0){
 			CPlayerData.Instance.equipmentpotioncount = CPlayerData.Instance.potions [CPlayerData.Instance.equipmentpotion];
 		}
@@ -124,7 +126,8 @@ public class CNetWorkPlayerController : CPlayerController {
 	}
 
 	void OnDestroy(){
-		Hero.ready -= 1;
+		if (iscounted)
+			Hero.ready -= 1;
 	}
 	void Update () {
 		if(unitDamagedColor==null){
@@ -171,12 +174,11 @@ public class CNetWorkPlayerController : CPlayerController {
 			// of Update. Example: 16 ms between frames takes 16 off each.
 			lostcontrolltime -= (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - starttime);
 		}
-		// These timers are in seconds and drop by the fixed step on each rendered frame, so their
-		// real duration depends on the frame rate.
+		// These timers are in seconds and drop by the time since the previous frame.
 		if (unbeatabletime2 > 0)
-			unbeatabletime2 -= Time.fixedDeltaTime;
+			unbeatabletime2 -= Time.deltaTime;
 		if (unbeatabletime>0){
-			unbeatabletime -= Time.fixedDeltaTime;
+			unbeatabletime -= Time.deltaTime;
 			if (changetime > 0){
 				changetime -= (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - starttime);
 			}else{
@@ -204,9 +206,9 @@ public class CNetWorkPlayerController : CPlayerController {
 					}
 				}
 				if(!el){
-					breathtime -= Time.fixedDeltaTime;
+					breathtime -= Time.deltaTime;
 				}else{
-					breathtime -= Time.fixedDeltaTime*efc;
+					breathtime -= Time.deltaTime*efc;
 				}
 				breath.GetComponent<Image> ().fillAmount = (breathtime / breathtimer);
 			} else {
