@@ -279,8 +279,10 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                     Debug.Log("after (" + CPrefabManager.Instance.userweapons[i].atk + ")");
                     frame.FindChild("DisplayAtk").GetComponent<Text>().text = "ATK + " + CPrefabManager.Instance.userweapons[i].atk;
                     // Pushes the new attack onto the active weapon prefab so it applies without
-                    // re-equipping.
-                    CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk=CPrefabManager.Instance.userweapons[i].atk;
+                    // re-equipping, when the upgraded weapon is the equipped one.
+                    if (newWeapone.itemindex.Equals(CPrefabManager.Instance.default_weapone.name)) {
+                        CPrefabManager.Instance.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk=CPrefabManager.Instance.userweapons[i].atk;
+                    }
 
                     frameg.FindChild("Item/Labels/AddAtk").GetComponent<Text>().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
                 } else if (newWeapone.type == 1) {

@@ -464,9 +464,13 @@ public class ShopTests
 		CUIWeaponGachaGold g = Gacha<CUIWeaponGachaGold>("gachagold");
 		g.wprice = 100;
 		PD.gold = 1000;
+		CCheckWeapontoMob held = PM.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>();
+		int heldAtk = held.atk;
+		UnityEngine.Random.InitState(2); // a draw other than the sword in hand
 		g.GachaForWeapon();
 		Host.Frames(110);
 		UserWeapon owned = PM.GetUserData(g.newWeapone.itemindex);
+		Assert.NotEqual(PM.default_weapone.name, owned.itemindex);
 		int atk = owned.atk;
 		Assert.Equal(900, PD.gold);
 		Assert.True(g.transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.activeSelf);
@@ -474,6 +478,7 @@ public class ShopTests
 		g.strengthWeapone();
 		Assert.Equal(1, owned.strength);
 		Assert.True(owned.atk > atk);
+		Assert.Equal(heldAtk, held.atk);
 		Assert.Equal(1, Owned(owned.itemindex));
 		string code = owned.itemindex;
 		Play.Start(keepData: true);
