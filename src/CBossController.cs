@@ -85,8 +85,8 @@ public class CBossController : InterfaceNonePlayer {
 		float per = ((float)hitpoint/(float)maxhitpoint) * 100.0f; 
 
 		// Example: 300 of 1000 is 30%. A cut of 30 or higher moves to the next phase. Only one
-		// phase advances per hit.
-		if((int)per <= phase[phasestate].phaseCutHitPointPercent)
+		// phase advances per hit, and the last phase stays until the boss falls.
+		if(phasestate < phase.Length - 1 && (int)per <= phase[phasestate].phaseCutHitPointPercent)
 		{
 			phase[phasestate].gameObject.SetActive(false);
 			phasestate++; 

@@ -719,7 +719,7 @@ public class WorldTests
 		Off(Node(go.transform, "Effect", typeof(ParticleSystem)).gameObject);
 		Collider coll = Col(go.transform, "Coll", "Enemy", false);
 		InterfaceBossPhase p0 = Node<InterfaceBossPhase>(go.transform, "Phase0"), p1 = Node<InterfaceBossPhase>(go.transform, "Phase1");
-		p0.phaseCutHitPointPercent = 50; p1.phaseCutHitPointPercent = -1;
+		p0.phaseCutHitPointPercent = 50; p1.phaseCutHitPointPercent = 0;
 		p1.gameObject.SetActive(false);
 		boss.phase = new[] { p0, p1 };
 		boss.hpbar = Node<CShowHitPoint>(new GameObject("BossBar").transform, "Bar", typeof(Image));
@@ -737,6 +737,7 @@ public class WorldTests
 		Swing(coll);
 		Assert.False(go.activeSelf);
 		Assert.False(guard.activeSelf);
+		Assert.Empty(Host.Errors);
 	}
 
 	/// <summary>Ends a wall-clock wait (a private millisecond countdown named currenttime) that frames cannot run down.</summary>
