@@ -187,15 +187,27 @@ public class CNextScene : MonoBehaviour {
 					}
 					else if(CPlayerData.Instance.gamelevel == 1)
 					{
-						// Higher difficulties log "chapter_stage" keys instead. Here a key is
-						// added again on every clear, unlike in next().
-						string noamlindex = split3[1] + "_" +  split2[1];
-						CPlayerData.Instance.noaml.Add(noamlindex);
+						// Higher difficulties log "chapter_stage" keys of the current scene instead,
+						// once each, as in next().
+						split = Application.loadedLevelName.Split('_');
+						split2 = split[0].Split(new string[]{"Stage "}, System.StringSplitOptions.None);
+						split3 = split2[0].Split(new string[]{"Chapter"}, System.StringSplitOptions.None);
+						string noamlindex = (int.Parse(split3[1])) + "_" + (int.Parse(split2[1]));
+						if(!CPlayerData.Instance.noaml.Contains(noamlindex))
+						{
+							CPlayerData.Instance.noaml.Add(noamlindex);
+						}
 					}
 					else if(CPlayerData.Instance.gamelevel == 2)
 					{
-						string noamlindex = split3[1] + "_" +  split2[1];
-						CPlayerData.Instance.hard.Add(noamlindex);
+						split = Application.loadedLevelName.Split('_');
+						split2 = split[0].Split(new string[]{"Stage "}, System.StringSplitOptions.None);
+						split3 = split2[0].Split(new string[]{"Chapter"}, System.StringSplitOptions.None);
+						string noamlindex = (int.Parse(split3[1])) + "_" + (int.Parse(split2[1]));
+						if(!CPlayerData.Instance.hard.Contains(noamlindex))
+						{
+							CPlayerData.Instance.hard.Add(noamlindex);
+						}
 					}
 
 				CGameSystemManager.Instance.writePlayerData();
@@ -221,7 +233,6 @@ public class CNextScene : MonoBehaviour {
 	
 	/// <summary>
 	/// This repeats the enter handler for a player already inside when the trigger becomes active.
-	/// Unlike the enter path, progress here is written whatever the game level.
 	/// </summary>
 	void OnTriggerStay(Collider collider)
 	{
@@ -297,15 +308,40 @@ public class CNextScene : MonoBehaviour {
 				}
 				
 				//보통 모드에 따라 클리어 시점 기록
-				if(CPlayerData.Instance.clearchapter == int.Parse(split3[1]) - 2)
+				if(CPlayerData.Instance.gamelevel == 0)
 				{
-					CPlayerData.Instance.clearchapter = int.Parse(split3[1]) - 1;
-					CPlayerData.Instance.cchapter = int.Parse(split3[1]) - 1;
-					CPlayerData.Instance.clearstage = 0;
+					if(CPlayerData.Instance.clearchapter == int.Parse(split3[1]) - 2)
+					{
+						CPlayerData.Instance.clearchapter = int.Parse(split3[1]) - 1;
+						CPlayerData.Instance.cchapter = int.Parse(split3[1]) - 1;
+						CPlayerData.Instance.clearstage = 0;
+					}
+					else if(CPlayerData.Instance.clearchapter == int.Parse(split3[1]) - 1 && CPlayerData.Instance.clearstage < int.Parse(split2[1]) - 1)
+					{
+						CPlayerData.Instance.clearstage = int.Parse(split2[1]) - 1;
+					}
 				}
-				else if(CPlayerData.Instance.clearchapter == int.Parse(split3[1]) - 1 && CPlayerData.Instance.clearstage < int.Parse(split2[1]) - 1)
+				else if(CPlayerData.Instance.gamelevel == 1)
 				{
-					CPlayerData.Instance.clearstage = int.Parse(split2[1]) - 1;
+					split = Application.loadedLevelName.Split('_');
+					split2 = split[0].Split(new string[]{"Stage "}, System.StringSplitOptions.None);
+					split3 = split2[0].Split(new string[]{"Chapter"}, System.StringSplitOptions.None);
+					string noamlindex = (int.Parse(split3[1])) + "_" + (int.Parse(split2[1]));
+					if(!CPlayerData.Instance.noaml.Contains(noamlindex))
+					{
+						CPlayerData.Instance.noaml.Add(noamlindex);
+					}
+				}
+				else if(CPlayerData.Instance.gamelevel == 2)
+				{
+					split = Application.loadedLevelName.Split('_');
+					split2 = split[0].Split(new string[]{"Stage "}, System.StringSplitOptions.None);
+					split3 = split2[0].Split(new string[]{"Chapter"}, System.StringSplitOptions.None);
+					string noamlindex = (int.Parse(split3[1])) + "_" + (int.Parse(split2[1]));
+					if(!CPlayerData.Instance.hard.Contains(noamlindex))
+					{
+						CPlayerData.Instance.hard.Add(noamlindex);
+					}
 				}
 				CGameSystemManager.Instance.writePlayerData();
 				GameObject.Find("UICamera/AmbientSound/Forest").SetActive(false);
