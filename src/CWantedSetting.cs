@@ -57,7 +57,7 @@ public class CWantedSetting : MonoBehaviour {
 
 			// Scenes with suffix "0" rebuild questIndex from the table, but not while a play is in
 			// progress.
-			if(!isNotRest)
+			if(!isNotRest && !CPlayerData.Instance.isonplay)
 			{
 				CPlayerData.Instance.questIndex = string.Empty;
 				for(int i=0;i<CGameSystemManager.Instance.QuestFile.Table.Rows.Length;i++)
