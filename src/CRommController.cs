@@ -55,8 +55,10 @@ public class CRommController : MonoBehaviour {
 				}else{
 					for(int i = 0; i < enemyGrup[0].childCount; i++){
 						GameObject go = Instantiate(enemyGrup[0].GetChild(i).gameObject);
-						go.transform.FindChild ("Body").GetComponent<CPathFallow>().Path.Points[0] = transform.FindChild ("Path/P1");
-						go.transform.FindChild ("Body").GetComponent<CPathFallow>().Path.Points[1] = transform.FindChild ("Path/P2");
+						if(transform.FindChild ("Path") != null){
+							go.transform.FindChild ("Body").GetComponent<CPathFallow>().Path.Points[0] = transform.FindChild ("Path/P1");
+							go.transform.FindChild ("Body").GetComponent<CPathFallow>().Path.Points[1] = transform.FindChild ("Path/P2");
+						}
 						go.transform.FindChild ("Body").GetComponent<CPathFallow>().outOfPath = true;
 
 						// Spawn points are reused in turn, so 5 enemies and 2 points use points

@@ -568,13 +568,17 @@ public class WorldTests
 		Assert.True(keep.gameObject.activeSelf && enemy.gameObject.activeSelf && player.gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void LockedRoomSpawnsEachWaveWhenTheLastIsGoneThenOpens() {
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void LockedRoomSpawnsEachWaveWhenTheLastIsGoneThenOpens(bool roomPath) {
 		Stage();
 		GameObject go = Off(new GameObject("Room", typeof(BoxCollider)));
 		CRommController room = go.AddComponent<CRommController>();
-		Node(go.transform, "Path/P1").localPosition = new Vector3(-2, 0, 0);
-		Node(go.transform, "Path/P2").localPosition = new Vector3(2, 0, 0);
+		if (roomPath) {
+			Node(go.transform, "Path/P1").localPosition = new Vector3(-2, 0, 0);
+			Node(go.transform, "Path/P2").localPosition = new Vector3(2, 0, 0);
+		}
 		Node(go.transform, "Point/A").position = new Vector3(-1, 0, 0);
 		Node(go.transform, "Point/B").position = new Vector3(1, 0, 0);
 		Node(go.transform, "Enemys");
@@ -599,6 +603,8 @@ public class WorldTests
 		Host.Frames(3);
 		Assert.Equal(2, enemys.childCount);
 		Assert.Equal(1f, enemys.GetChild(1).FindChild("Body").position.x, 3);
+		Assert.NotNull(enemys.GetChild(1).FindChild("Body").GetComponent<CPathFallow>().Path.Points[1]);
+		Assert.Empty(Host.Errors);
 		Assert.False(door["RoomOpen"].enabled);
 		foreach (Transform t in enemys) UnityEngine.Object.Destroy(t.gameObject);
 		Host.Frames(4);
