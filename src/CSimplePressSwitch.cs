@@ -68,6 +68,12 @@ public class CSimplePressSwitch : InterfaceSwitchButton {
 		} else {
 			if(isActivity&&isfixed){
 				isActivity = false;
+				transform.FindChild("On").gameObject.SetActive(false);
+				transform.FindChild("Off").gameObject.SetActive(true);
+
+				if(objectItem.state == 1){
+					objectItem.switchControll(0);
+				}
 				opentimer = (long)(waittime*1000);
 			}
 		}

@@ -461,11 +461,13 @@ public class WorldTests
 		Assert.True(platform.transform.FindChild("Body").position.x > 0.4f);
 	}
 
-	[Fact]
-	public void PressurePlateHoldsTheDoorOpenAndOpensItAgainAfterItCloses() {
+	[Theory]
+	[InlineData(0.03f)]
+	[InlineData(0f)]
+	public void PressurePlateHoldsTheDoorOpenAndOpensItAgainAfterItCloses(float waittime) {
 		Stage();
 		CSimplePressSwitch plate = Switch<CSimplePressSwitch>();
-		plate.waittime = 0.03f;
+		plate.waittime = waittime;
 		plate.transform.FindChild("point").position = player.position + Vector3.down;
 		Host.Frames(2);
 		Transform image = plate.objectItem.transform.FindChild("Image");
@@ -478,6 +480,7 @@ public class WorldTests
 			System.Threading.Thread.Sleep(40);
 			Host.Frames(2);
 			Assert.False(plate.isActivity);
+			Assert.True(plate.transform.FindChild("Off").gameObject.activeSelf);
 			Assert.Equal(0, plate.objectItem.state);
 			Assert.True(image.gameObject.activeSelf);
 		}
