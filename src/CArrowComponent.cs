@@ -55,8 +55,8 @@ public class CArrowComponent : InterfaceNonePlayer
     {
         if (isArc)
         {
-            // Stops the spin once the parent's z angle is between 60 and 100 degrees.
-            if (transform.parent.eulerAngles.z > 60 && transform.parent.eulerAngles.z < 100)
+            // Stops the spin once the moving body's z angle is between 60 and 100 degrees.
+            if (_rigidbody.transform.eulerAngles.z > 60 && _rigidbody.transform.eulerAngles.z < 100)
             {
                 _rigidbody.angularVelocity = Vector3.zero;
             }

@@ -186,6 +186,22 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void ArcherArcArrowFlyingAloneStopsItsSpinWhenItPointsDown() {
+		Stage();
+		GameObject arrow = Off(new GameObject("Arrow", typeof(Rigidbody)));
+		arrow.AddComponent<CArrowComponent>().isArc = true;
+		Col(arrow.transform, "", "EnemyBullet");
+		CSimpleMob mob = Mob("Skeleton", -6f, arrow);
+		Host.Frames(2);
+		mob.shot();
+		Rigidbody shot = GameObject.Find("Arrow(Clone)").GetComponent<Rigidbody>();
+		shot.angularVelocity = Vector3.forward;
+		Host.Frames(2);
+		Assert.Equal(Vector3.zero, shot.angularVelocity);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void RedMushroomRollsAfterThePlayerAndDiesOfHits() {
 		Stage();
 		GameObject go = Off(new GameObject("RedMushroom", typeof(Rigidbody)));
