@@ -263,6 +263,7 @@ public static class Scene
 		PlayerController(pc, ui);
 		Node(player.transform, "CheckWater", typeof(BoxCollider), typeof(CCheckWater));
 		CPlayerCamera pcam = cam.AddComponent<CPlayerCamera>();
+		Node(cam.transform, "GoldSound", typeof(AudioSource));
 		pcam.toggle = ui.FindChild("HUD/Canvas2/Resource_tap/Gold/Toggle") as RectTransform;
 	}
 

@@ -64,7 +64,7 @@ public class CGoldGetDirection : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider collider) {
-		if(collider.tag.Equals("PlayerTrigger")) {
+		if(collider.tag.Equals("PlayerTrigger") && _animationstate == null) {
 			CPlayerData.Instance.gold += gold;
 			
 			_camera.transform.FindChild("GoldSound").GetComponent<AudioSource>().Play();

@@ -121,6 +121,24 @@ public class WorldTests
 		Assert.Equal("", CPlayerData.Instance.questIndex);
 	}
 
+	[Fact]
+	public void GoldPickupPaysOnceThoughThePlayerTouchesItAgainBeforeItGoes() {
+		Stage();
+		GameObject go = Off(new GameObject("GoldCoin"));
+		Clips(go, "gold_get");
+		Col(go.transform, "", "Item");
+		go.AddComponent<CGoldGetDirection>().gold = 5;
+		go.SetActive(true);
+		Host.Frame();
+		int gold = CPlayerData.Instance.gold;
+		Send(go.transform, "OnTriggerEnter", PlayerTrigger);
+		Send(go.transform, "OnTriggerEnter", PlayerTrigger);
+		Assert.Equal(gold + 5, CPlayerData.Instance.gold);
+		Host.Frames(55);
+		Assert.True(go == null);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Presses Attack and, once the weapon's area is out, delivers the enemy collider to it.</summary>
 	static void Swing(Collider enemy) {
 		for (int i = 0; i < 80 && pc.unit.stateCur == FsmState.Attack; i++) Host.Frame();
