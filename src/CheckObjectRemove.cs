@@ -42,7 +42,7 @@ public class CheckObjectRemove : MonoBehaviour {
 		
 		for(int i = 0; i < removeTargets.Count; i++)
 		{
-			if(removeTargets[i].gameObject.active)
+			if(removeTargets[i] != null && removeTargets[i].gameObject.active)
 			{
 				isEmpty = false;
 				return isEmpty;
