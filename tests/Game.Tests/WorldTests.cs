@@ -121,6 +121,24 @@ public class WorldTests
 		Assert.Equal("", CPlayerData.Instance.questIndex);
 	}
 
+	[Fact]
+	public void GoldPickupPaysOnceThoughThePlayerTouchesItAgainBeforeItGoes() {
+		Stage();
+		GameObject go = Off(new GameObject("GoldCoin"));
+		Clips(go, "gold_get");
+		Col(go.transform, "", "Item");
+		go.AddComponent<CGoldGetDirection>().gold = 5;
+		go.SetActive(true);
+		Host.Frame();
+		int gold = CPlayerData.Instance.gold;
+		Send(go.transform, "OnTriggerEnter", PlayerTrigger);
+		Send(go.transform, "OnTriggerEnter", PlayerTrigger);
+		Assert.Equal(gold + 5, CPlayerData.Instance.gold);
+		Host.Frames(55);
+		Assert.True(go == null);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Presses Attack and, once the weapon's area is out, delivers the enemy collider to it.</summary>
 	static void Swing(Collider enemy) {
 		for (int i = 0; i < 80 && pc.unit.stateCur == FsmState.Attack; i++) Host.Frame();
@@ -183,6 +201,22 @@ public class WorldTests
 		Send(shot, "OnTriggerStay", Col(new GameObject("Ground").transform, "C", "Ground"));
 		Host.Frame();
 		Assert.True(shot == null);
+	}
+
+	[Fact]
+	public void ArcherArcArrowFlyingAloneStopsItsSpinWhenItPointsDown() {
+		Stage();
+		GameObject arrow = Off(new GameObject("Arrow", typeof(Rigidbody)));
+		arrow.AddComponent<CArrowComponent>().isArc = true;
+		Col(arrow.transform, "", "EnemyBullet");
+		CSimpleMob mob = Mob("Skeleton", -6f, arrow);
+		Host.Frames(2);
+		mob.shot();
+		Rigidbody shot = GameObject.Find("Arrow(Clone)").GetComponent<Rigidbody>();
+		shot.angularVelocity = Vector3.forward;
+		Host.Frames(2);
+		Assert.Equal(Vector3.zero, shot.angularVelocity);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -531,11 +565,13 @@ public class WorldTests
 		Assert.True(platform.transform.FindChild("Body").position.x > 0.4f);
 	}
 
-	[Fact]
-	public void PressurePlateHoldsTheDoorOpenAndOpensItAgainAfterItCloses() {
+	[Theory]
+	[InlineData(0.03f)]
+	[InlineData(0f)]
+	public void PressurePlateHoldsTheDoorOpenAndOpensItAgainAfterItCloses(float waittime) {
 		Stage();
 		CSimplePressSwitch plate = Switch<CSimplePressSwitch>();
-		plate.waittime = 0.03f;
+		plate.waittime = waittime;
 		plate.transform.FindChild("point").position = player.position + Vector3.down;
 		Host.Frames(2);
 		Transform image = plate.objectItem.transform.FindChild("Image");
@@ -548,6 +584,7 @@ public class WorldTests
 			System.Threading.Thread.Sleep(40);
 			Host.Frames(2);
 			Assert.False(plate.isActivity);
+			Assert.True(plate.transform.FindChild("Off").gameObject.activeSelf);
 			Assert.Equal(0, plate.objectItem.state);
 			Assert.True(image.gameObject.activeSelf);
 		}
@@ -638,13 +675,17 @@ public class WorldTests
 		Assert.True(keep.gameObject.activeSelf && enemy.gameObject.activeSelf && player.gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void LockedRoomSpawnsEachWaveWhenTheLastIsGoneThenOpens() {
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void LockedRoomSpawnsEachWaveWhenTheLastIsGoneThenOpens(bool roomPath) {
 		Stage();
 		GameObject go = Off(new GameObject("Room", typeof(BoxCollider)));
 		CRommController room = go.AddComponent<CRommController>();
-		Node(go.transform, "Path/P1").localPosition = new Vector3(-2, 0, 0);
-		Node(go.transform, "Path/P2").localPosition = new Vector3(2, 0, 0);
+		if (roomPath) {
+			Node(go.transform, "Path/P1").localPosition = new Vector3(-2, 0, 0);
+			Node(go.transform, "Path/P2").localPosition = new Vector3(2, 0, 0);
+		}
 		Node(go.transform, "Point/A").position = new Vector3(-1, 0, 0);
 		Node(go.transform, "Point/B").position = new Vector3(1, 0, 0);
 		Node(go.transform, "Enemys");
@@ -669,6 +710,8 @@ public class WorldTests
 		Host.Frames(3);
 		Assert.Equal(2, enemys.childCount);
 		Assert.Equal(1f, enemys.GetChild(1).FindChild("Body").position.x, 3);
+		Assert.NotNull(enemys.GetChild(1).FindChild("Body").GetComponent<CPathFallow>().Path.Points[1]);
+		Assert.Empty(Host.Errors);
 		Assert.False(door["RoomOpen"].enabled);
 		foreach (Transform t in enemys) UnityEngine.Object.Destroy(t.gameObject);
 		Host.Frames(4);
@@ -789,7 +832,7 @@ public class WorldTests
 		Off(Node(go.transform, "Effect", typeof(ParticleSystem)).gameObject);
 		Collider coll = Col(go.transform, "Coll", "Enemy", false);
 		InterfaceBossPhase p0 = Node<InterfaceBossPhase>(go.transform, "Phase0"), p1 = Node<InterfaceBossPhase>(go.transform, "Phase1");
-		p0.phaseCutHitPointPercent = 50; p1.phaseCutHitPointPercent = -1;
+		p0.phaseCutHitPointPercent = 50; p1.phaseCutHitPointPercent = 0;
 		p1.gameObject.SetActive(false);
 		boss.phase = new[] { p0, p1 };
 		boss.hpbar = Node<CShowHitPoint>(new GameObject("BossBar").transform, "Bar", typeof(Image));
@@ -807,6 +850,7 @@ public class WorldTests
 		Swing(coll);
 		Assert.False(go.activeSelf);
 		Assert.False(guard.activeSelf);
+		Assert.Empty(Host.Errors);
 	}
 
 	/// <summary>Ends a wall-clock wait (a private millisecond countdown named currenttime) that frames cannot run down.</summary>
