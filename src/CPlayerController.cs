@@ -1161,8 +1161,8 @@ public class CPlayerController : MonoBehaviour {
                 // points. Example: shiled -8 and armor 3 takes 5 points and shows 5.
                 if(shiled <0)
                 {
-                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
                     dmg = Mathf.Max(-shiled - armor, 0);
+                    CPlayerData.Instance.playerHitPoint -= dmg;
                     shiled = 0;
                 }
                 else
@@ -1468,8 +1468,8 @@ public class CPlayerController : MonoBehaviour {
                 {
                     // Example: shiled -30 and armor 5 takes 25 hit points, and the popup shows
                     // 25.
-                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
                     dmg = Mathf.Max(-shiled - armor, 0);
+                    CPlayerData.Instance.playerHitPoint -= dmg;
                     shiled = 0;
                 }
                 else

@@ -798,8 +798,8 @@ public class CTutorialPlayerController : CPlayerController {
                 // Shield overflow: a negative shield is the damage left over; armor takes its share
                 // and the rest goes to hit points. Example: shield -15, armor 5 takes and shows 10.
                 if (shiled < 0) {
-                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
                     total = Mathf.Max(-shiled - armor, 0);
+                    CPlayerData.Instance.playerHitPoint -= total;
                     shiled = 0;
                 } else {
                     if (collider.transform.parent.GetComponent<InterfaceTrap>() != null)
@@ -925,8 +925,8 @@ public class CTutorialPlayerController : CPlayerController {
 
                 int total = 0;
                 if (shiled < 0) {
-                    CPlayerData.Instance.playerHitPoint -= Mathf.Max(-shiled - armor, 0);
                     total = Mathf.Max(-shiled - armor, 0);
+                    CPlayerData.Instance.playerHitPoint -= total;
 
                     shiled = 0;
                 } else {
