@@ -104,9 +104,7 @@ public class CGameSystemManager : MonoBehaviour {
 	/// </summary>
 	private bool GetWhatchedIntro(){
 
-		int mkInt = PlayerPrefs.GetInt("whatchedIntro", 0);
-
-		switch(mkInt){
+		switch(PlayerPrefs.GetInt("whatchedIntro", 0)){
 		case 0:
 			return false;
 		default: 
