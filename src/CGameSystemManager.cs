@@ -580,19 +580,19 @@ public class CGameSystemManager : MonoBehaviour {
 			if(p["arrayItems"] != null && p["arrayItems"].ToString() != "System.Object[]"){
 				CPrefabManager.Instance.userweapons.Clear();
 				string arrayItems = JsonParser.jsonWriter(p["arrayItems"]);
-				Dictionary<string, object>[] array = JsonParser.jsonArrayReader(arrayItems);
-				for(int i =0 ;i < array.Length;i++)
+				Dictionary<string, object>[] savedItems = JsonParser.jsonArrayReader(arrayItems);
+				for(int i =0 ;i < savedItems.Length;i++)
 				{
-					int  price = (int)array[i]["price"];
-					int atk       = (int)array[i]["atk"];
-					int maxstrength = (int)array[i]["maxstrength"];
-					int strength = (int)array[i]["strength"];
-					int tableidx = (int)array[i]["tableindex"];
+					int  price = (int)savedItems[i]["price"];
+					int atk       = (int)savedItems[i]["atk"];
+					int maxstrength = (int)savedItems[i]["maxstrength"];
+					int strength = (int)savedItems[i]["strength"];
+					int tableidx = (int)savedItems[i]["tableindex"];
 					
-					WeaponType _type = (WeaponType)((int)array[i]["type"]);
+					WeaponType _type = (WeaponType)((int)savedItems[i]["type"]);
 					
-					string name = array[i]["name"].ToString ();
-					string idx    = array[i]["itemindex"].ToString ();
+					string name = savedItems[i]["name"].ToString ();
+					string idx    = savedItems[i]["itemindex"].ToString ();
 					
 					// When the saved item is the equipped weapon, the attack on its hit area is
 					// set from the saved, strengthened value and not from the table value.
@@ -604,10 +604,10 @@ public class CGameSystemManager : MonoBehaviour {
 			}
 			CPrefabManager.Instance.userPets.Clear(); 
 			string pets = JsonParser.jsonWriter(p["myPets"]);
-			Dictionary<string, object>[] array2 = JsonParser.jsonArrayReader(pets);
-			for(int i = 0 ; i < array2.Length ; i ++ ) {
+			Dictionary<string, object>[] savedPets = JsonParser.jsonArrayReader(pets);
+			for(int i = 0 ; i < savedPets.Length ; i ++ ) {
 				PetData pd = new PetData();
-				pd.itemCode = (int)array2[i]["itemCode"];
+				pd.itemCode = (int)savedPets[i]["itemCode"];
 				CPrefabManager.Instance.userPets.Add(pd);
 			}
 
