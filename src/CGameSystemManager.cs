@@ -777,18 +777,18 @@ public class CGameSystemManager : MonoBehaviour {
 			}
 			else if(p["tribute"] != null && p["tribute"].ToString() != "System.Object[]") {
 				CPlayerData.Instance.tribute.Clear();
-				string[] hard = (string[])p["tribute"];
+				string[] tribute = (string[])p["tribute"];
 
-				// Only hard[0] decides the day; later entries are copied without being checked. An
-				// empty array here makes hard[0] throw.
-				long lt = long.Parse(hard[0]);
+				// Only tribute[0] decides the day; later entries are copied without being checked. An
+				// empty array here makes tribute[0] throw.
+				long lt = long.Parse(tribute[0]);
 				DateTime mDateTime = new DateTime(lt*TimeSpan.TicksPerMillisecond);
 
 				if(mDateTime.Year == DateTime.Now.Year 
 				   && mDateTime.Month == DateTime.Now.Month
 				   && mDateTime.Date == DateTime.Now.Date) {
-					for (int i = 0; i < hard.Length; i++) {
-						CPlayerData.Instance.tribute.Add(hard[i]);
+					for (int i = 0; i < tribute.Length; i++) {
+						CPlayerData.Instance.tribute.Add(tribute[i]);
 					}	
 				}
 				else {
@@ -807,7 +807,7 @@ public class CGameSystemManager : MonoBehaviour {
 
 	/// <summary>
 	/// Writes the whole player state as one JSON line. The key names must match the ones setting()
-	/// reads. An empty tribute list gets today's stamp so the loader always has hard[0].
+	/// reads. An empty tribute list gets today's stamp so the loader always has tribute[0].
 	/// </summary>
 	public void writePlayerData() {
 		string data = string.Empty;
