@@ -988,13 +988,13 @@ public class CGameSystemManager : MonoBehaviour {
 	}
 	
 	public int getHeroNoteRewardTye(int c) {
-		int tempstr = 0;
+		int tempint = 0;
 		for(int i = 0 ; i < HeroNoteFile.Table.Rows.Length;i++) {
 			if(HeroNoteFile.Table.Rows[i].strChapter == c.ToString()) {
-				tempstr = HeroNoteFile.Table.Rows[i].iReward;
+				tempint = HeroNoteFile.Table.Rows[i].iReward;
 			}
 		}
-		return tempstr;
+		return tempint;
 	}
 	public string getHeroNoteRewardValue(int c) {
 		string tempstr = string.Empty;
@@ -1441,48 +1441,48 @@ public class CGameSystemManager : MonoBehaviour {
 	}
 	
 	public int[] getMobTrainningHp(int list) {
-		int[] str = new int[6];
+		int[] hp = new int[6];
 		for(int i = 0; i < TrainningFile.Table.Rows.Length; i++) {
 			if(TrainningFile.Table.Rows[i].Index == list) {
-				str[0] = TrainningFile.Table.Rows[i].iHitpoint0;
-				str[1] = TrainningFile.Table.Rows[i].iHitpoint1;
-				str[2] = TrainningFile.Table.Rows[i].iHitpoint2;
-				str[3] = TrainningFile.Table.Rows[i].iHitpoint3;
-				str[4] = TrainningFile.Table.Rows[i].iHitpoint4;
-				str[5] = TrainningFile.Table.Rows[i].iHitpoint5;
+				hp[0] = TrainningFile.Table.Rows[i].iHitpoint0;
+				hp[1] = TrainningFile.Table.Rows[i].iHitpoint1;
+				hp[2] = TrainningFile.Table.Rows[i].iHitpoint2;
+				hp[3] = TrainningFile.Table.Rows[i].iHitpoint3;
+				hp[4] = TrainningFile.Table.Rows[i].iHitpoint4;
+				hp[5] = TrainningFile.Table.Rows[i].iHitpoint5;
 			}
 		}
-		return str;
+		return hp;
 	}
 	
 	public int[] getMobTrainningAtk(int list) {
-		int[] str = new int[6];
+		int[] atk = new int[6];
 		for(int i = 0; i < TrainningFile.Table.Rows.Length; i++) {
 			if(TrainningFile.Table.Rows[i].Index == list) {
-				str[0] = TrainningFile.Table.Rows[i].iHitAtk0;
-				str[1] = TrainningFile.Table.Rows[i].iHitAtk1;
-				str[2] = TrainningFile.Table.Rows[i].iHitAtk2;
-				str[3] = TrainningFile.Table.Rows[i].iHitAtk3;
-				str[4] = TrainningFile.Table.Rows[i].iHitAtk4;
-				str[5] = TrainningFile.Table.Rows[i].iHitAtk5;
+				atk[0] = TrainningFile.Table.Rows[i].iHitAtk0;
+				atk[1] = TrainningFile.Table.Rows[i].iHitAtk1;
+				atk[2] = TrainningFile.Table.Rows[i].iHitAtk2;
+				atk[3] = TrainningFile.Table.Rows[i].iHitAtk3;
+				atk[4] = TrainningFile.Table.Rows[i].iHitAtk4;
+				atk[5] = TrainningFile.Table.Rows[i].iHitAtk5;
 			}
 		}
-		return str;
+		return atk;
 	}
 	
 	public int[] getMobTrainningGold(int list) {
-		int[] str = new int[6];
+		int[] gold = new int[6];
 		for(int i = 0; i < TrainningFile.Table.Rows.Length; i++) {
 			if(TrainningFile.Table.Rows[i].Index == list) {
-				str[0] = TrainningFile.Table.Rows[i].iGold0;
-				str[1] = TrainningFile.Table.Rows[i].iGold1;
-				str[2] = TrainningFile.Table.Rows[i].iGold2;
-				str[3] = TrainningFile.Table.Rows[i].iGold3;
-				str[4] = TrainningFile.Table.Rows[i].iGold4;
-				str[5] = TrainningFile.Table.Rows[i].iGold5;
+				gold[0] = TrainningFile.Table.Rows[i].iGold0;
+				gold[1] = TrainningFile.Table.Rows[i].iGold1;
+				gold[2] = TrainningFile.Table.Rows[i].iGold2;
+				gold[3] = TrainningFile.Table.Rows[i].iGold3;
+				gold[4] = TrainningFile.Table.Rows[i].iGold4;
+				gold[5] = TrainningFile.Table.Rows[i].iGold5;
 			}
 		}
-		return str;
+		return gold;
 	}
 	
 	/// <summary>
@@ -1490,28 +1490,28 @@ public class CGameSystemManager : MonoBehaviour {
 	/// attack, regist, gold.
 	/// </summary>
 	public int[] getMobData(string index) {
-		int[] str = new int[4];
+		int[] data = new int[4];
 		for(int i = 0; i < MonsterFile.Table.Rows.Length; i++) {
 			if(MonsterFile.Table.Rows[i].strIndex == index) {
-				str[0] = MonsterFile.Table.Rows[i].iMaxHitPoint;
-				str[1] = MonsterFile.Table.Rows[i].iAttack;
-				str[2] = MonsterFile.Table.Rows[i].iRegist;
-				str[3] = MonsterFile.Table.Rows[i].iGold;
-				return str;
+				data[0] = MonsterFile.Table.Rows[i].iMaxHitPoint;
+				data[1] = MonsterFile.Table.Rows[i].iAttack;
+				data[2] = MonsterFile.Table.Rows[i].iRegist;
+				data[3] = MonsterFile.Table.Rows[i].iGold;
+				return data;
 			}
 		}
 		return null;
 	}
 	
 	public float[] getMobIncreaseData(string index, int level) {
-		float[] str = new float[4];
+		float[] increase = new float[4];
 		for(int i = 0; i < StageLevelTableFile.Table.Rows.Length; i++) {
 			if(StageLevelTableFile.Table.Rows[i].strIndex.Equals(index) && StageLevelTableFile.Table.Rows[i].iLevel == level) {
-				str[0] = StageLevelTableFile.Table.Rows[i].fIncreaseMaxHP;
-				str[1] = StageLevelTableFile.Table.Rows[i].fIncreaseAtk;
-				str[2] = StageLevelTableFile.Table.Rows[i].fIncreaseRegist;
-				str[3] = StageLevelTableFile.Table.Rows[i].fIncreaseGold;
-				return str;
+				increase[0] = StageLevelTableFile.Table.Rows[i].fIncreaseMaxHP;
+				increase[1] = StageLevelTableFile.Table.Rows[i].fIncreaseAtk;
+				increase[2] = StageLevelTableFile.Table.Rows[i].fIncreaseRegist;
+				increase[3] = StageLevelTableFile.Table.Rows[i].fIncreaseGold;
+				return increase;
 			}
 		}
 		return null;
