@@ -1378,41 +1378,41 @@ public class CGameSystemManager : MonoBehaviour {
 	/// [0.5,0.8) and picks the second row. An f at or above the total returns an empty string.
 	/// </summary>
 	public string getGachaItem(float f) {
-		string i = string.Empty;
+		string index = string.Empty;
 		float temp = 0f;
 		for(int j = 0; j < GachaFile.Table.Rows.Length; j ++) {
 			if(f >= temp && f < temp +GachaFile.Table.Rows[j].chance) {
-				i = GachaFile.Table.Rows[j].Index;
+				index = GachaFile.Table.Rows[j].Index;
 			}
 			temp += GachaFile.Table.Rows[j].chance;
 		}
 		
-		return i;
+		return index;
 	}
 	
 	public string getGacha_GoldItem(float f) {
-		string i = string.Empty;
+		string index = string.Empty;
 		float temp = 0f;
 		for(int j = 0; j < Gacha_GoldFile.Table.Rows.Length; j ++) {
 			if(f >= temp && f < temp +Gacha_GoldFile.Table.Rows[j].chance) {
-				i = Gacha_GoldFile.Table.Rows[j].Index;
+				index = Gacha_GoldFile.Table.Rows[j].Index;
 			}
 			temp += Gacha_GoldFile.Table.Rows[j].chance;
 		}
 		
-		return i;
+		return index;
 	}
 
 	public string getGachaItemArmor(float f) {
-		string i = string.Empty;
+		string index = string.Empty;
 		float temp = 0f;
 		for(int j = 0; j < amorTableFile.Table.Rows.Length; j ++) {
 			if(f >= temp && f < temp + amorTableFile.Table.Rows[j].chance) {
-				i = amorTableFile.Table.Rows[j].idx;
+				index = amorTableFile.Table.Rows[j].idx;
 			}
 			temp += amorTableFile.Table.Rows[j].chance;
 		}
-		return i;
+		return index;
 	}
 
 	public int getMonsterQuest(string scene, string value) {
