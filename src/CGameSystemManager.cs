@@ -487,7 +487,7 @@ public class CGameSystemManager : MonoBehaviour {
 		// written, but the fresh file is not read back into CPlayerData in this call.
 		if(readStringFromFile ("Playerdata.dat") == null) {
 			CPlayerData.Instance.gold = DefaultFile.Table.Rows[0].Gold;
-			CPrefabManager.Instance.BodyCode = "am_001";
+			CPrefabManager.Instance.BodyCode = Const.BASE_AMMOR;
 
 			CPlayerData.Instance.clearchapter = DefaultFile.Table.Rows[0].ClearChapter;
 			CPlayerData.Instance.clearstage = DefaultFile.Table.Rows[0].ClearStage;
@@ -502,7 +502,7 @@ public class CGameSystemManager : MonoBehaviour {
 			ArrayList arrAward = new ArrayList();
 			ArrayList arrTribute = new ArrayList();
 
-			WeaponContent w = Instance.GetWeaponInfo("sw_0001");
+			WeaponContent w = Instance.GetWeaponInfo(Const.BASE_WEAPON);
 			items.Add(new UserWeapon(w.name,w.strIndex,w.iSellCost,w.iMaxstength,0,w.iAtt
 			                         ,CPrefabManager.Instance.WeaponCodeToIndex(w.strIndex),(int)WeaponType.Weapon));
 			Debug.Log("idx ("+w.strIndex+"), name ("+w.name+")");
@@ -522,7 +522,7 @@ public class CGameSystemManager : MonoBehaviour {
 			Dictionary<string, object> m = new Dictionary<string, object>();
 
 			m.Add("strPlayerName",string.Empty);
-			m.Add("strEquipWindex", "sw_0001");
+			m.Add("strEquipWindex", Const.BASE_WEAPON);
 			m.Add("iBodyIndex", "1_0");
 			m.Add("strBodyCode", CPrefabManager.Instance.BodyCode);
 			m.Add("iLevel", 1);
