@@ -18,7 +18,7 @@ public class CPrefabManager : MonoBehaviour {
         int attack = this.default_weapone.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk;
         // Every instance, including a duplicate that is about to be destroyed, appends the default
         // weapon to its own list, with table index 47 and type weapon.
-        this.userweapons.Add(new UserWeapon(this.default_weapone.GetComponent<CPrebfSettingData>().itemname, this.default_weapone.name, price, this.default_weapone.GetComponent<CPrebfSettingData>().maxStrength, 0, attack,47,0));
+        this.userweapons.Add(new UserWeapon(this.default_weapone.GetComponent<CPrebfSettingData>().itemname, this.default_weapone.name, price, this.default_weapone.GetComponent<CPrebfSettingData>().maxStrength, 0, attack,47,UserWeapon.TYPE_WEAPON));
         CPrefabManager[] ps = GameObject.FindObjectsOfType<CPrefabManager>();
 
         this.default_body_clone = Instantiate(GetBodyRes());
