@@ -104,9 +104,7 @@ public class CGameSystemManager : MonoBehaviour {
 	/// </summary>
 	private bool GetWhatchedIntro(){
 
-		int mkInt = PlayerPrefs.GetInt("whatchedIntro", 0);
-
-		switch(mkInt){
+		switch(PlayerPrefs.GetInt("whatchedIntro", 0)){
 		case 0:
 			return false;
 		default: 
@@ -489,7 +487,7 @@ public class CGameSystemManager : MonoBehaviour {
 		// written, but the fresh file is not read back into CPlayerData in this call.
 		if(readStringFromFile ("Playerdata.dat") == null) {
 			CPlayerData.Instance.gold = DefaultFile.Table.Rows[0].Gold;
-			CPrefabManager.Instance.BodyCode = "am_001";
+			CPrefabManager.Instance.BodyCode = Const.BASE_AMMOR;
 
 			CPlayerData.Instance.clearchapter = DefaultFile.Table.Rows[0].ClearChapter;
 			CPlayerData.Instance.clearstage = DefaultFile.Table.Rows[0].ClearStage;
@@ -504,7 +502,7 @@ public class CGameSystemManager : MonoBehaviour {
 			ArrayList arrAward = new ArrayList();
 			ArrayList arrTribute = new ArrayList();
 
-			WeaponContent w = Instance.GetWeaponInfo("sw_0001");
+			WeaponContent w = Instance.GetWeaponInfo(Const.BASE_WEAPON);
 			items.Add(new UserWeapon(w.name,w.strIndex,w.iSellCost,w.iMaxstength,0,w.iAtt
 			                         ,CPrefabManager.Instance.WeaponCodeToIndex(w.strIndex),(int)WeaponType.Weapon));
 			Debug.Log("idx ("+w.strIndex+"), name ("+w.name+")");
@@ -524,7 +522,7 @@ public class CGameSystemManager : MonoBehaviour {
 			Dictionary<string, object> m = new Dictionary<string, object>();
 
 			m.Add("strPlayerName",string.Empty);
-			m.Add("strEquipWindex", "sw_0001");
+			m.Add("strEquipWindex", Const.BASE_WEAPON);
 			m.Add("iBodyIndex", "1_0");
 			m.Add("strBodyCode", CPrefabManager.Instance.BodyCode);
 			m.Add("iLevel", 1);
@@ -582,19 +580,19 @@ public class CGameSystemManager : MonoBehaviour {
 			if(p["arrayItems"] != null && p["arrayItems"].ToString() != "System.Object[]"){
 				CPrefabManager.Instance.userweapons.Clear();
 				string arrayItems = JsonParser.jsonWriter(p["arrayItems"]);
-				Dictionary<string, object>[] array = JsonParser.jsonArrayReader(arrayItems);
-				for(int i =0 ;i < array.Length;i++)
+				Dictionary<string, object>[] savedItems = JsonParser.jsonArrayReader(arrayItems);
+				for(int i =0 ;i < savedItems.Length;i++)
 				{
-					int  price = (int)array[i]["price"];
-					int atk       = (int)array[i]["atk"];
-					int maxstrength = (int)array[i]["maxstrength"];
-					int strength = (int)array[i]["strength"];
-					int tableidx = (int)array[i]["tableindex"];
+					int  price = (int)savedItems[i]["price"];
+					int atk       = (int)savedItems[i]["atk"];
+					int maxstrength = (int)savedItems[i]["maxstrength"];
+					int strength = (int)savedItems[i]["strength"];
+					int tableidx = (int)savedItems[i]["tableindex"];
 					
-					WeaponType _type = (WeaponType)((int)array[i]["type"]);
+					WeaponType _type = (WeaponType)((int)savedItems[i]["type"]);
 					
-					string name = array[i]["name"].ToString ();
-					string idx    = array[i]["itemindex"].ToString ();
+					string name = savedItems[i]["name"].ToString ();
+					string idx    = savedItems[i]["itemindex"].ToString ();
 					
 					// When the saved item is the equipped weapon, the attack on its hit area is
 					// set from the saved, strengthened value and not from the table value.
@@ -606,10 +604,10 @@ public class CGameSystemManager : MonoBehaviour {
 			}
 			CPrefabManager.Instance.userPets.Clear(); 
 			string pets = JsonParser.jsonWriter(p["myPets"]);
-			Dictionary<string, object>[] array2 = JsonParser.jsonArrayReader(pets);
-			for(int i = 0 ; i < array2.Length ; i ++ ) {
+			Dictionary<string, object>[] savedPets = JsonParser.jsonArrayReader(pets);
+			for(int i = 0 ; i < savedPets.Length ; i ++ ) {
 				PetData pd = new PetData();
-				pd.itemCode = (int)array2[i]["itemCode"];
+				pd.itemCode = (int)savedPets[i]["itemCode"];
 				CPrefabManager.Instance.userPets.Add(pd);
 			}
 
@@ -779,18 +777,18 @@ public class CGameSystemManager : MonoBehaviour {
 			}
 			else if(p["tribute"] != null && p["tribute"].ToString() != "System.Object[]") {
 				CPlayerData.Instance.tribute.Clear();
-				string[] hard = (string[])p["tribute"];
+				string[] tribute = (string[])p["tribute"];
 
-				// Only hard[0] decides the day; later entries are copied without being checked. An
-				// empty array here makes hard[0] throw.
-				long lt = long.Parse(hard[0]);
+				// Only tribute[0] decides the day; later entries are copied without being checked. An
+				// empty array here makes tribute[0] throw.
+				long lt = long.Parse(tribute[0]);
 				DateTime mDateTime = new DateTime(lt*TimeSpan.TicksPerMillisecond);
 
 				if(mDateTime.Year == DateTime.Now.Year 
 				   && mDateTime.Month == DateTime.Now.Month
 				   && mDateTime.Date == DateTime.Now.Date) {
-					for (int i = 0; i < hard.Length; i++) {
-						CPlayerData.Instance.tribute.Add(hard[i]);
+					for (int i = 0; i < tribute.Length; i++) {
+						CPlayerData.Instance.tribute.Add(tribute[i]);
 					}	
 				}
 				else {
@@ -809,7 +807,7 @@ public class CGameSystemManager : MonoBehaviour {
 
 	/// <summary>
 	/// Writes the whole player state as one JSON line. The key names must match the ones setting()
-	/// reads. An empty tribute list gets today's stamp so the loader always has hard[0].
+	/// reads. An empty tribute list gets today's stamp so the loader always has tribute[0].
 	/// </summary>
 	public void writePlayerData() {
 		string data = string.Empty;
@@ -990,13 +988,13 @@ public class CGameSystemManager : MonoBehaviour {
 	}
 	
 	public int getHeroNoteRewardTye(int c) {
-		int tempstr = 0;
+		int tempint = 0;
 		for(int i = 0 ; i < HeroNoteFile.Table.Rows.Length;i++) {
 			if(HeroNoteFile.Table.Rows[i].strChapter == c.ToString()) {
-				tempstr = HeroNoteFile.Table.Rows[i].iReward;
+				tempint = HeroNoteFile.Table.Rows[i].iReward;
 			}
 		}
-		return tempstr;
+		return tempint;
 	}
 	public string getHeroNoteRewardValue(int c) {
 		string tempstr = string.Empty;
@@ -1380,41 +1378,41 @@ public class CGameSystemManager : MonoBehaviour {
 	/// [0.5,0.8) and picks the second row. An f at or above the total returns an empty string.
 	/// </summary>
 	public string getGachaItem(float f) {
-		string i = string.Empty;
+		string index = string.Empty;
 		float temp = 0f;
 		for(int j = 0; j < GachaFile.Table.Rows.Length; j ++) {
 			if(f >= temp && f < temp +GachaFile.Table.Rows[j].chance) {
-				i = GachaFile.Table.Rows[j].Index;
+				index = GachaFile.Table.Rows[j].Index;
 			}
 			temp += GachaFile.Table.Rows[j].chance;
 		}
 		
-		return i;
+		return index;
 	}
 	
 	public string getGacha_GoldItem(float f) {
-		string i = string.Empty;
+		string index = string.Empty;
 		float temp = 0f;
 		for(int j = 0; j < Gacha_GoldFile.Table.Rows.Length; j ++) {
 			if(f >= temp && f < temp +Gacha_GoldFile.Table.Rows[j].chance) {
-				i = Gacha_GoldFile.Table.Rows[j].Index;
+				index = Gacha_GoldFile.Table.Rows[j].Index;
 			}
 			temp += Gacha_GoldFile.Table.Rows[j].chance;
 		}
 		
-		return i;
+		return index;
 	}
 
 	public string getGachaItemArmor(float f) {
-		string i = string.Empty;
+		string index = string.Empty;
 		float temp = 0f;
 		for(int j = 0; j < amorTableFile.Table.Rows.Length; j ++) {
 			if(f >= temp && f < temp + amorTableFile.Table.Rows[j].chance) {
-				i = amorTableFile.Table.Rows[j].idx;
+				index = amorTableFile.Table.Rows[j].idx;
 			}
 			temp += amorTableFile.Table.Rows[j].chance;
 		}
-		return i;
+		return index;
 	}
 
 	public int getMonsterQuest(string scene, string value) {
@@ -1443,48 +1441,48 @@ public class CGameSystemManager : MonoBehaviour {
 	}
 	
 	public int[] getMobTrainningHp(int list) {
-		int[] str = new int[6];
+		int[] hp = new int[6];
 		for(int i = 0; i < TrainningFile.Table.Rows.Length; i++) {
 			if(TrainningFile.Table.Rows[i].Index == list) {
-				str[0] = TrainningFile.Table.Rows[i].iHitpoint0;
-				str[1] = TrainningFile.Table.Rows[i].iHitpoint1;
-				str[2] = TrainningFile.Table.Rows[i].iHitpoint2;
-				str[3] = TrainningFile.Table.Rows[i].iHitpoint3;
-				str[4] = TrainningFile.Table.Rows[i].iHitpoint4;
-				str[5] = TrainningFile.Table.Rows[i].iHitpoint5;
+				hp[0] = TrainningFile.Table.Rows[i].iHitpoint0;
+				hp[1] = TrainningFile.Table.Rows[i].iHitpoint1;
+				hp[2] = TrainningFile.Table.Rows[i].iHitpoint2;
+				hp[3] = TrainningFile.Table.Rows[i].iHitpoint3;
+				hp[4] = TrainningFile.Table.Rows[i].iHitpoint4;
+				hp[5] = TrainningFile.Table.Rows[i].iHitpoint5;
 			}
 		}
-		return str;
+		return hp;
 	}
 	
 	public int[] getMobTrainningAtk(int list) {
-		int[] str = new int[6];
+		int[] atk = new int[6];
 		for(int i = 0; i < TrainningFile.Table.Rows.Length; i++) {
 			if(TrainningFile.Table.Rows[i].Index == list) {
-				str[0] = TrainningFile.Table.Rows[i].iHitAtk0;
-				str[1] = TrainningFile.Table.Rows[i].iHitAtk1;
-				str[2] = TrainningFile.Table.Rows[i].iHitAtk2;
-				str[3] = TrainningFile.Table.Rows[i].iHitAtk3;
-				str[4] = TrainningFile.Table.Rows[i].iHitAtk4;
-				str[5] = TrainningFile.Table.Rows[i].iHitAtk5;
+				atk[0] = TrainningFile.Table.Rows[i].iHitAtk0;
+				atk[1] = TrainningFile.Table.Rows[i].iHitAtk1;
+				atk[2] = TrainningFile.Table.Rows[i].iHitAtk2;
+				atk[3] = TrainningFile.Table.Rows[i].iHitAtk3;
+				atk[4] = TrainningFile.Table.Rows[i].iHitAtk4;
+				atk[5] = TrainningFile.Table.Rows[i].iHitAtk5;
 			}
 		}
-		return str;
+		return atk;
 	}
 	
 	public int[] getMobTrainningGold(int list) {
-		int[] str = new int[6];
+		int[] gold = new int[6];
 		for(int i = 0; i < TrainningFile.Table.Rows.Length; i++) {
 			if(TrainningFile.Table.Rows[i].Index == list) {
-				str[0] = TrainningFile.Table.Rows[i].iGold0;
-				str[1] = TrainningFile.Table.Rows[i].iGold1;
-				str[2] = TrainningFile.Table.Rows[i].iGold2;
-				str[3] = TrainningFile.Table.Rows[i].iGold3;
-				str[4] = TrainningFile.Table.Rows[i].iGold4;
-				str[5] = TrainningFile.Table.Rows[i].iGold5;
+				gold[0] = TrainningFile.Table.Rows[i].iGold0;
+				gold[1] = TrainningFile.Table.Rows[i].iGold1;
+				gold[2] = TrainningFile.Table.Rows[i].iGold2;
+				gold[3] = TrainningFile.Table.Rows[i].iGold3;
+				gold[4] = TrainningFile.Table.Rows[i].iGold4;
+				gold[5] = TrainningFile.Table.Rows[i].iGold5;
 			}
 		}
-		return str;
+		return gold;
 	}
 	
 	/// <summary>
@@ -1492,28 +1490,28 @@ public class CGameSystemManager : MonoBehaviour {
 	/// attack, regist, gold.
 	/// </summary>
 	public int[] getMobData(string index) {
-		int[] str = new int[4];
+		int[] data = new int[4];
 		for(int i = 0; i < MonsterFile.Table.Rows.Length; i++) {
 			if(MonsterFile.Table.Rows[i].strIndex == index) {
-				str[0] = MonsterFile.Table.Rows[i].iMaxHitPoint;
-				str[1] = MonsterFile.Table.Rows[i].iAttack;
-				str[2] = MonsterFile.Table.Rows[i].iRegist;
-				str[3] = MonsterFile.Table.Rows[i].iGold;
-				return str;
+				data[0] = MonsterFile.Table.Rows[i].iMaxHitPoint;
+				data[1] = MonsterFile.Table.Rows[i].iAttack;
+				data[2] = MonsterFile.Table.Rows[i].iRegist;
+				data[3] = MonsterFile.Table.Rows[i].iGold;
+				return data;
 			}
 		}
 		return null;
 	}
 	
 	public float[] getMobIncreaseData(string index, int level) {
-		float[] str = new float[4];
+		float[] increase = new float[4];
 		for(int i = 0; i < StageLevelTableFile.Table.Rows.Length; i++) {
 			if(StageLevelTableFile.Table.Rows[i].strIndex.Equals(index) && StageLevelTableFile.Table.Rows[i].iLevel == level) {
-				str[0] = StageLevelTableFile.Table.Rows[i].fIncreaseMaxHP;
-				str[1] = StageLevelTableFile.Table.Rows[i].fIncreaseAtk;
-				str[2] = StageLevelTableFile.Table.Rows[i].fIncreaseRegist;
-				str[3] = StageLevelTableFile.Table.Rows[i].fIncreaseGold;
-				return str;
+				increase[0] = StageLevelTableFile.Table.Rows[i].fIncreaseMaxHP;
+				increase[1] = StageLevelTableFile.Table.Rows[i].fIncreaseAtk;
+				increase[2] = StageLevelTableFile.Table.Rows[i].fIncreaseRegist;
+				increase[3] = StageLevelTableFile.Table.Rows[i].fIncreaseGold;
+				return increase;
 			}
 		}
 		return null;
