@@ -18,16 +18,16 @@ public class CScrollViewLimit : MonoBehaviour {
     /// </summary>
     public void checklimit()
     {
-        float num;
+        float extrarows;
         
-        num = transform.GetChild(0).childCount-3;
+        extrarows = transform.GetChild(0).childCount-3;
         // Three or fewer rows fit, so the content is pinned at the origin.
-        if (num <= 0)
+        if (extrarows <= 0)
         {
             transform.localPosition = Vector3.zero;
             return;
         }
-        pos.y = num*74;
+        pos.y = extrarows*74;
 
         if(transform.localPosition.y > pos.y)
             transform.localPosition = pos;
