@@ -125,7 +125,7 @@ public class CBuyAnyThing : MonoBehaviour {
 			CPrefabManager.Instance.default_w_idx = i;
 			CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[i];
 			//무기 능력치 새로 설정
-			CPrefabManager.Instance.weapone[i].transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (d.data as UserWeapon).atk;
+			CPrefabManager.Instance.weapone[i].transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = d.data.atk;
 			GameObject playerObject = GameObject.Find("Player");
 			CPlayerController playercontroller = null;
 			if(playerObject!=null) {
@@ -178,7 +178,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		Destroy(playercontroler.weapon.parent.gameObject);
 		playercontroler.weapon=null;
 		playercontroler.weaponecollision=null;
-		GameObject wp = Instantiate(CPrefabManager.Instance.weapone[index]) as GameObject;
+		GameObject wp = Instantiate(CPrefabManager.Instance.weapone[index]);
 		// The settings component is removed from the held copy; its data stays on the prefab.
 		Destroy(wp.GetComponent<CPrebfSettingData>());
 		wp.transform.parent = playercontroler.transform.FindChild("Body").FindChild("Body").FindChild("Weapon");
@@ -307,7 +307,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		
 		// The copy takes the template's parent, position and scale so the effect plays where the
 		// template was placed.
-		GameObject ef = Instantiate(effect) as GameObject;
+		GameObject ef = Instantiate(effect);
 		ef.transform.parent = effect.transform.parent;
 		ef.transform.position = effect.transform.position;
 		ef.transform.localScale = effect.transform.localScale;

@@ -269,7 +269,7 @@ public class CGetDataFromTable : MonoBehaviour {
 						// Fill ratio of HP to max HP. The float casts avoid integer division,
 						// which would give 0 for any HP below max.
 						GetComponent<Image> ().fillAmount =  (float)CPlayerData.Instance.playerHitPoint  /  (float)CPlayerData.Instance.playerMaxHitPoint;
-						((CUIController)transform.root.GetComponent<CUIController> ()).setPlayerHitPoint ();
+						transform.root.GetComponent<CUIController> ().setPlayerHitPoint ();
 						idx = CPlayerData.Instance.playerHitPoint;
 				} else if (prompt.Equals ("MaxHitpoint")) {
 						if (idx == CPlayerData.Instance.playerMaxHitPoint)

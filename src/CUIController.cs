@@ -446,7 +446,7 @@ public class CUIController : MonoBehaviour {
 	{
 		if(CPlayerData.Instance.addatkA == CPlayerData.Instance.addminA)
 		{
-			GameObject temp = Instantiate(success) as GameObject;
+			GameObject temp = Instantiate(success);
 
 			temp.transform.position = success.transform.position;
 
@@ -454,7 +454,7 @@ public class CUIController : MonoBehaviour {
 		}
 		else
 		{
-			GameObject temp = Instantiate(great) as GameObject;
+			GameObject temp = Instantiate(great);
 			
 			temp.transform.position = success.transform.position;
 			

@@ -20,10 +20,10 @@ public class CUIHeroNoteFrameManager : MonoBehaviour {
 		GameObject frame = null;
 		for (int i = 0; i < CGameSystemManager.Instance.getHeroNoteLength(); i ++) {
 			if (i % 2 == 0) {
-				frame = (GameObject)Instantiate(typeA);
+				frame = Instantiate(typeA);
 				
 			}else {
-				frame = (GameObject)Instantiate(typeB);
+				frame = Instantiate(typeB);
 			}
 			frame.transform.parent = this.transform;
 			// Rows stack downward 100 units apart from y = -45, so row 3 sits at y = -345.
@@ -39,7 +39,7 @@ public class CUIHeroNoteFrameManager : MonoBehaviour {
 			for (int j = 0; j < 7; j ++) {
 				if(temp[j].Length >0){
 					x ++;
-					frame.transform.FindChild(j+"/Icon").GetComponent<Image>().sprite = (Sprite)icons.transform.FindChild(temp[j]).GetComponent<SpriteRenderer>().sprite;
+					frame.transform.FindChild(j+"/Icon").GetComponent<Image>().sprite = icons.transform.FindChild(temp[j]).GetComponent<SpriteRenderer>().sprite;
 					// The reward button keeps the 0-based row index and adds 1 itself when it
 					// looks up the note.
 					frame.transform.FindChild("Button02/GButton02/Button").GetComponent<CUIHeroNoteGetReward>().i = i;

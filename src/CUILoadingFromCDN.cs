@@ -31,7 +31,7 @@ public class CUILoadingFromCDN : MonoBehaviour {
 				_instance = FindObjectOfType(typeof(CUILoadingFromCDN)) as CUILoadingFromCDN;
 				if(_instance == null)
 					{
-					_instance = ((GameObject)Instantiate(Resources.Load<GameObject>("System/LoadingFromCDN"))).GetComponent<CUILoadingFromCDN>();
+					_instance = Instantiate(Resources.Load<GameObject>("System/LoadingFromCDN")).GetComponent<CUILoadingFromCDN>();
 					_instance.name = "CUILoadingFromCDN";
 				}
 			}

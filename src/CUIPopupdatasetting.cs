@@ -43,10 +43,8 @@ public class CUIPopupdatasetting : MonoBehaviour {
 		// leaves name, grade and atk empty.
 		if (data.type == (int)weapontype.WEAPON) {
 			name = CTransLateSystemManager.Instance.getTransLation(data.itemindex);
-			grade = CPrefabManager.Instance.weapone[(int)data.tableindex].GetComponent<CPrebfSettingData>().grade.ToString();
-			// The int cast drops any fraction before display. The armour line below appends atk
-			// without a cast.
-			atk = "ATK + " + (int)(data.atk);
+			grade = CPrefabManager.Instance.weapone[data.tableindex].GetComponent<CPrebfSettingData>().grade.ToString();
+			atk = "ATK + " + data.atk;
 		} else if (data.type == (int)weapontype.AMOR) {
 			AmorContent amor = CGameSystemManager.Instance.GetAmorInfo(data.itemindex);
 			name = CTransLateSystemManager.Instance.getTransLation(data.itemindex);

@@ -97,7 +97,7 @@ public class CUIWeaponGacha : MonoBehaviour {
               transform.FindChild("Toggle2/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0013") + "\n \n" + CTransLateSystemManager.Instance.getTransLation("popup_0038") + "\n" + CTransLateSystemManager.Instance.getTransLation("popup_0015");
               // The sell value is 10% of price, truncated toward zero: a price of 155 gives 15.5,
               // shown as 15 gold.
-              string aaa = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(int)(newWeapone.price * 0.1f)).ToString());
+              string aaa = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
               transform.FindChild("Toggle2/Text").GetComponent<Text>().text = aaa;
               transform.FindChild("Toggle2").gameObject.SetActive(true);
               transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
@@ -106,7 +106,7 @@ public class CUIWeaponGacha : MonoBehaviour {
             else {
               transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
               transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(true);
-              string aaa2 = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(int)(newWeapone.price * 0.1f)).ToString());
+              string aaa2 = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
               string bbb2 = aaa2.Replace("[s]",CPrefabManager.Instance.userweapons[i].strength.ToString());
               string ccc2 = bbb2.Replace("[ns]",(CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
               transform.FindChild("Toggle2/Text").GetComponent<Text>().text = ccc2;

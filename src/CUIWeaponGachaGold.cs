@@ -327,11 +327,11 @@ public class CUIWeaponGachaGold : MonoBehaviour {
     public void setSuccess() {
 
         if (CPlayerData.Instance.addatkA == CPlayerData.Instance.addminA) {
-            GameObject s = (GameObject)Instantiate(success);
+            GameObject s = Instantiate(success);
             s.transform.position = success.transform.position;
             s.SetActive(true);
         } else {
-            GameObject gr = (GameObject)Instantiate(great);
+            GameObject gr = Instantiate(great);
             gr.transform.position = great.transform.position;
             gr.SetActive(true);
         }

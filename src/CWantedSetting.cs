@@ -32,7 +32,7 @@ public class CWantedSetting : MonoBehaviour {
 					// the matching rows has a child in icon.
 					if(icon.transform.FindChild (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value) != null)
 					{
-						GameObject g = GameObject.Instantiate(icon.transform.FindChild (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value).gameObject)as GameObject;
+						GameObject g = GameObject.Instantiate(icon.transform.FindChild (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value).gameObject);
 						g.transform.parent = transform;
 						g.transform.localPosition = Vector3.zero;
 						g.transform.localScale = new Vector3(1.5F,1.5F,1.5F);
@@ -77,7 +77,7 @@ public class CWantedSetting : MonoBehaviour {
 				{
 					if(icon.transform.FindChild (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value) != null)
 					{
-						GameObject g = GameObject.Instantiate(icon.transform.FindChild (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value).gameObject)as GameObject;
+						GameObject g = GameObject.Instantiate(icon.transform.FindChild (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value).gameObject);
 						g.transform.parent = transform;
 						g.transform.localPosition = Vector3.zero;
 						g.transform.localScale = new Vector3(1.5F,1.5F,1.5F);

@@ -41,7 +41,7 @@ public class CWeaponFrame : MonoBehaviour {
             FillListByTIemType();
             if (listSelected.Count > transform.childCount) {
                 for (int i = transform.childCount; i < listSelected.Count; i++) {
-                    GameObject left_frame = (GameObject)Instantiate(prefb);
+                    GameObject left_frame = Instantiate(prefb);
                     left_frame.transform.parent = transform;
                     // After reparenting, childCount already includes this row, so childCount - 1
                     // is its index. Rows sit 218 apart: the first at y -154, the second at -372.

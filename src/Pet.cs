@@ -27,7 +27,7 @@ public class Pet : MonoBehaviour {
 		if(prefab == null) {
 			return;
 		}
-		pet = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
+		pet = Instantiate(prefab, transform.position, transform.rotation);
 		pet.transform.parent = transform;
 	}
 }
