@@ -201,7 +201,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		for(int i= 0;i<rootframe.childCount;i++){
 			if(rootframe.GetChild(i).GetComponent<CUIWeaponData>()!=weapondata ){
 				rootframe.GetChild(i).FindChild("02_Button_OFF").gameObject.SetActive(true);
-				if(CWeaponFrame.type == 2){
+				if(CWeaponFrame.type == CWeaponFrame.TYPE_MODE_SELL){
 					rootframe.GetChild(i).FindChild("ButtonSell").gameObject.SetActive(true);
 				}
 			}
@@ -209,7 +209,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		// The popup is turned off and on again so it refreshes for the new weapon.
 		transform.root.FindChild("PopUpUI/Popup_Item_L").gameObject.SetActive(false);
 		weapondata.transform.FindChild("02_Button_OFF").gameObject.SetActive(false);
-		if(CWeaponFrame.type == 2){
+		if(CWeaponFrame.type == CWeaponFrame.TYPE_MODE_SELL){
 			weapondata.transform.FindChild("ButtonSell").gameObject.SetActive(false);
 		}
 		rootframe.parent.FindChild("01_SelectTap").position = weapondata.transform.position;

@@ -107,7 +107,7 @@ public class CUIWeaponData : MonoBehaviour {
 
 		// CWeaponFrame.type 2 is the sell view and 1 the upgrade view; the equipped weapon or body
 		// may not be upgraded or sold in sell view.
-		if (CWeaponFrame.type == 2) {
+		if (CWeaponFrame.type == CWeaponFrame.TYPE_MODE_SELL) {
 
 			transform.FindChild ("2").gameObject.SetActive (false);
 
@@ -121,7 +121,7 @@ public class CUIWeaponData : MonoBehaviour {
 				transform.FindChild ("ButtonSell").gameObject.SetActive (false);
 			}
 			
-		} else if (CWeaponFrame.type == 1) {
+		} else if (CWeaponFrame.type == CWeaponFrame.TYPE_MODE_UPGRADE) {
 			
 			transform.FindChild ("Button_Reinforce").gameObject.SetActive (true);
 
