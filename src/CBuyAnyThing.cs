@@ -111,7 +111,7 @@ public class CBuyAnyThing : MonoBehaviour {
 	/// </summary>
 	public void setEqipment(CUIWeaponData d){
 		UserWeapon data = d.data;
-		if(data.type==0){
+		if(data.type==UserWeapon.TYPE_WEAPON){
 			int i = d.data.tableindex;
 			// Equipping the weapon already in hand does nothing and skips saving.
 			if(i==CPrefabManager.Instance.default_w_idx){
@@ -151,7 +151,7 @@ public class CBuyAnyThing : MonoBehaviour {
 				transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
 				transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
 			}
-		}else if(data.type==1){
+		}else if(data.type==UserWeapon.TYPE_AMMOR){
 			CPrefabManager.Instance.BodyCode = data.itemindex;
 			// Unlike the weapon branch, this assumes a Player object exists.
 			CPlayerController playercontroller = GameObject.Find("Player").GetComponent<CPlayerController>();

@@ -45,7 +45,7 @@ public class CUIWeaponData : MonoBehaviour {
 		sellhprice.GetComponent<Text> ().text = "" + (int)(data.price *0.1f);
 		label.FindChild ("DisplayAtk").GetComponent<Text> ().text = GameUtil.MakeText_WeaponAtkWithUpgrade (weaponName);
 
-		if (data.type == 0) {
+		if (data.type == UserWeapon.TYPE_WEAPON) {
 			label.FindChild ("Name").GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (data.itemindex );
 			 
 			UnityEngine.Debug.Log("test ("+CTransLateSystemManager.Instance.getTransLation (data.itemindex )+")" );
@@ -65,7 +65,7 @@ public class CUIWeaponData : MonoBehaviour {
 				skill2.sprite = CPrefabManager.Instance.weapone [data.tableindex ].transform.FindChild ("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet [1].GetComponent<CPlayerSkillBullet>()._skillIcon;
 			}
 
-		}else if (data.type == 1) {
+		}else if (data.type == UserWeapon.TYPE_AMMOR) {
 			label.FindChild ("Name").GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (data.itemindex );
 			
 			AmorContent info = CGameSystemManager.Instance.GetAmorInfo (data.itemindex);
@@ -174,13 +174,13 @@ public class CUIWeaponData : MonoBehaviour {
 		if (CPlayerData.Instance.gold >= price) {
 			string content = null;
 
-			if(data.type == 0){
+			if(data.type == UserWeapon.TYPE_WEAPON){
 				// Weapons preview both the minimum and maximum attack gain; armour shows a single
 				// fixed defence gain.
 				content = "<color=lime> [ATK " + data.atk + "] => [ATK " +  (data.atk + CGameSystemManager.Instance.getStrengthMinValue( CGameSystemManager.Instance.getWeaponAttack(weaponName), data.strength ) ) + "] </color>" +
 					"\n\n" +
 					"<color=red> [ATK " + data.atk + "] => [ATK " +  (data.atk + CGameSystemManager.Instance.getStrengthMaxValue( CGameSystemManager.Instance.getWeaponAttack(weaponName), data.strength  ) ) + "]</color>";
-			}else if(data.type == 1){
+			}else if(data.type == UserWeapon.TYPE_AMMOR){
 				AmorContent info = CGameSystemManager.Instance.GetAmorInfo (weaponName);
 				content = "<color=lime> [DEF " + data.atk + "] => [DEF " +  (data.atk + CGameSystemManager.Instance.getStrengthArmor ( data.itemindex  ) ) + "] </color>";
 			}else{
@@ -204,7 +204,7 @@ public class CUIWeaponData : MonoBehaviour {
 		
 		string weaponName = data.itemindex;
 
-		if (data.type == 0) {
+		if (data.type == UserWeapon.TYPE_WEAPON) {
 
 			// The actual weapon gain and the min/max shown beside it are computed from strength
 			// before the increment below.
@@ -214,7 +214,7 @@ public class CUIWeaponData : MonoBehaviour {
 
 			data.atk += CPlayerData.Instance.addatkA;
 			label.FindChild ("DisplayAtk").GetComponent<Text> ().text = "ATK + " + data.atk;
-		} else if (data.type == 1) {
+		} else if (data.type == UserWeapon.TYPE_AMMOR) {
 			AmorContent info = CGameSystemManager.Instance.GetAmorInfo (weaponName);
 
 			CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getStrengthArmor(data.itemindex);
@@ -254,7 +254,7 @@ public class CUIWeaponData : MonoBehaviour {
 		popupGreat.gameObject.SetActive (true);
 		popupGreat.FindChild ("Popup_Item_R/Item").GetComponent<CUIPopupdatasetting> ().setData (this);
 
-		if (data.type == 0) {
+		if (data.type == UserWeapon.TYPE_WEAPON) {
 			// Pushes the new attack to the equipped weapon instance only when this slot is the
 			// equipped item; armour recalculates the player defence from what is worn.
 			if (data.itemindex.Equals (CPrefabManager.Instance.default_weapone.name)) {
@@ -266,7 +266,7 @@ public class CUIWeaponData : MonoBehaviour {
 			label.FindChild ("Name").GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (data.itemindex );
 			
 			
-		}else if (data.type == 1) {
+		}else if (data.type == UserWeapon.TYPE_AMMOR) {
 
 			CPlayerController.CalDefence();
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/DisplayAtk").GetComponent<Text> ().text = "DEF + " + data.atk;

@@ -182,7 +182,7 @@ public class CUIWeaponGacha : MonoBehaviour {
       // instead when equipped.
       tableindex = CPrefabManager.Instance.WeaponCodeToIndex(scode);
       newWeapone = new UserWeapon(name,scode,sel,maxs,0,atk,tableindex,0);
-      newWeapone.type = 0;
+      newWeapone.type = UserWeapon.TYPE_WEAPON;
       transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
 
       // When the player already owns this item, the right-hand popup shows the owned copy, so its
@@ -202,7 +202,7 @@ public class CUIWeaponGacha : MonoBehaviour {
       maxs = ai.maxStrength;
       armor = ai.def;
       newWeapone = new UserWeapon(name,scode,sel,maxs,0,armor,0,1);
-      newWeapone.type = 1;
+      newWeapone.type = UserWeapon.TYPE_AMMOR;
       transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
 
       UserWeapon duplicatedAmmor = CPrefabManager.Instance.GetUserData(newWeapone.itemindex);
@@ -248,7 +248,7 @@ public class CUIWeaponGacha : MonoBehaviour {
         label = transform.FindChild("gachapopup/Item/Labels");
         gachapopup_r = transform.FindChild("gachapopup_r");
         gachapopup_r.gameObject.SetActive(true);
-        if(newWeapone.type == 0) {
+        if(newWeapone.type == UserWeapon.TYPE_WEAPON) {
           // The random bonus, its minimum and its maximum are stored on the player data so
           // setSuccess can later compare the bonus to the minimum.
           CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getGreatGachaStrength(CGameSystemManager.Instance.getWeaponAttack(newWeapone.itemindex),CPrefabManager.Instance.userweapons[i].strength);
@@ -265,7 +265,7 @@ public class CUIWeaponGacha : MonoBehaviour {
           }
           gachapopup_r.FindChild("Item/Labels/AddAtk").GetComponent<Text>().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
         }
-        else if(newWeapone.type == 1) {
+        else if(newWeapone.type == UserWeapon.TYPE_AMMOR) {
           AmorContent info = CGameSystemManager.Instance.GetAmorInfo(newWeapone.itemindex);
           CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getStrengthArmor(newWeapone.itemindex);
           CPlayerData.Instance.addminA = CGameSystemManager.Instance.getStrengthArmor(newWeapone.itemindex);
@@ -329,7 +329,7 @@ public class CUIWeaponGacha : MonoBehaviour {
   public void getWeaponeA() {
     transform.FindChild("Toggle").gameObject.SetActive(false);
     CPlayerController playerController = GameObject.Find("Player").GetComponent<CPlayerController>();
-    if(newWeapone.type == 0) {
+    if(newWeapone.type == UserWeapon.TYPE_WEAPON) {
       // Equipping a new weapon sets it as default and swaps the player's model before the item is
       // added to the list.
       CPrefabManager.Instance.default_w_idx = newWeapone.tableindex;
@@ -344,7 +344,7 @@ public class CUIWeaponGacha : MonoBehaviour {
       int atk = newWeapone.atk;
       // The stored copy starts at strength 0 no matter what the rolled item holds.
       UserWeapon seletedUserWeapone = new UserWeapon(name,newWeapone.itemindex,sel,maxs,0,atk,newWeapone.tableindex,0);
-      seletedUserWeapone.type = 0;
+      seletedUserWeapone.type = UserWeapon.TYPE_WEAPON;
       CPrefabManager.Instance.userweapons.Add(seletedUserWeapone);
       // Both skill buttons are hidden first, then shown again only if the new weapon has one or
       // two skill bullets.
@@ -362,13 +362,13 @@ public class CUIWeaponGacha : MonoBehaviour {
       Hero.ins.unit.In_Idle();
 
     }
-    else if(newWeapone.type == 1) {
+    else if(newWeapone.type == UserWeapon.TYPE_AMMOR) {
       string name = newWeapone.name;
       int sel = newWeapone.price;
       int maxs = newWeapone.maxstrength;
       int atk = newWeapone.atk;
       UserWeapon seletedUserWeapone = new UserWeapon(name,newWeapone.itemindex,sel,maxs,0,atk,0,1);
-      seletedUserWeapone.type = 1;
+      seletedUserWeapone.type = UserWeapon.TYPE_AMMOR;
 
       CPrefabManager.Instance.userweapons.Add(seletedUserWeapone);
       // Armor is equipped by its item code; the weapon is rebuilt too so skill buttons are set

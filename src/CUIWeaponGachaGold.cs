@@ -200,7 +200,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
             temp = CPrefabManager.Instance.WeaponCodeToIndex(itemindex);
             // A freshly drawn item always starts at strength 0 with type 0 for weapons.
             newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Atk, temp, 0);
-            newWeapone.type = 0;
+            newWeapone.type = UserWeapon.TYPE_WEAPON;
             transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
             // The right-hand panel shows the owned copy when there is one, so its current stats
             // are compared with the new draw.
@@ -220,7 +220,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
 
             // Armour reuses UserWeapon: def goes into the attack slot and type is 1.
             newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Def, 0, 1);
-            newWeapone.type = 1;
+            newWeapone.type = UserWeapon.TYPE_AMMOR;
             transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
             UserWeapon uw = CPrefabManager.Instance.GetUserData(newWeapone.itemindex);
             if (uw != null) {
@@ -265,7 +265,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                 Transform frame = transform.FindChild("gachapopup/Item/Labels");
                 Transform frameg = transform.FindChild("gachapopup_r");
                 frameg.gameObject.SetActive(true);
-                if (newWeapone.type == 0) {
+                if (newWeapone.type == UserWeapon.TYPE_WEAPON) {
                     // The bonus uses the strength before the increment at line 243, so that
                     // increment must stay after these calls.
                     CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getGreatGachaStrength(
@@ -285,7 +285,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                     }
 
                     frameg.FindChild("Item/Labels/AddAtk").GetComponent<Text>().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
-                } else if (newWeapone.type == 1) {
+                } else if (newWeapone.type == UserWeapon.TYPE_AMMOR) {
                     AmorContent ac = CGameSystemManager.Instance.GetAmorInfo(newWeapone.itemindex);
                     // Armour bonus comes from getStrengthArmor, so addatkA always equals addminA
                     // and setSuccess always shows the plain success effect.
@@ -348,7 +348,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
         transform.FindChild("Toggle").gameObject.SetActive(false);
         CPlayerController pContrller = GameObject.Find("Player").GetComponent<CPlayerController>();
 
-        if (newWeapone.type == 0) {
+        if (newWeapone.type == UserWeapon.TYPE_WEAPON) {
             CPrefabManager.Instance.default_w_idx = newWeapone.tableindex;
             // default_w_idx and default_weapone must point to the new table entry before the model
             // is swapped.
@@ -360,7 +360,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
             int maxstrength = newWeapone.maxstrength;
             int Atk = newWeapone.atk;
             UserWeapon tempW = new UserWeapon(name, newWeapone.itemindex, price, maxstrength, 0, Atk, newWeapone.tableindex, 0);
-            tempW.type = 0;
+            tempW.type = UserWeapon.TYPE_WEAPON;
             CPrefabManager.Instance.userweapons.Add(tempW);
             // Both skill buttons are hidden first so the previous gear's buttons don't linger.
             // Skill comes back with at least one skillbullet, Skill2 with at least two.
@@ -376,13 +376,13 @@ public class CUIWeaponGachaGold : MonoBehaviour {
             }
             CGameSystemManager.Instance.writePlayerData();
             Hero.ins.unit.In_Idle();
-        } else if (newWeapone.type == 1) {
+        } else if (newWeapone.type == UserWeapon.TYPE_AMMOR) {
             string name = newWeapone.name;
             int price = newWeapone.price;
             int maxstrength = newWeapone.maxstrength;
             int Atk = newWeapone.atk;
             UserWeapon tempW = new UserWeapon(name, newWeapone.itemindex, price, maxstrength, 0, Atk, 0, 1);
-            tempW.type = 1;
+            tempW.type = UserWeapon.TYPE_AMMOR;
             CPrefabManager.Instance.userweapons.Add(tempW);
 
             // BodyCode must be set before ChangeBody, which swaps the body. ChangeWeapon then

@@ -23,9 +23,9 @@ public class CWeaponFrame : MonoBehaviour {
     private void FillListByTIemType() {
         listSelected = null;
 
-        if (itemType == 0) listSelected = CPrefabManager.Instance.GetUserItemWeapon();
-        else if (itemType == 1) listSelected = CPrefabManager.Instance.GetUserItemAmmor();
-        else if (itemType == 2) listSelected = CPrefabManager.Instance.userweapons;
+        if (itemType == UserWeapon.TYPE_WEAPON) listSelected = CPrefabManager.Instance.GetUserItemWeapon();
+        else if (itemType == UserWeapon.TYPE_AMMOR) listSelected = CPrefabManager.Instance.GetUserItemAmmor();
+        else if (itemType == UserWeapon.TYPE_ALL) listSelected = CPrefabManager.Instance.userweapons;
         else {
             Debug.LogError("err");
             listSelected = CPrefabManager.Instance.userweapons;
