@@ -346,7 +346,7 @@ public class CPublicPopup : MonoBehaviour {
         string ac = actionCode;
         // With this code the action text is translated, and the price is negated so accept adds
         // the amount, e.g. "500" gives gold +500.
-        if (actionCode.Equals("popup_0010"))
+        if (actionCode.Equals(Const.ACTION_SELL))
         {
             actionCode = CTransLateSystemManager.Instance.getTransLation(actionCode);
         }
@@ -363,7 +363,7 @@ public class CPublicPopup : MonoBehaviour {
         func = f;
         this.g = g;
         _price = int.Parse(price);
-        if(ac.Equals("popup_0010")){
+        if(ac.Equals(Const.ACTION_SELL)){
             _price = _price*-1;
         }
 

@@ -19,6 +19,6 @@ public class CWeaponSell : MonoBehaviour {
     public void pressSell() {
         string name = frame.transform.FindChild("Labels/Name").GetComponent<Text>().text;
         CPublicPopup.Instance.setTextobject(transform.parent.parent.parent.GetComponent<CWeaponFrame>(), "deleteFrame",
-            frame, name, transform.parent.FindChild("DisplayPrice").GetComponent<Text>().text, "popup_0010");
+            frame, name, transform.parent.FindChild("DisplayPrice").GetComponent<Text>().text, Const.ACTION_SELL);
     }
 }
