@@ -62,7 +62,7 @@ public class CUILoadingFromCDN : MonoBehaviour {
 			// falls back to "ko" when none is set.
 			if(readStringFromFile("VolatileData.dat") == null)
 			{
-				string temp = string.Empty;
+				string json = string.Empty;
 				Dictionary< string, object > dict = new Dictionary< string, object >();
 				dict.Add("prinver",vd.prinver);
 				dict.Add("dailyver",vd.dailyver);
@@ -78,8 +78,8 @@ public class CUILoadingFromCDN : MonoBehaviour {
 					dict.Add("iso",CTransLateSystemManager.Instance.laniso);
 				}
 				dict.Add("langague",CTransLateSystemManager.Instance.langauge);
-				temp = JsonParser.jsonWriter(dict);
-				writeStringToFile(temp,"VolatileData.dat");
+				json = JsonParser.jsonWriter(dict);
+				writeStringToFile(json,"VolatileData.dat");
 			}else{
 				Dictionary< string, object > dict = JsonParser.jsonReader(readStringFromFile("VolatileData.dat"));
 				vd.prinver = dict["prinver"].ToString();
@@ -114,15 +114,15 @@ public class CUILoadingFromCDN : MonoBehaviour {
 		WWW myWWW = new WWW(url[0]+"CDNTable.xml");
 		// Wait for download to complete
 		yield return myWWW;
-		string jsonData = string.Empty;
+		string xmlData = string.Empty;
 		XmlDocument xmlDoc = new XmlDocument();
 		// If the request fails, the table list is not read, so stored versions and files stay as
 		// they were.
 		if(string.IsNullOrEmpty(myWWW.error)){
 			
-			jsonData = myWWW.text;
+			xmlData = myWWW.text;
 			
-			byte[] bytes = Encoding.UTF8.GetBytes(jsonData);
+			byte[] bytes = Encoding.UTF8.GetBytes(xmlData);
 			MemoryStream stream = new System.IO.MemoryStream(bytes);
 			XmlReader reader = XmlReader.Create(stream);
 			
@@ -176,8 +176,8 @@ public class CUILoadingFromCDN : MonoBehaviour {
 		}
 	}
 	public void write(){
-		string temp = string.Empty;
-		temp = JsonParser.jsonWriter(new Dictionary< string, object >(){
+		string json = string.Empty;
+		json = JsonParser.jsonWriter(new Dictionary< string, object >(){
 				{"prinver", vd.prinver},
 				{"dailyver", vd.dailyver},
 				{"noticever", vd.noticever},
@@ -189,7 +189,7 @@ public class CUILoadingFromCDN : MonoBehaviour {
 				{"iso",CTransLateSystemManager.Instance.laniso},
 				{"langague",CTransLateSystemManager.Instance.langauge}
 			});
-		writeStringToFile(temp,"VolatileData.dat");
+		writeStringToFile(json,"VolatileData.dat");
 	}
 	
 	/// <summary>
@@ -200,12 +200,12 @@ public class CUILoadingFromCDN : MonoBehaviour {
 		WWW myWWW = new WWW(this.url[0]+path);
 		// Wait for download to complete
 		yield return myWWW;
-		string jsonData = string.Empty;
+		string xmlData = string.Empty;
 		XmlDocument xmlDoc = new XmlDocument();
 		if(string.IsNullOrEmpty(myWWW.error)){
-			jsonData = myWWW.text;
+			xmlData = myWWW.text;
 			string[] s = path.Split(new char[]{'_'});
-			writeStringToFile(jsonData,s[0] + ".xml");
+			writeStringToFile(xmlData,s[0] + ".xml");
 			string ver = Path.GetFileNameWithoutExtension(path).Substring(s[0].Length + 1);
 			if(s[0].Equals("PrincessTable"))
 			{
