@@ -97,8 +97,8 @@ public class CUIWeaponGacha : MonoBehaviour {
               transform.FindChild("Toggle2/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0013") + "\n \n" + CTransLateSystemManager.Instance.getTransLation("popup_0038") + "\n" + CTransLateSystemManager.Instance.getTransLation("popup_0015");
               // The sell value is 10% of price, truncated toward zero: a price of 155 gives 15.5,
               // shown as 15 gold.
-              string aaa = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
-              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = aaa;
+              string selltext = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
+              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = selltext;
               transform.FindChild("Toggle2").gameObject.SetActive(true);
               transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
               transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(false);
@@ -106,10 +106,10 @@ public class CUIWeaponGacha : MonoBehaviour {
             else {
               transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
               transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(true);
-              string aaa2 = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
-              string bbb2 = aaa2.Replace("[s]",CPrefabManager.Instance.userweapons[i].strength.ToString());
-              string ccc2 = bbb2.Replace("[ns]",(CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
-              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = ccc2;
+              string selltext = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
+              string strengthtext = selltext.Replace("[s]",CPrefabManager.Instance.userweapons[i].strength.ToString());
+              string upgradetext = strengthtext.Replace("[ns]",(CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
+              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = upgradetext;
               transform.FindChild("Toggle2").gameObject.SetActive(true);
             }
             // Returns on the first owned copy, so the new-item buttons below are shown only when
@@ -217,8 +217,8 @@ public class CUIWeaponGacha : MonoBehaviour {
     transform.FindChild("Toggle/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0015");
     // Same 10% truncated sell value as on the duplicate path, computed from the rolled item's sell
     // cost.
-    string aaa = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]",((int)(sel * 0.1f)).ToString());
-    transform.FindChild("Toggle/Text").GetComponent<Text>().text = aaa;
+    string selltext = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]",((int)(sel * 0.1f)).ToString());
+    transform.FindChild("Toggle/Text").GetComponent<Text>().text = selltext;
     transform.FindChild("Toggle").gameObject.SetActive(false);
     // Forces a garbage collection after the popup setup, once per opening.
     GC.Collect();
@@ -335,7 +335,7 @@ public class CUIWeaponGacha : MonoBehaviour {
       CPrefabManager.Instance.default_w_idx = newWeapone.tableindex;
       CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[newWeapone.tableindex];
 
-      GameObject WW = GameUtil.ChangeWeaponA(playerController,CPrefabManager.Instance.weapone[newWeapone.tableindex]);
+      GameObject weapon = GameUtil.ChangeWeaponA(playerController,CPrefabManager.Instance.weapone[newWeapone.tableindex]);
       GameEvent.OnChangedWeapon.Invoke();
 
       string name = newWeapone.name;
@@ -350,11 +350,11 @@ public class CUIWeaponGacha : MonoBehaviour {
       // two skill bullets.
       transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
       transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
       }
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
       }
@@ -375,16 +375,16 @@ public class CUIWeaponGacha : MonoBehaviour {
       // from the weapon the body change leaves in place.
       CPrefabManager.Instance.BodyCode = newWeapone.itemindex;
       GameUtil.ChangeBody(playerController.transform);
-      GameObject WW = GameUtil.ChangeWeapon(playerController);
+      GameObject weapon = GameUtil.ChangeWeapon(playerController);
       GameEvent.OnChangedCostume.Invoke();
 
       transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
       transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
       }
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
       }
