@@ -46,7 +46,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
         // draw. OnEnable fires only when the object goes from inactive to active, so an already
         // open popup takes the gold but does not draw again.
         CPlayerData.Instance.gold -= wprice;
-        // Must be set before line 37 or OnEnable draws the previous type.
+        // Must be set before SetActive(true) or OnEnable draws the previous type.
         gachaTypeGold = GameItemType.Weapon;
         gameObject.SetActive(true);
     }
@@ -109,8 +109,8 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                 state = 2;
             }
         } else if (state == 2) {
-            Animation _animation = transform.FindChild("gachapopup").GetComponent<Animation>();
-            if (_animation["Start"].enabled == false) {
+            Animation anim = transform.FindChild("gachapopup").GetComponent<Animation>();
+            if (anim["Start"].enabled == false) {
                 transform.FindChild("box").gameObject.SetActive(false);
                 state = 3;
 
@@ -127,19 +127,19 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                                 CTransLateSystemManager.Instance.getTransLation("popup_0038") + "\n" +
                                 CTransLateSystemManager.Instance.getTransLation("popup_0015");
                             // Sell value is 10% of price, truncated: price 1234 gives 123 gold.
-                            string Text = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
-                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = Text;
+                            string selltext = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
+                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = selltext;
                             transform.FindChild("Toggle2").gameObject.SetActive(true);
                             transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
                             transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(false);
                         } else {
                             transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
                             transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(true);
-                            string Text = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
+                            string selltext = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
                             // [s] is the current strength and [ns] the next level, e.g. 3 → 4.
-                            string Text2 = Text.Replace("[s]", CPrefabManager.Instance.userweapons[i].strength.ToString());
-                            string Text3 = Text2.Replace("[ns]", (CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
-                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = Text3;
+                            string strengthtext = selltext.Replace("[s]", CPrefabManager.Instance.userweapons[i].strength.ToString());
+                            string upgradetext = strengthtext.Replace("[ns]", (CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
+                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = upgradetext;
                             transform.FindChild("Toggle2").gameObject.SetActive(true);
                         }
                         return;
@@ -190,16 +190,16 @@ public class CUIWeaponGachaGold : MonoBehaviour {
         int maxstrength = 0;
         int Atk = 0;
         int Def = 0;
-        int temp = 0;
+        int tableindex = 0;
         if (gachaTypeGold == GameItemType.Weapon) { //무기 가챠
             WeaponContent _wc = CGameSystemManager.Instance.GetWeaponInfo(itemindex);
             name = CTransLateSystemManager.Instance.getTransLation(_wc.strIndex);
             price = _wc.iSellCost;
             maxstrength = _wc.iMaxstength;
             Atk = _wc.iAtt;
-            temp = CPrefabManager.Instance.WeaponCodeToIndex(itemindex);
+            tableindex = CPrefabManager.Instance.WeaponCodeToIndex(itemindex);
             // A freshly drawn item always starts at strength 0 with type 0 for weapons.
-            newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Atk, temp, 0);
+            newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Atk, tableindex, 0);
             newWeapone.type = UserWeapon.TYPE_WEAPON;
             transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
             // The right-hand panel shows the owned copy when there is one, so its current stats
@@ -234,15 +234,15 @@ public class CUIWeaponGachaGold : MonoBehaviour {
 
         transform.FindChild("Toggle/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0015");
         // Same 10% truncated sell price as sellWeapone pays out.
-        string tempText = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]", ((int)(price * 0.1f)).ToString());
-        transform.FindChild("Toggle/Text").GetComponent<Text>().text = tempText;
+        string selltext = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]", ((int)(price * 0.1f)).ToString());
+        transform.FindChild("Toggle/Text").GetComponent<Text>().text = selltext;
 
         transform.FindChild("Toggle").gameObject.SetActive(false);
         System.GC.Collect();
     }
 
     /// <summary>
-    /// Button handler. It re-checks the same cap as line 96, so a capped item is never upgraded.
+    /// Button handler. It re-checks the same cap as Update, so a capped item is never upgraded.
     /// </summary>
     public void strengthWeapone() {
         for (int i = 0; i < CPrefabManager.Instance.userweapons.Count; i++) {
@@ -266,7 +266,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                 Transform frameg = transform.FindChild("gachapopup_r");
                 frameg.gameObject.SetActive(true);
                 if (newWeapone.type == UserWeapon.TYPE_WEAPON) {
-                    // The bonus uses the strength before the increment at line 243, so that
+                    // The bonus uses the strength before the increment below, so that
                     // increment must stay after these calls.
                     CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getGreatGachaStrength(
                             CGameSystemManager.Instance.getWeaponAttack(newWeapone.itemindex), CPrefabManager.Instance.userweapons[i].strength);
@@ -353,7 +353,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
             // default_w_idx and default_weapone must point to the new table entry before the model
             // is swapped.
             CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[newWeapone.tableindex];
-            GameObject g = GameUtil.ChangeWeaponA(pContrller, CPrefabManager.Instance.weapone[newWeapone.tableindex]);
+            GameObject weapon = GameUtil.ChangeWeaponA(pContrller, CPrefabManager.Instance.weapone[newWeapone.tableindex]);
             GameEvent.OnChangedWeapon();
             string name = newWeapone.name;
             int price = newWeapone.price;
@@ -366,11 +366,11 @@ public class CUIWeaponGachaGold : MonoBehaviour {
             // Skill comes back with at least one skillbullet, Skill2 with at least two.
             transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
             transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
             }
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
             }
@@ -389,15 +389,15 @@ public class CUIWeaponGachaGold : MonoBehaviour {
             // reattaches the weapon, and its result drives the skill buttons.
             CPrefabManager.Instance.BodyCode = newWeapone.itemindex;
             GameUtil.ChangeBody(pContrller.transform);
-            GameObject g = GameUtil.ChangeWeapon(pContrller);
+            GameObject weapon = GameUtil.ChangeWeapon(pContrller);
             GameEvent.OnChangedCostume();
             transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
             transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
             }
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
             }
