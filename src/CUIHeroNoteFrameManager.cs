@@ -31,34 +31,34 @@ public class CUIHeroNoteFrameManager : MonoBehaviour {
 			frame.transform.localScale = new Vector3(1f, 1f, 1f);
 			// Note ids are 1-based while rows are 0-based, hence i+1 here and in every table
 			// lookup below.
-			string[] temp = CGameSystemManager.Instance.getHeroNoteIndexs(i+1);
-			int x = 0;
-			int y = 0;
+			string[] questids = CGameSystemManager.Instance.getHeroNoteIndexs(i+1);
+			int filled = 0;
+			int finished = 0;
 			// Each note has exactly seven slots; an empty id hides that slot instead of filling
 			// it.
 			for (int j = 0; j < 7; j ++) {
-				if(temp[j].Length >0){
-					x ++;
-					frame.transform.FindChild(j+"/Icon").GetComponent<Image>().sprite = icons.transform.FindChild(temp[j]).GetComponent<SpriteRenderer>().sprite;
+				if(questids[j].Length >0){
+					filled ++;
+					frame.transform.FindChild(j+"/Icon").GetComponent<Image>().sprite = icons.transform.FindChild(questids[j]).GetComponent<SpriteRenderer>().sprite;
 					// The reward button keeps the 0-based row index and adds 1 itself when it
 					// looks up the note.
 					frame.transform.FindChild("Button02/GButton02/Button").GetComponent<CUIHeroNoteGetReward>().i = i;
 					for(int k = 0; k < CPlayerData.Instance.finishquests.Count; k ++){
-						if(CPlayerData.Instance.finishquests[k].Equals(temp[j])){
+						if(CPlayerData.Instance.finishquests[k].Equals(questids[j])){
 							// Clearing the material shows the icon in its finished look; quests
 							// not yet finished keep the prefab material.
 							frame.transform.FindChild(j+"/Icon").GetComponent<Image>().material = null;
-							y ++;
+							finished ++;
 						}
 					}
 					// add index to frame component
-					frame.transform.FindChild(j+"").GetComponent<CUIHeroNoteIcon>().idx = temp[j];
+					frame.transform.FindChild(j+"").GetComponent<CUIHeroNoteIcon>().idx = questids[j];
 				}else
 					frame.transform.FindChild(j+"").gameObject.SetActive(false);
 			}
-			// x counts the filled slots and y counts the finished ones, so the claim button shows
+			// filled counts the used slots and finished the done ones, so the claim button shows
 			// only when every filled slot is finished.
-			if(x == y)
+			if(filled == finished)
 			{
 				frame.transform.FindChild("Button02/GButton01").gameObject.SetActive(false);
 				frame.transform.FindChild("Button02/GButton02").gameObject.SetActive(true);
@@ -82,14 +82,14 @@ public class CUIHeroNoteFrameManager : MonoBehaviour {
 					frame.transform.FindChild("Button02/Reward/Coin/2").gameObject.SetActive(true);
 				}
 			}else{
-				string abc = string.Empty;
+				string weaponname = string.Empty;
 				for(int j = 0; j < CPrefabManager.Instance.weapone.Count; j ++){
 					if(CPrefabManager.Instance.weapone[j].name.Equals(CGameSystemManager.Instance.getHeroNoteRewardValue(i+1)))
 					{
-						abc = CTransLateSystemManager.Instance.getTransLation(CPrefabManager.Instance.weapone[j].GetComponent<CPrebfSettingData>().index);
+						weaponname = CTransLateSystemManager.Instance.getTransLation(CPrefabManager.Instance.weapone[j].GetComponent<CPrebfSettingData>().index);
 					}
 				}
-				frame.transform.FindChild("Button02/Label/Value").GetComponent<Text>().text = abc;
+				frame.transform.FindChild("Button02/Label/Value").GetComponent<Text>().text = weaponname;
 				frame.transform.FindChild("Button02/Reward/Coin/0").gameObject.SetActive(false);
 				frame.transform.FindChild("Button02/Reward/Coin/1").gameObject.SetActive(true);
 			}
