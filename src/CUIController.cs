@@ -56,11 +56,11 @@ public class CUIController : MonoBehaviour {
 			if(tr)
 			{
 				tr.gameObject.SetActive(true);
-				string[] temp = Application.loadedLevelName.Split('_');
+				string[] sceneparts = Application.loadedLevelName.Split('_');
 
-				if(temp[1].Equals("0") == true)
+				if(sceneparts[1].Equals("0") == true)
 				{
-					CGameSystemManager.Instance.googleAnalytics.LogEvent ("Stage Enter", temp[0], "dummy", 1);
+					CGameSystemManager.Instance.googleAnalytics.LogEvent ("Stage Enter", sceneparts[0], "dummy", 1);
 					CGameSystemManager.Instance.googleAnalytics.DispatchHits ();
 				}
 			}
@@ -411,18 +411,18 @@ public class CUIController : MonoBehaviour {
 		}
 		else
 		{
-			int temp = CPlayerData.Instance.playerMaxHitPoint;
+			int maxhp = CPlayerData.Instance.playerMaxHitPoint;
 
 			if(PhotonNetwork.connected == true)
 			{
-				temp = CPlayerData.Instance.playerMaxHitPoint * 10;
+				maxhp = CPlayerData.Instance.playerMaxHitPoint * 10;
 			}
 
-			float num = CPlayerData.Instance.playerHitPoint/(float)temp;
+			float ratio = CPlayerData.Instance.playerHitPoint/(float)maxhp;
 
 			if(hpbar)
 			{
-				hpbar.fillAmount = num;
+				hpbar.fillAmount = ratio;
 			}
 
 
@@ -446,19 +446,19 @@ public class CUIController : MonoBehaviour {
 	{
 		if(CPlayerData.Instance.addatkA == CPlayerData.Instance.addminA)
 		{
-			GameObject temp = Instantiate(success);
+			GameObject effect = Instantiate(success);
 
-			temp.transform.position = success.transform.position;
+			effect.transform.position = success.transform.position;
 
-			temp.SetActive(true);
+			effect.SetActive(true);
 		}
 		else
 		{
-			GameObject temp = Instantiate(great);
+			GameObject effect = Instantiate(great);
 			
-			temp.transform.position = success.transform.position;
+			effect.transform.position = success.transform.position;
 			
-			temp.SetActive(true);
+			effect.SetActive(true);
 		}
 
 		CPlayerData.Instance.addatkA = 0;
