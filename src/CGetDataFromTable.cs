@@ -185,12 +185,12 @@ public class CGetDataFromTable : MonoBehaviour {
 				} else if (prompt.Equals ("jobicon_other")) {
 						// The opponent's class comes from the first other player's "class" custom
 						// property. With no other players the icon is left untouched.
-						PhotonPlayer[] othername = PhotonNetwork.otherPlayers;
-						if (othername.Length <= 0)
+						PhotonPlayer[] others = PhotonNetwork.otherPlayers;
+						if (others.Length <= 0)
 								return ;
 						// A missing property concatenates as an empty string, which gives the path
 						// "Grademark/".
-						string classname = "" +othername[0].CustomProperties["class"] ;
+						string classname = "" +others[0].CustomProperties["class"] ;
 						if (n.Equals (classname))
 								return;
 						
@@ -254,13 +254,12 @@ public class CGetDataFromTable : MonoBehaviour {
 						GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (CGameSystemManager.Instance.JobList [CPrefabManager.Instance.default_b_idx]);
 						idx = CPlayerData.Instance.lv;
 				} else if (prompt.Equals ("pNamenext")) {
-						// This local idx shadows the cache field. It is the next job index,
-						// clamped to the current one at the end of JobList. This branch redraws
-						// every frame.
-						int idx = CPrefabManager.Instance.default_b_idx+1;
-						if(idx >= CGameSystemManager.Instance.JobList.Count)
-							idx = CPrefabManager.Instance.default_b_idx;
-						GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation(CGameSystemManager.Instance.JobList[idx]);
+						// jobindex is the next job index, clamped to the current one at the end of
+						// JobList. This branch redraws every frame.
+						int jobindex = CPrefabManager.Instance.default_b_idx+1;
+						if(jobindex >= CGameSystemManager.Instance.JobList.Count)
+							jobindex = CPrefabManager.Instance.default_b_idx;
+						GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation(CGameSystemManager.Instance.JobList[jobindex]);
 
 				} else if (prompt.Equals ("playerhp")) {
 						if (idx == CPlayerData.Instance.playerHitPoint)
@@ -274,13 +273,13 @@ public class CGetDataFromTable : MonoBehaviour {
 				} else if (prompt.Equals ("MaxHitpoint")) {
 						if (idx == CPlayerData.Instance.playerMaxHitPoint)
 								return;
-						int temp = CPlayerData.Instance.playerMaxHitPoint;
+						int shownmax = CPlayerData.Instance.playerMaxHitPoint;
 						// The max-HP label shows ten times the stored value while connected to
 						// Photon. idx still caches the unscaled value.
 						if(PhotonNetwork.connected == true){
-							temp = CPlayerData.Instance.playerMaxHitPoint * 10;
+							shownmax = CPlayerData.Instance.playerMaxHitPoint * 10;
 						}
-						GetComponent<Text> ().text = temp.ToString ();
+						GetComponent<Text> ().text = shownmax.ToString ();
 						idx = CPlayerData.Instance.playerMaxHitPoint;
 				} else if (prompt.Equals ("Hitpoint")) {
 						if (idx == CPlayerData.Instance.playerHitPoint)
@@ -405,9 +404,9 @@ public class CGetDataFromTable : MonoBehaviour {
 						// Attack shown is the class attack plus the equipped weapon's own atk.
 						// This looks the weapon up by the equipped object's name.
 						UserWeapon _userweapon = CPrefabManager.Instance.GetUserData(weaponName);
-						int _currentweaponatk = CGameSystemManager.Instance.getAttack(classname);
+						int _classatk = CGameSystemManager.Instance.getAttack(classname);
 						int _weaponatk = _userweapon.atk;
-						GetComponent<Text>().text =(_currentweaponatk + _weaponatk) + "";
+						GetComponent<Text>().text =(_classatk + _weaponatk) + "";
 						
 				} else if (prompt.Equals ("sheetatk")) {
 						
@@ -510,9 +509,9 @@ public class CGetDataFromTable : MonoBehaviour {
 			n = classname;
 		} else if (prompt.Equals ("jobicon_other")) {
 
-			PhotonPlayer[] otherName = PhotonNetwork.otherPlayers;
-			if(otherName.Length<=0)		return;
-			string classname = "" +otherName[0].CustomProperties["class"];
+			PhotonPlayer[] others = PhotonNetwork.otherPlayers;
+			if(others.Length<=0)		return;
+			string classname = "" +others[0].CustomProperties["class"];
 				
 			if (n.Equals (classname))
 				return;
@@ -535,9 +534,9 @@ public class CGetDataFromTable : MonoBehaviour {
 			GetComponent<Text> ().text = PhotonNetwork.playerName;
 		}
 		else if (prompt.Equals ("pvpother")) {
-			PhotonPlayer[] otherName = PhotonNetwork.otherPlayers;
-			if(otherName.Length<=0)		return;
-			GetComponent<Text> ().text = otherName[0].NickName;
+			PhotonPlayer[] others = PhotonNetwork.otherPlayers;
+			if(others.Length<=0)		return;
+			GetComponent<Text> ().text = others[0].NickName;
 		}
 		else if (prompt.Equals ("jobiconnext")) {
 						// The next-class icon is the jobicon slot after the current body index.
@@ -605,11 +604,11 @@ public class CGetDataFromTable : MonoBehaviour {
 		} else if (prompt.Equals ("MaxHitpoint")) {
 						if (idx == CPlayerData.Instance.playerMaxHitPoint)
 								return;
-						int temp = CPlayerData.Instance.playerMaxHitPoint;
+						int shownmax = CPlayerData.Instance.playerMaxHitPoint;
 						if(PhotonNetwork.connected == true){
-							temp = CPlayerData.Instance.playerMaxHitPoint * 10;
+							shownmax = CPlayerData.Instance.playerMaxHitPoint * 10;
 						}
-						GetComponent<Text> ().text = temp.ToString ();
+						GetComponent<Text> ().text = shownmax.ToString ();
 						idx = CPlayerData.Instance.playerMaxHitPoint;
 				} else if (prompt.Equals ("Hitpoint")) {
 						if (idx == CPlayerData.Instance.playerHitPoint)
@@ -701,19 +700,19 @@ public class CGetDataFromTable : MonoBehaviour {
 				} else if (prompt.Equals ("wincountme")) {
 						GetComponent<Text> ().text = "W" + CPlayerData.Instance.wincount + "/L" + CPlayerData.Instance.losecount;
 				} else if (prompt.Equals ("wincountother")) {
-						PhotonPlayer[] otherName = PhotonNetwork.otherPlayers;
-						if(otherName.Length<=0)		return;
+						PhotonPlayer[] others = PhotonNetwork.otherPlayers;
+						if(others.Length<=0)		return;
 						// The opponent's record is shown with one extra win ("wincountother") or
 						// one extra loss ("losecountother"). That counts the match just finished
 						// before the stored properties reflect it.
-						int wincount = (int)otherName [0].CustomProperties ["win"] + 1;
-						int losecount = (int)otherName [0].CustomProperties ["lose"];
+						int wincount = (int)others [0].CustomProperties ["win"] + 1;
+						int losecount = (int)others [0].CustomProperties ["lose"];
 						GetComponent<Text> ().text = "W" + wincount + "/L" + losecount;
 				} else if (prompt.Equals ("losecountother")) {
-						PhotonPlayer[] otherName = PhotonNetwork.otherPlayers;
-						if(otherName.Length<=0)		return;
-						int wincount = (int)otherName [0].CustomProperties ["win"];
-						int losecount = (int)otherName [0].CustomProperties ["lose"] + 1;
+						PhotonPlayer[] others = PhotonNetwork.otherPlayers;
+						if(others.Length<=0)		return;
+						int wincount = (int)others [0].CustomProperties ["win"];
+						int losecount = (int)others [0].CustomProperties ["lose"] + 1;
 						GetComponent<Text> ().text = "W" + wincount + "/L" + losecount;
 				} else if (prompt.Equals ("jmp")) {
 						if (idx == CPlayerData.Instance.lv)
