@@ -11,7 +11,7 @@ public class CPublicPopup : MonoBehaviour {
     MonoBehaviour _scripts;
     string func;
     string text;
-    GameObject g = null;
+    GameObject sendobject = null;
 
     static CPublicPopup _instance;
 
@@ -28,7 +28,7 @@ public class CPublicPopup : MonoBehaviour {
     Animation _animation;
     AnimationState _animationstate;
 
-    ISavedGameMetadata game;
+    ISavedGameMetadata loadgame;
     ISavedGameMetadata savegame;
     int sendi = -1;
 
@@ -99,12 +99,12 @@ public class CPublicPopup : MonoBehaviour {
                     isquit = false;
                     transform.parent.gameObject.SetActive(false);
                 }
-                // A pending load prompt closes the parent container as well; game is cleared here
+                // A pending load prompt closes the parent container as well; loadgame is cleared here
                 // rather than in accept so it stays set through the animation.
-                if (game != null)
+                if (loadgame != null)
                 {
                     transform.parent.gameObject.SetActive(false);
-                    game = null;
+                    loadgame = null;
                 }
                 // An inventory-full or duplicate-item notice in scene 0 also closes the shop and
                 // the gacha panel behind it.
@@ -120,7 +120,7 @@ public class CPublicPopup : MonoBehaviour {
                 // Clears the charge and the callback's arguments so a popup opened without setting
                 // them does not deduct the previous price or pass on the previous argument.
                 _price = 0;    
-                g = null;
+                sendobject = null;
                 sendi = -1;
                 savegame = null;
             
@@ -206,9 +206,8 @@ public class CPublicPopup : MonoBehaviour {
         gameObject.SetActive(true);
         label.FindChild("Text").gameObject.SetActive(true);
 
-        string str4 = strength;
 
-        label.FindChild("Strength").GetComponent<Text>().text = str4;
+        label.FindChild("Strength").GetComponent<Text>().text = strength;
 
         _scripts = m;
         func = f;
@@ -361,7 +360,7 @@ public class CPublicPopup : MonoBehaviour {
 
         _scripts = m;
         func = f;
-        this.g = g;
+        sendobject = g;
         _price = int.Parse(price);
         if(ac.Equals(Const.ACTION_SELL)){
             _price = _price*-1;
@@ -384,7 +383,7 @@ public class CPublicPopup : MonoBehaviour {
     /// </summary>
     public void setTextload(MonoBehaviour m, string f, ISavedGameMetadata g)
     {
-        game = g;
+        loadgame = g;
         string str = "이전 세이브 데이터가 존재합니다. 불러오기를 시도 할까요?";
         text = str;
 
@@ -538,9 +537,9 @@ public class CPublicPopup : MonoBehaviour {
             GameObject.Find("Tutorial").transform.FindChild("3").GetComponent<CTutorialController>().nextStep();
         }
         // Save prompts are handled first and return early, so they never touch currency.
-        if (game != null)
+        if (loadgame != null)
         {
-            _scripts.SendMessage(func, game);
+            _scripts.SendMessage(func, loadgame);
             _animation.Play("Out");
             _animationstate = _animation["Out"];
             label.FindChild("Text").gameObject.SetActive(false);
@@ -628,7 +627,7 @@ public class CPublicPopup : MonoBehaviour {
             return;
         }
         // Callback argument priority: a GameObject, then a non-negative int, else no argument.
-        if (g == null)
+        if (sendobject == null)
         {
             if (sendi < 0)
             {
@@ -641,7 +640,7 @@ public class CPublicPopup : MonoBehaviour {
         }
         else
         {
-            _scripts.SendMessage(func, g);
+            _scripts.SendMessage(func, sendobject);
         }
         if (label.FindChild("Strength") != null)
         {
