@@ -22,16 +22,15 @@ public class CUIHeroNoteIcon : MonoBehaviour {
 		_select.position = this.transform.position;
 		// Splitting on the character '0' means an id starting with "object0" takes the item
 		// branch.
-		string[] temp = idx.Split(new char[1]{'0'});
-		if(temp[0].Equals("object")){
+		string[] idparts = idx.Split(new char[1]{'0'});
+		if(idparts[0].Equals("object")){
 			// item or weapon
 			// use chapter text to return str
 			str = CTransLateSystemManager.Instance.getTransLation("Note_0005");
 			// The Note_0005 template gets the item's name in [Item], the chapter text in
 			// [chapter], and its escaped "\n" turned into real line breaks.
-			string temp1 = str.Replace("[Item]",CTransLateSystemManager.Instance.getTransLation(idx)).Replace("\\n","\n");
-			string temp2 = temp1.Replace("[chapter]",CGameSystemManager.Instance.getItemText(idx));
-			_text.text = temp2;
+			string notetext = str.Replace("[Item]",CTransLateSystemManager.Instance.getTransLation(idx)).Replace("\\n","\n");
+			_text.text = notetext.Replace("[chapter]",CGameSystemManager.Instance.getItemText(idx));
 		}else{
 			// not item or weapon
 			str = CTransLateSystemManager.Instance.getTransLation(idx);
