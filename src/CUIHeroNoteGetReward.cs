@@ -30,12 +30,11 @@ public class CUIHeroNoteGetReward : MonoBehaviour {
 			for(int j = 0; j < CPrefabManager.Instance.weapone.Count; j ++){
 				if(CPrefabManager.Instance.weapone[j].name.Equals(CGameSystemManager.Instance.getHeroNoteRewardValue(i+1)))
 				{
-					string tempName = CTransLateSystemManager.Instance.getTransLation(CPrefabManager.Instance.weapone[j].GetComponent<CPrebfSettingData>().index);
+					string weaponname = CTransLateSystemManager.Instance.getTransLation(CPrefabManager.Instance.weapone[j].GetComponent<CPrebfSettingData>().index);
 					int price = int.Parse(CPrefabManager.Instance.weapone[j].GetComponent<CPrebfSettingData>().price);
 					int maxStrength = CPrefabManager.Instance.weapone[j].GetComponent<CPrebfSettingData>().maxStrength;
 					int atk = CPrefabManager.Instance.weapone[j].transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk;
-					UserWeapon temp = new UserWeapon(tempName,CGameSystemManager.Instance.getHeroNoteRewardValue(i+1),price,maxStrength,0,atk,j,0);
-					CPrefabManager.Instance.userweapons.Add(temp);
+					CPrefabManager.Instance.userweapons.Add(new UserWeapon(weaponname,CGameSystemManager.Instance.getHeroNoteRewardValue(i+1),price,maxStrength,0,atk,j,0));
 					CPlayerData.Instance.rewards.Add(i+1);
 					CGameSystemManager.Instance.writePlayerData();
 				}
