@@ -101,14 +101,14 @@ public class CSelectedStage : MonoBehaviour {
 			timelap.text = 0.ToString ("D2") + " : " + 0.ToString ("D2");
 		}
 
-		string[] s = Selected.Split ('_');
-		gold.text = CGameSystemManager.Instance.getStageClearGold (s [0], selectlevel).ToString ();
+		string[] selectString = Selected.Split ('_');
+		gold.text = CGameSystemManager.Instance.getStageClearGold (selectString [0], selectlevel).ToString ();
 	}
 
 	public void setStageLevel(int i)
 	{
-		string[] s = Selected.Split ('_');
-		gold.text = CGameSystemManager.Instance.getStageClearGold (s [0], i).ToString ();
+		string[] selectString = Selected.Split ('_');
+		gold.text = CGameSystemManager.Instance.getStageClearGold (selectString [0], i).ToString ();
 	}
 
 	/// <summary>
@@ -117,37 +117,37 @@ public class CSelectedStage : MonoBehaviour {
 	/// </summary>
 	public int getStar()
 	{
-		string[] s = Selected.Split ('_');
-		// Splitting on "Stage " leaves "ChapterN " in d[0]; int.Parse then reads N from c[1] and
-		// ignores the trailing space.
-		string[] d = s [0].Split (new string[]{ "Stage " }, System.StringSplitOptions.None);
-		string[] c = d [0].Split (new string[]{ "Chapter" }, System.StringSplitOptions.None);
+		string[] selectString = Selected.Split ('_');
+		// Splitting on "Stage " leaves "ChapterN " in stageparts[0]; int.Parse then reads N from
+		// chapterparts[1] and ignores the trailing space.
+		string[] stageparts = selectString [0].Split (new string[]{ "Stage " }, System.StringSplitOptions.None);
+		string[] chapterparts = stageparts [0].Split (new string[]{ "Chapter" }, System.StringSplitOptions.None);
 
-		string[] t = transform.parent.name.Split (new string[]{ "off_" }, System.StringSplitOptions.None);
+		string[] offparts = transform.parent.name.Split (new string[]{ "off_" }, System.StringSplitOptions.None);
 
-		string[] a = null;
-		string[] b = null;
+		string[] normalparts = null;
+		string[] hardparts = null;
 
 		for (int i = 0; i < CPlayerData.Instance.hard.Count; i++) {
-			b = CPlayerData.Instance.hard [i].Split ('_');
+			hardparts = CPlayerData.Instance.hard [i].Split ('_');
 			// Entries are stored as "chapter_stage", for example "2_5", and compared as numbers,
 			// so "02" and "2" count as the same.
-			if (int.Parse (b [1]) == int.Parse (t [1]) && int.Parse (b [0]) == int.Parse (c [1])) {
+			if (int.Parse (hardparts [1]) == int.Parse (offparts [1]) && int.Parse (hardparts [0]) == int.Parse (chapterparts [1])) {
 				return 3;
 			}
 		}
 		for (int i = 0; i < CPlayerData.Instance.noaml.Count; i++) {
-			a = CPlayerData.Instance.noaml [i].Split ('_');
-			if (int.Parse (a [1]) == int.Parse (t [1]) && int.Parse (a [0]) == int.Parse (c [1])) {
+			normalparts = CPlayerData.Instance.noaml [i].Split ('_');
+			if (int.Parse (normalparts [1]) == int.Parse (offparts [1]) && int.Parse (normalparts [0]) == int.Parse (chapterparts [1])) {
 				return 2;
 			}
 		}
 
-		if (CPlayerData.Instance.clearchapter + 1 > int.Parse (c [1])) {
+		if (CPlayerData.Instance.clearchapter + 1 > int.Parse (chapterparts [1])) {
 			return 1;
 		}
 
-		if (CPlayerData.Instance.clearstage + 1 > int.Parse (t [1]) && CPlayerData.Instance.clearchapter + 1 == int.Parse (c [1])) {
+		if (CPlayerData.Instance.clearstage + 1 > int.Parse (offparts [1]) && CPlayerData.Instance.clearchapter + 1 == int.Parse (chapterparts [1])) {
 			return 1;
 		}
 
@@ -184,27 +184,27 @@ public class CSelectedStage : MonoBehaviour {
 	/// </summary>
 	public void setLevel()
 	{
-		string[] s = Selected.Split ('_');
-		string[] d = s [0].Split (new string[]{ "Stage " }, System.StringSplitOptions.None);
-		string[] c = d [0].Split (new string[]{ "Chapter" }, System.StringSplitOptions.None);
+		string[] selectString = Selected.Split ('_');
+		string[] stageparts = selectString [0].Split (new string[]{ "Stage " }, System.StringSplitOptions.None);
+		string[] chapterparts = stageparts [0].Split (new string[]{ "Chapter" }, System.StringSplitOptions.None);
 
-		string[] t = transform.parent.name.Split (new string[]{ "off_" }, System.StringSplitOptions.None);
+		string[] offparts = transform.parent.name.Split (new string[]{ "off_" }, System.StringSplitOptions.None);
 
-		string[] b = null;
+		string[] normalparts = null;
 
 		for (int i = 0; i < CPlayerData.Instance.noaml.Count; i++) {
-			b = CPlayerData.Instance.noaml [i].Split ('_');
-			if (int.Parse (b [1]) == int.Parse (t [1]) && int.Parse (b [0]) == int.Parse (c [1])) {
+			normalparts = CPlayerData.Instance.noaml [i].Split ('_');
+			if (int.Parse (normalparts [1]) == int.Parse (offparts [1]) && int.Parse (normalparts [0]) == int.Parse (chapterparts [1])) {
 				selectlevel = 2;
 				return;
 			}
 		}
-		if (CPlayerData.Instance.clearchapter + 1 > int.Parse (c [1])) {
+		if (CPlayerData.Instance.clearchapter + 1 > int.Parse (chapterparts [1])) {
 			selectlevel = 1;
 			return;
 		}
 
-		if (CPlayerData.Instance.clearstage + 1 > int.Parse (t [1]) && CPlayerData.Instance.clearchapter + 1 == int.Parse (c [1])) {
+		if (CPlayerData.Instance.clearstage + 1 > int.Parse (offparts [1]) && CPlayerData.Instance.clearchapter + 1 == int.Parse (chapterparts [1])) {
 			selectlevel = 1;
 			return;
 		}
