@@ -8,14 +8,14 @@ public class ChapterClear : MonoBehaviour {
 		if (use) {
 			// nextscene is expected to look like "ChapterN Stage M_x"; the chapter number is taken
 			// from N, and reaching chapter N means N-1 is clear.
-			string[] str = nextscene.Split('_');
-			string[] s = str[0].Split(new string[]{" Stage "}, System.StringSplitOptions.None);
-			string[] str1 = s[0].Split(new string[]{"Chapter"}, System.StringSplitOptions.None);
+			string[] sceneparts = nextscene.Split('_');
+			string[] stageparts = sceneparts[0].Split(new string[]{" Stage "}, System.StringSplitOptions.None);
+			string[] chapterparts = stageparts[0].Split(new string[]{"Chapter"}, System.StringSplitOptions.None);
 			// Progress only moves forward, and the stage is reset to 0 only when a new chapter is
 			// reached.
-			if(CPlayerData.Instance.clearchapter < int.Parse(str1[1])-1)
+			if(CPlayerData.Instance.clearchapter < int.Parse(chapterparts[1])-1)
 			{
-				CPlayerData.Instance.clearchapter = int.Parse(str1[1])-1;
+				CPlayerData.Instance.clearchapter = int.Parse(chapterparts[1])-1;
 				CPlayerData.Instance.clearstage = 0;
 
 				// The new clearchapter value is zero-based, so 0 unlocks the chapter 1
