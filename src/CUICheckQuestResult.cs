@@ -27,13 +27,13 @@ public class CUICheckQuestResult : MonoBehaviour {
         
         // Scene names look like "ChapterN Stage M_k"; the part before the first underscore is the
         // stage key used throughout.
-        string[] tempnamearr = Application.loadedLevelName.Split('_');
+        string[] sceneparts = Application.loadedLevelName.Split('_');
 
 
         
         for (int i = 0; i < CGameSystemManager.Instance.QuestFile.Table.Rows.Length; i++)
         {
-            if (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Scene.Equals(tempnamearr[0]))
+            if (CGameSystemManager.Instance.QuestFile.Table.Rows[i].Scene.Equals(sceneparts[0]))
             {
                 questvalue = CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value;
                 // Every matching quest row adds its reward, and questvalue keeps the last matching
@@ -42,7 +42,7 @@ public class CUICheckQuestResult : MonoBehaviour {
             }
         }
 
-        CGameSystemManager.Instance.googleAnalytics.LogEvent("Stage Clear", tempnamearr[0], "dummy", 2);
+        CGameSystemManager.Instance.googleAnalytics.LogEvent("Stage Clear", sceneparts[0], "dummy", 2);
         CGameSystemManager.Instance.googleAnalytics.DispatchHits();
         
         quest.gameObject.SetActive(false);
@@ -83,12 +83,12 @@ public class CUICheckQuestResult : MonoBehaviour {
                     {
                         CPlayerData.Instance.timerecord[i] = (int)(CPlayerData.Instance.finishlaptime / 1000);
                         isbest = true;
-                        CGooglePlayController.Instance.posLeaderBoardT(CPlayerData.Instance.finishlaptime,CGameSystemManager.Instance.getLeaderBoardIndex(tempnamearr[0]));
+                        CGooglePlayController.Instance.posLeaderBoardT(CPlayerData.Instance.finishlaptime,CGameSystemManager.Instance.getLeaderBoardIndex(sceneparts[0]));
                     }
                     else if (CPlayerData.Instance.timerecord[i] > (int)(CPlayerData.Instance.finishlaptime / 1000))
                     {
                         CPlayerData.Instance.timerecord[i] = (int)((CPlayerData.Instance.finishlaptime) / 1000);
-                        CGooglePlayController.Instance.posLeaderBoardT(CPlayerData.Instance.finishlaptime, CGameSystemManager.Instance.getLeaderBoardIndex(tempnamearr[0]));
+                        CGooglePlayController.Instance.posLeaderBoardT(CPlayerData.Instance.finishlaptime, CGameSystemManager.Instance.getLeaderBoardIndex(sceneparts[0]));
                         isbest = true;
                     }
                     
@@ -97,11 +97,11 @@ public class CUICheckQuestResult : MonoBehaviour {
             }
         }
 
-        string[] stagename = tempnamearr[0].Split(new string[] { "Stage " }, System.StringSplitOptions.None);
+        string[] stagename = sceneparts[0].Split(new string[] { "Stage " }, System.StringSplitOptions.None);
         // Needs "Stage " in the key followed by a number, or indexing or parsing throws.
         int stage_int = int.Parse(stagename[1])-1;
 
-        cloeargold = CGameSystemManager.Instance.getStageClearGold(tempnamearr[0], CPlayerData.Instance.gamelevel);
+        cloeargold = CGameSystemManager.Instance.getStageClearGold(sceneparts[0], CPlayerData.Instance.gamelevel);
         int friendreward = 0;
 
         if (CPlayerData.Instance.questIndex.Length <= 0)
@@ -240,11 +240,11 @@ public class CUICheckQuestResult : MonoBehaviour {
                 timer = 0.1f;
                 stage.gameObject.SetActive(true);
 
-                string[] tempnamearr = Application.loadedLevelName.Split('_');
-                string[] stagename = tempnamearr[0].Split(new string[] { "Stage " }, System.StringSplitOptions.None);
+                string[] sceneparts = Application.loadedLevelName.Split('_');
+                string[] stagename = sceneparts[0].Split(new string[] { "Stage " }, System.StringSplitOptions.None);
                 int stage_int = int.Parse(stagename[1])-1;
 
-                cloeargold = CGameSystemManager.Instance.getStageClearGold(tempnamearr[0], CPlayerData.Instance.gamelevel);
+                cloeargold = CGameSystemManager.Instance.getStageClearGold(sceneparts[0], CPlayerData.Instance.gamelevel);
 
 
                 for (int i = 1; i < 1000001; i *= 10)
