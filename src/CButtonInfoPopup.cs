@@ -16,8 +16,8 @@ public class CButtonInfoPopup : MonoBehaviour {
 		}
 		// Only frames whose parent name starts with "Shop_" build shop data here; other callers
 		// get data set elsewhere or not at all.
-		string[] tempname = transform.parent.name.Split('_');
-		if(tempname[0].Equals("Shop")){
+		string[] nameparts = transform.parent.name.Split('_');
+		if(nameparts[0].Equals("Shop")){
 			string name = string.Empty;
 			string idx = string.Empty;
 			int str=0;
