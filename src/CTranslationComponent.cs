@@ -46,9 +46,9 @@ public class CTranslationComponent : MonoBehaviour
 		// button, using the current difficulty.
 		if(_LabelMark.Equals("chaptername"))
 		{
-			string[] idx = transform.root.FindChild("HUD/Buttons/main start").GetComponent<CInGameButtons>().properties.Split('_');
+			string[] stageparts = transform.root.FindChild("HUD/Buttons/main start").GetComponent<CInGameButtons>().properties.Split('_');
 
-			_text.text = CTransLateSystemManager.Instance.getTransLation(CGameSystemManager.Instance.getStageName(idx[0], CPlayerData.Instance.gamelevel));
+			_text.text = CTransLateSystemManager.Instance.getTransLation(CGameSystemManager.Instance.getStageName(stageparts[0], CPlayerData.Instance.gamelevel));
 		}
 
 		if(CTransLateSystemManager.Instance == null) return;
