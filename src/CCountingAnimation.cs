@@ -93,9 +93,9 @@ public class CCountingAnimation : MonoBehaviour {
 		starttime = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
 	}
 
-	public void resultcounting(int n, float f) {
+	public void resultcounting(int digit, float delay) {
 		
-		prevnumber = n;
+		prevnumber = digit;
 		state = 20;
 
 		if(_animation == null) {
@@ -104,12 +104,12 @@ public class CCountingAnimation : MonoBehaviour {
 		}	
 		
 		
-		currenttime = (long)(f * 1000);
+		currenttime = (long)(delay * 1000);
 	}
 
-	public void resultcounting(int n) {
+	public void resultcounting(int digit) {
 		
-		prevnumber = n;
+		prevnumber = digit;
 		state = 2;
 
 		if(_animation == null) {
