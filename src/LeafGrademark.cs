@@ -49,7 +49,6 @@ public class LeafGrademark : MonoBehaviour
 			return;
 		}
 
-		Sprite textureStar = Resources.Load<Sprite> ("Grademark/" + strGradeMark); 
-		imageGradeMark.sprite = textureStar;
+		imageGradeMark.sprite = Resources.Load<Sprite> ("Grademark/" + strGradeMark);
 	}
 }
