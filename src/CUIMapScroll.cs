@@ -25,7 +25,7 @@ public class CUIMapScroll : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// setLevel must run before gamelevel is copied, because it may change level.
-		string str = setLevel();
+		string stagepath = setLevel();
 		CPlayerData.Instance.gamelevel = level;
 		if (CPlayerData.Instance.clearchapter > 0) {
 			scrolllevel = CPlayerData.Instance.clearchapter;
@@ -38,9 +38,9 @@ public class CUIMapScroll : MonoBehaviour {
 			}
 		}
 		if(select != null){
-			select.transform.position = transform.FindChild(str).position;
-			transform.FindChild(str+"/1").GetComponent<CSelectedStage>().button.properties = transform.FindChild(str+"/1").GetComponent<CSelectedStage>().Selected;
-			transform.FindChild(str+"/1").GetComponent<CSelectedStage>().setStage();
+			select.transform.position = transform.FindChild(stagepath).position;
+			transform.FindChild(stagepath+"/1").GetComponent<CSelectedStage>().button.properties = transform.FindChild(stagepath+"/1").GetComponent<CSelectedStage>().Selected;
+			transform.FindChild(stagepath+"/1").GetComponent<CSelectedStage>().setStage();
 		}
 		// The purchase popup opens only once, on the very first stage, and the flag is saved right
 		// away.
@@ -89,15 +89,15 @@ public class CUIMapScroll : MonoBehaviour {
 	}
 
 	public string setLevel(){
-		string temp = "Scroll/Background/Chapter";
+		string chapterpath = "Scroll/Background/Chapter";
 		// Points at the stage after the last cleared one; chapter 2, stage 4 gives "3_5" and the
 		// object name off_05.
-		string t = (CPlayerData.Instance.clearchapter+1)+"_"+(CPlayerData.Instance.clearstage+1);
+		string nextstage = (CPlayerData.Instance.clearchapter+1)+"_"+(CPlayerData.Instance.clearstage+1);
 		// A stage listed in noaml sets level 2; stage 1 of chapter 4 sets level 1.
-		if(CPlayerData.Instance.noaml.Count > 0 && CPlayerData.Instance.noaml.Contains(t))
+		if(CPlayerData.Instance.noaml.Count > 0 && CPlayerData.Instance.noaml.Contains(nextstage))
 		{
 			level = 2;
-			return temp +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
+			return chapterpath +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
 		}
 		
 
@@ -106,11 +106,11 @@ public class CUIMapScroll : MonoBehaviour {
 			if(CPlayerData.Instance.clearstage == 0)
 			{
 				level = 1;
-				return temp +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
+				return chapterpath +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
 			}else
-				return  temp +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
+				return  chapterpath +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
 		}else
-			return  temp +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
+			return  chapterpath +(CPlayerData.Instance.clearchapter+1)+"/off_"+ (CPlayerData.Instance.clearstage+1).ToString("D2");
 	}
 
 	/// <summary>
