@@ -38,9 +38,9 @@ public class CUIWeaponData : MonoBehaviour {
 
 		// Next upgrade cost grows linearly with the current level, e.g. price 1000 at strength 2
 		// gives 1000*3*0.5 = 1500; the cast truncates.
-		int greatStrength = (int)(data.price * (data.strength + 1) * 0.5f);
+		int upgradeprice = (int)(data.price * (data.strength + 1) * 0.5f);
 		label.FindChild ("Grade").GetComponent<Text> ().text = "x " + CPrefabManager.Instance.weapone [data.tableindex ].GetComponent<CPrebfSettingData> ().grade;
-		strengthprice.GetComponent<Text> ().text = "" + greatStrength;
+		strengthprice.GetComponent<Text> ().text = "" + upgradeprice;
 		// Sell price is a tenth of the base price, truncated, so a price under 10 sells for 0.
 		sellhprice.GetComponent<Text> ().text = "" + (int)(data.price *0.1f);
 		label.FindChild ("DisplayAtk").GetComponent<Text> ().text = GameUtil.MakeText_WeaponAtkWithUpgrade (weaponName);
@@ -165,9 +165,9 @@ public class CUIWeaponData : MonoBehaviour {
 	public void popupstrength(){
 		// Must match the cost formula in setFrame and stength so the shown price equals the
 		// checked one.
-		int greatStrength = (int)(data.price * (data.strength + 1) * 0.5f);
+		int upgradeprice = (int)(data.price * (data.strength + 1) * 0.5f);
 		string name = transform.FindChild ("Labels/Name").GetComponent<Text>().text;
-		int price = int.Parse (greatStrength.ToString());
+		int price = int.Parse (upgradeprice.ToString());
 
 		string weaponName = data.itemindex;
 
@@ -240,9 +240,9 @@ public class CUIWeaponData : MonoBehaviour {
 
 		transform.root.GetComponent<CUIController> ().setAniPlay ();
 		
-		int greatStrength = (int)(data.price * (data.strength + 1) * 0.5f);
+		int upgradeprice = (int)(data.price * (data.strength + 1) * 0.5f);
 
-		strengthprice.GetComponent<Text> ().text = "" + greatStrength;
+		strengthprice.GetComponent<Text> ().text = "" + upgradeprice;
 		
 
 
