@@ -111,7 +111,7 @@ public class CBuyAnyThing : MonoBehaviour {
 	/// </summary>
 	public void setEqipment(CUIWeaponData d){
 		UserWeapon data = d.data;
-		if(data.type==0){
+		if(data.type==UserWeapon.TYPE_WEAPON){
 			int i = d.data.tableindex;
 			// Equipping the weapon already in hand does nothing and skips saving.
 			if(i==CPrefabManager.Instance.default_w_idx){
@@ -125,7 +125,7 @@ public class CBuyAnyThing : MonoBehaviour {
 			CPrefabManager.Instance.default_w_idx = i;
 			CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[i];
 			//무기 능력치 새로 설정
-			CPrefabManager.Instance.weapone[i].transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (d.data as UserWeapon).atk;
+			CPrefabManager.Instance.weapone[i].transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().atk = d.data.atk;
 			GameObject playerObject = GameObject.Find("Player");
 			CPlayerController playercontroller = null;
 			if(playerObject!=null) {
@@ -151,7 +151,7 @@ public class CBuyAnyThing : MonoBehaviour {
 				transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
 				transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
 			}
-		}else if(data.type==1){
+		}else if(data.type==UserWeapon.TYPE_AMMOR){
 			CPrefabManager.Instance.BodyCode = data.itemindex;
 			// Unlike the weapon branch, this assumes a Player object exists.
 			CPlayerController playercontroller = GameObject.Find("Player").GetComponent<CPlayerController>();
@@ -178,7 +178,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		Destroy(playercontroler.weapon.parent.gameObject);
 		playercontroler.weapon=null;
 		playercontroler.weaponecollision=null;
-		GameObject wp = Instantiate(CPrefabManager.Instance.weapone[index]) as GameObject;
+		GameObject wp = Instantiate(CPrefabManager.Instance.weapone[index]);
 		// The settings component is removed from the held copy; its data stays on the prefab.
 		Destroy(wp.GetComponent<CPrebfSettingData>());
 		wp.transform.parent = playercontroler.transform.FindChild("Body").FindChild("Body").FindChild("Weapon");
@@ -201,7 +201,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		for(int i= 0;i<rootframe.childCount;i++){
 			if(rootframe.GetChild(i).GetComponent<CUIWeaponData>()!=weapondata ){
 				rootframe.GetChild(i).FindChild("02_Button_OFF").gameObject.SetActive(true);
-				if(CWeaponFrame.type == 2){
+				if(CWeaponFrame.type == CWeaponFrame.TYPE_MODE_SELL){
 					rootframe.GetChild(i).FindChild("ButtonSell").gameObject.SetActive(true);
 				}
 			}
@@ -209,7 +209,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		// The popup is turned off and on again so it refreshes for the new weapon.
 		transform.root.FindChild("PopUpUI/Popup_Item_L").gameObject.SetActive(false);
 		weapondata.transform.FindChild("02_Button_OFF").gameObject.SetActive(false);
-		if(CWeaponFrame.type == 2){
+		if(CWeaponFrame.type == CWeaponFrame.TYPE_MODE_SELL){
 			weapondata.transform.FindChild("ButtonSell").gameObject.SetActive(false);
 		}
 		rootframe.parent.FindChild("01_SelectTap").position = weapondata.transform.position;
@@ -307,7 +307,7 @@ public class CBuyAnyThing : MonoBehaviour {
 		
 		// The copy takes the template's parent, position and scale so the effect plays where the
 		// template was placed.
-		GameObject ef = Instantiate(effect) as GameObject;
+		GameObject ef = Instantiate(effect);
 		ef.transform.parent = effect.transform.parent;
 		ef.transform.position = effect.transform.position;
 		ef.transform.localScale = effect.transform.localScale;

@@ -38,14 +38,14 @@ public class CUIWeaponData : MonoBehaviour {
 
 		// Next upgrade cost grows linearly with the current level, e.g. price 1000 at strength 2
 		// gives 1000*3*0.5 = 1500; the cast truncates.
-		int greatStrength = (int)(data.price * (data.strength + 1) * 0.5f);
+		int upgradeprice = (int)(data.price * (data.strength + 1) * 0.5f);
 		label.FindChild ("Grade").GetComponent<Text> ().text = "x " + CPrefabManager.Instance.weapone [data.tableindex ].GetComponent<CPrebfSettingData> ().grade;
-		strengthprice.GetComponent<Text> ().text = "" + greatStrength;
+		strengthprice.GetComponent<Text> ().text = "" + upgradeprice;
 		// Sell price is a tenth of the base price, truncated, so a price under 10 sells for 0.
 		sellhprice.GetComponent<Text> ().text = "" + (int)(data.price *0.1f);
 		label.FindChild ("DisplayAtk").GetComponent<Text> ().text = GameUtil.MakeText_WeaponAtkWithUpgrade (weaponName);
 
-		if (data.type == 0) {
+		if (data.type == UserWeapon.TYPE_WEAPON) {
 			label.FindChild ("Name").GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (data.itemindex );
 			 
 			UnityEngine.Debug.Log("test ("+CTransLateSystemManager.Instance.getTransLation (data.itemindex )+")" );
@@ -65,7 +65,7 @@ public class CUIWeaponData : MonoBehaviour {
 				skill2.sprite = CPrefabManager.Instance.weapone [data.tableindex ].transform.FindChild ("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet [1].GetComponent<CPlayerSkillBullet>()._skillIcon;
 			}
 
-		}else if (data.type == 1) {
+		}else if (data.type == UserWeapon.TYPE_AMMOR) {
 			label.FindChild ("Name").GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (data.itemindex );
 			
 			AmorContent info = CGameSystemManager.Instance.GetAmorInfo (data.itemindex);
@@ -107,7 +107,7 @@ public class CUIWeaponData : MonoBehaviour {
 
 		// CWeaponFrame.type 2 is the sell view and 1 the upgrade view; the equipped weapon or body
 		// may not be upgraded or sold in sell view.
-		if (CWeaponFrame.type == 2) {
+		if (CWeaponFrame.type == CWeaponFrame.TYPE_MODE_SELL) {
 
 			transform.FindChild ("2").gameObject.SetActive (false);
 
@@ -121,7 +121,7 @@ public class CUIWeaponData : MonoBehaviour {
 				transform.FindChild ("ButtonSell").gameObject.SetActive (false);
 			}
 			
-		} else if (CWeaponFrame.type == 1) {
+		} else if (CWeaponFrame.type == CWeaponFrame.TYPE_MODE_UPGRADE) {
 			
 			transform.FindChild ("Button_Reinforce").gameObject.SetActive (true);
 
@@ -165,22 +165,22 @@ public class CUIWeaponData : MonoBehaviour {
 	public void popupstrength(){
 		// Must match the cost formula in setFrame and stength so the shown price equals the
 		// checked one.
-		int greatStrength = (int)(data.price * (data.strength + 1) * 0.5f);
+		int upgradeprice = (int)(data.price * (data.strength + 1) * 0.5f);
 		string name = transform.FindChild ("Labels/Name").GetComponent<Text>().text;
-		int price = int.Parse (greatStrength.ToString());
+		int price = int.Parse (upgradeprice.ToString());
 
 		string weaponName = data.itemindex;
 
 		if (CPlayerData.Instance.gold >= price) {
 			string content = null;
 
-			if(data.type == 0){
+			if(data.type == UserWeapon.TYPE_WEAPON){
 				// Weapons preview both the minimum and maximum attack gain; armour shows a single
 				// fixed defence gain.
 				content = "<color=lime> [ATK " + data.atk + "] => [ATK " +  (data.atk + CGameSystemManager.Instance.getStrengthMinValue( CGameSystemManager.Instance.getWeaponAttack(weaponName), data.strength ) ) + "] </color>" +
 					"\n\n" +
 					"<color=red> [ATK " + data.atk + "] => [ATK " +  (data.atk + CGameSystemManager.Instance.getStrengthMaxValue( CGameSystemManager.Instance.getWeaponAttack(weaponName), data.strength  ) ) + "]</color>";
-			}else if(data.type == 1){
+			}else if(data.type == UserWeapon.TYPE_AMMOR){
 				AmorContent info = CGameSystemManager.Instance.GetAmorInfo (weaponName);
 				content = "<color=lime> [DEF " + data.atk + "] => [DEF " +  (data.atk + CGameSystemManager.Instance.getStrengthArmor ( data.itemindex  ) ) + "] </color>";
 			}else{
@@ -204,7 +204,7 @@ public class CUIWeaponData : MonoBehaviour {
 		
 		string weaponName = data.itemindex;
 
-		if (data.type == 0) {
+		if (data.type == UserWeapon.TYPE_WEAPON) {
 
 			// The actual weapon gain and the min/max shown beside it are computed from strength
 			// before the increment below.
@@ -214,7 +214,7 @@ public class CUIWeaponData : MonoBehaviour {
 
 			data.atk += CPlayerData.Instance.addatkA;
 			label.FindChild ("DisplayAtk").GetComponent<Text> ().text = "ATK + " + data.atk;
-		} else if (data.type == 1) {
+		} else if (data.type == UserWeapon.TYPE_AMMOR) {
 			AmorContent info = CGameSystemManager.Instance.GetAmorInfo (weaponName);
 
 			CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getStrengthArmor(data.itemindex);
@@ -240,9 +240,9 @@ public class CUIWeaponData : MonoBehaviour {
 
 		transform.root.GetComponent<CUIController> ().setAniPlay ();
 		
-		int greatStrength = (int)(data.price * (data.strength + 1) * 0.5f);
+		int upgradeprice = (int)(data.price * (data.strength + 1) * 0.5f);
 
-		strengthprice.GetComponent<Text> ().text = "" + greatStrength;
+		strengthprice.GetComponent<Text> ().text = "" + upgradeprice;
 		
 
 
@@ -254,7 +254,7 @@ public class CUIWeaponData : MonoBehaviour {
 		popupGreat.gameObject.SetActive (true);
 		popupGreat.FindChild ("Popup_Item_R/Item").GetComponent<CUIPopupdatasetting> ().setData (this);
 
-		if (data.type == 0) {
+		if (data.type == UserWeapon.TYPE_WEAPON) {
 			// Pushes the new attack to the equipped weapon instance only when this slot is the
 			// equipped item; armour recalculates the player defence from what is worn.
 			if (data.itemindex.Equals (CPrefabManager.Instance.default_weapone.name)) {
@@ -266,7 +266,7 @@ public class CUIWeaponData : MonoBehaviour {
 			label.FindChild ("Name").GetComponent<Text> ().text = CTransLateSystemManager.Instance.getTransLation (data.itemindex );
 			
 			
-		}else if (data.type == 1) {
+		}else if (data.type == UserWeapon.TYPE_AMMOR) {
 
 			CPlayerController.CalDefence();
 			popupGreat.FindChild ("Popup_Item_R/Item/Labels/DisplayAtk").GetComponent<Text> ().text = "DEF + " + data.atk;

@@ -97,8 +97,8 @@ public class CUIWeaponGacha : MonoBehaviour {
               transform.FindChild("Toggle2/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0013") + "\n \n" + CTransLateSystemManager.Instance.getTransLation("popup_0038") + "\n" + CTransLateSystemManager.Instance.getTransLation("popup_0015");
               // The sell value is 10% of price, truncated toward zero: a price of 155 gives 15.5,
               // shown as 15 gold.
-              string aaa = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(int)(newWeapone.price * 0.1f)).ToString());
-              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = aaa;
+              string selltext = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
+              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = selltext;
               transform.FindChild("Toggle2").gameObject.SetActive(true);
               transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
               transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(false);
@@ -106,10 +106,10 @@ public class CUIWeaponGacha : MonoBehaviour {
             else {
               transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
               transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(true);
-              string aaa2 = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(int)(newWeapone.price * 0.1f)).ToString());
-              string bbb2 = aaa2.Replace("[s]",CPrefabManager.Instance.userweapons[i].strength.ToString());
-              string ccc2 = bbb2.Replace("[ns]",(CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
-              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = ccc2;
+              string selltext = transform.FindChild("Toggle2/Text").GetComponent<Text>().text.Replace("[gold]",((int)(newWeapone.price * 0.1f)).ToString());
+              string strengthtext = selltext.Replace("[s]",CPrefabManager.Instance.userweapons[i].strength.ToString());
+              string upgradetext = strengthtext.Replace("[ns]",(CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
+              transform.FindChild("Toggle2/Text").GetComponent<Text>().text = upgradetext;
               transform.FindChild("Toggle2").gameObject.SetActive(true);
             }
             // Returns on the first owned copy, so the new-item buttons below are shown only when
@@ -182,7 +182,7 @@ public class CUIWeaponGacha : MonoBehaviour {
       // instead when equipped.
       tableindex = CPrefabManager.Instance.WeaponCodeToIndex(scode);
       newWeapone = new UserWeapon(name,scode,sel,maxs,0,atk,tableindex,0);
-      newWeapone.type = 0;
+      newWeapone.type = UserWeapon.TYPE_WEAPON;
       transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
 
       // When the player already owns this item, the right-hand popup shows the owned copy, so its
@@ -202,7 +202,7 @@ public class CUIWeaponGacha : MonoBehaviour {
       maxs = ai.maxStrength;
       armor = ai.def;
       newWeapone = new UserWeapon(name,scode,sel,maxs,0,armor,0,1);
-      newWeapone.type = 1;
+      newWeapone.type = UserWeapon.TYPE_AMMOR;
       transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
 
       UserWeapon duplicatedAmmor = CPrefabManager.Instance.GetUserData(newWeapone.itemindex);
@@ -217,8 +217,8 @@ public class CUIWeaponGacha : MonoBehaviour {
     transform.FindChild("Toggle/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0015");
     // Same 10% truncated sell value as on the duplicate path, computed from the rolled item's sell
     // cost.
-    string aaa = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]",((int)(sel * 0.1f)).ToString());
-    transform.FindChild("Toggle/Text").GetComponent<Text>().text = aaa;
+    string selltext = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]",((int)(sel * 0.1f)).ToString());
+    transform.FindChild("Toggle/Text").GetComponent<Text>().text = selltext;
     transform.FindChild("Toggle").gameObject.SetActive(false);
     // Forces a garbage collection after the popup setup, once per opening.
     GC.Collect();
@@ -248,7 +248,7 @@ public class CUIWeaponGacha : MonoBehaviour {
         label = transform.FindChild("gachapopup/Item/Labels");
         gachapopup_r = transform.FindChild("gachapopup_r");
         gachapopup_r.gameObject.SetActive(true);
-        if(newWeapone.type == 0) {
+        if(newWeapone.type == UserWeapon.TYPE_WEAPON) {
           // The random bonus, its minimum and its maximum are stored on the player data so
           // setSuccess can later compare the bonus to the minimum.
           CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getGreatGachaStrength(CGameSystemManager.Instance.getWeaponAttack(newWeapone.itemindex),CPrefabManager.Instance.userweapons[i].strength);
@@ -265,7 +265,7 @@ public class CUIWeaponGacha : MonoBehaviour {
           }
           gachapopup_r.FindChild("Item/Labels/AddAtk").GetComponent<Text>().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
         }
-        else if(newWeapone.type == 1) {
+        else if(newWeapone.type == UserWeapon.TYPE_AMMOR) {
           AmorContent info = CGameSystemManager.Instance.GetAmorInfo(newWeapone.itemindex);
           CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getStrengthArmor(newWeapone.itemindex);
           CPlayerData.Instance.addminA = CGameSystemManager.Instance.getStrengthArmor(newWeapone.itemindex);
@@ -329,13 +329,13 @@ public class CUIWeaponGacha : MonoBehaviour {
   public void getWeaponeA() {
     transform.FindChild("Toggle").gameObject.SetActive(false);
     CPlayerController playerController = GameObject.Find("Player").GetComponent<CPlayerController>();
-    if(newWeapone.type == 0) {
+    if(newWeapone.type == UserWeapon.TYPE_WEAPON) {
       // Equipping a new weapon sets it as default and swaps the player's model before the item is
       // added to the list.
       CPrefabManager.Instance.default_w_idx = newWeapone.tableindex;
       CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[newWeapone.tableindex];
 
-      GameObject WW = GameUtil.ChangeWeaponA(playerController,CPrefabManager.Instance.weapone[newWeapone.tableindex]);
+      GameObject weapon = GameUtil.ChangeWeaponA(playerController,CPrefabManager.Instance.weapone[newWeapone.tableindex]);
       GameEvent.OnChangedWeapon.Invoke();
 
       string name = newWeapone.name;
@@ -344,17 +344,17 @@ public class CUIWeaponGacha : MonoBehaviour {
       int atk = newWeapone.atk;
       // The stored copy starts at strength 0 no matter what the rolled item holds.
       UserWeapon seletedUserWeapone = new UserWeapon(name,newWeapone.itemindex,sel,maxs,0,atk,newWeapone.tableindex,0);
-      seletedUserWeapone.type = 0;
+      seletedUserWeapone.type = UserWeapon.TYPE_WEAPON;
       CPrefabManager.Instance.userweapons.Add(seletedUserWeapone);
       // Both skill buttons are hidden first, then shown again only if the new weapon has one or
       // two skill bullets.
       transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
       transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
       }
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
       }
@@ -362,29 +362,29 @@ public class CUIWeaponGacha : MonoBehaviour {
       Hero.ins.unit.In_Idle();
 
     }
-    else if(newWeapone.type == 1) {
+    else if(newWeapone.type == UserWeapon.TYPE_AMMOR) {
       string name = newWeapone.name;
       int sel = newWeapone.price;
       int maxs = newWeapone.maxstrength;
       int atk = newWeapone.atk;
       UserWeapon seletedUserWeapone = new UserWeapon(name,newWeapone.itemindex,sel,maxs,0,atk,0,1);
-      seletedUserWeapone.type = 1;
+      seletedUserWeapone.type = UserWeapon.TYPE_AMMOR;
 
       CPrefabManager.Instance.userweapons.Add(seletedUserWeapone);
       // Armor is equipped by its item code; the weapon is rebuilt too so skill buttons are set
       // from the weapon the body change leaves in place.
       CPrefabManager.Instance.BodyCode = newWeapone.itemindex;
       GameUtil.ChangeBody(playerController.transform);
-      GameObject WW = GameUtil.ChangeWeapon(playerController);
+      GameObject weapon = GameUtil.ChangeWeapon(playerController);
       GameEvent.OnChangedCostume.Invoke();
 
       transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
       transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
       }
-      if(WW.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+      if(weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
         transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
       }

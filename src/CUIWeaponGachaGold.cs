@@ -46,7 +46,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
         // draw. OnEnable fires only when the object goes from inactive to active, so an already
         // open popup takes the gold but does not draw again.
         CPlayerData.Instance.gold -= wprice;
-        // Must be set before line 37 or OnEnable draws the previous type.
+        // Must be set before SetActive(true) or OnEnable draws the previous type.
         gachaTypeGold = GameItemType.Weapon;
         gameObject.SetActive(true);
     }
@@ -109,8 +109,8 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                 state = 2;
             }
         } else if (state == 2) {
-            Animation _animation = transform.FindChild("gachapopup").GetComponent<Animation>();
-            if (_animation["Start"].enabled == false) {
+            Animation anim = transform.FindChild("gachapopup").GetComponent<Animation>();
+            if (anim["Start"].enabled == false) {
                 transform.FindChild("box").gameObject.SetActive(false);
                 state = 3;
 
@@ -127,19 +127,19 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                                 CTransLateSystemManager.Instance.getTransLation("popup_0038") + "\n" +
                                 CTransLateSystemManager.Instance.getTransLation("popup_0015");
                             // Sell value is 10% of price, truncated: price 1234 gives 123 gold.
-                            string Text = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
-                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = Text;
+                            string selltext = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
+                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = selltext;
                             transform.FindChild("Toggle2").gameObject.SetActive(true);
                             transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
                             transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(false);
                         } else {
                             transform.FindChild("gachapopup_r/Item/01_OKButton").gameObject.SetActive(false);
                             transform.FindChild("gachapopup_r/Item/Strength_Button").gameObject.SetActive(true);
-                            string Text = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
+                            string selltext = transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text.Replace("[gold]", ((int)(newWeapone.price * 0.1f)).ToString());
                             // [s] is the current strength and [ns] the next level, e.g. 3 → 4.
-                            string Text2 = Text.Replace("[s]", CPrefabManager.Instance.userweapons[i].strength.ToString());
-                            string Text3 = Text2.Replace("[ns]", (CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
-                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = Text3;
+                            string strengthtext = selltext.Replace("[s]", CPrefabManager.Instance.userweapons[i].strength.ToString());
+                            string upgradetext = strengthtext.Replace("[ns]", (CPrefabManager.Instance.userweapons[i].strength + 1).ToString());
+                            transform.FindChild("Toggle2/Text").GetComponent<UnityEngine.UI.Text>().text = upgradetext;
                             transform.FindChild("Toggle2").gameObject.SetActive(true);
                         }
                         return;
@@ -190,17 +190,17 @@ public class CUIWeaponGachaGold : MonoBehaviour {
         int maxstrength = 0;
         int Atk = 0;
         int Def = 0;
-        int temp = 0;
+        int tableindex = 0;
         if (gachaTypeGold == GameItemType.Weapon) { //무기 가챠
             WeaponContent _wc = CGameSystemManager.Instance.GetWeaponInfo(itemindex);
             name = CTransLateSystemManager.Instance.getTransLation(_wc.strIndex);
             price = _wc.iSellCost;
             maxstrength = _wc.iMaxstength;
             Atk = _wc.iAtt;
-            temp = CPrefabManager.Instance.WeaponCodeToIndex(itemindex);
+            tableindex = CPrefabManager.Instance.WeaponCodeToIndex(itemindex);
             // A freshly drawn item always starts at strength 0 with type 0 for weapons.
-            newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Atk, temp, 0);
-            newWeapone.type = 0;
+            newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Atk, tableindex, 0);
+            newWeapone.type = UserWeapon.TYPE_WEAPON;
             transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
             // The right-hand panel shows the owned copy when there is one, so its current stats
             // are compared with the new draw.
@@ -220,7 +220,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
 
             // Armour reuses UserWeapon: def goes into the attack slot and type is 1.
             newWeapone = new UserWeapon(name, itemindex, price, maxstrength, 0, Def, 0, 1);
-            newWeapone.type = 1;
+            newWeapone.type = UserWeapon.TYPE_AMMOR;
             transform.FindChild("gachapopup/Item").GetComponent<CUIPopupdatasetting>().setDataGacha(newWeapone);
             UserWeapon uw = CPrefabManager.Instance.GetUserData(newWeapone.itemindex);
             if (uw != null) {
@@ -234,15 +234,15 @@ public class CUIWeaponGachaGold : MonoBehaviour {
 
         transform.FindChild("Toggle/Text").GetComponent<Text>().text = CTransLateSystemManager.Instance.getTransLation("popup_0015");
         // Same 10% truncated sell price as sellWeapone pays out.
-        string tempText = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]", ((int)(price * 0.1f)).ToString());
-        transform.FindChild("Toggle/Text").GetComponent<Text>().text = tempText;
+        string selltext = transform.FindChild("Toggle/Text").GetComponent<Text>().text.Replace("[gold]", ((int)(price * 0.1f)).ToString());
+        transform.FindChild("Toggle/Text").GetComponent<Text>().text = selltext;
 
         transform.FindChild("Toggle").gameObject.SetActive(false);
         System.GC.Collect();
     }
 
     /// <summary>
-    /// Button handler. It re-checks the same cap as line 96, so a capped item is never upgraded.
+    /// Button handler. It re-checks the same cap as Update, so a capped item is never upgraded.
     /// </summary>
     public void strengthWeapone() {
         for (int i = 0; i < CPrefabManager.Instance.userweapons.Count; i++) {
@@ -265,8 +265,8 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                 Transform frame = transform.FindChild("gachapopup/Item/Labels");
                 Transform frameg = transform.FindChild("gachapopup_r");
                 frameg.gameObject.SetActive(true);
-                if (newWeapone.type == 0) {
-                    // The bonus uses the strength before the increment at line 243, so that
+                if (newWeapone.type == UserWeapon.TYPE_WEAPON) {
+                    // The bonus uses the strength before the increment below, so that
                     // increment must stay after these calls.
                     CPlayerData.Instance.addatkA = CGameSystemManager.Instance.getGreatGachaStrength(
                             CGameSystemManager.Instance.getWeaponAttack(newWeapone.itemindex), CPrefabManager.Instance.userweapons[i].strength);
@@ -285,7 +285,7 @@ public class CUIWeaponGachaGold : MonoBehaviour {
                     }
 
                     frameg.FindChild("Item/Labels/AddAtk").GetComponent<Text>().text = "<color=lime>( +" + CPlayerData.Instance.addatkA + " ) </color>";
-                } else if (newWeapone.type == 1) {
+                } else if (newWeapone.type == UserWeapon.TYPE_AMMOR) {
                     AmorContent ac = CGameSystemManager.Instance.GetAmorInfo(newWeapone.itemindex);
                     // Armour bonus comes from getStrengthArmor, so addatkA always equals addminA
                     // and setSuccess always shows the plain success effect.
@@ -327,11 +327,11 @@ public class CUIWeaponGachaGold : MonoBehaviour {
     public void setSuccess() {
 
         if (CPlayerData.Instance.addatkA == CPlayerData.Instance.addminA) {
-            GameObject s = (GameObject)Instantiate(success);
+            GameObject s = Instantiate(success);
             s.transform.position = success.transform.position;
             s.SetActive(true);
         } else {
-            GameObject gr = (GameObject)Instantiate(great);
+            GameObject gr = Instantiate(great);
             gr.transform.position = great.transform.position;
             gr.SetActive(true);
         }
@@ -348,56 +348,56 @@ public class CUIWeaponGachaGold : MonoBehaviour {
         transform.FindChild("Toggle").gameObject.SetActive(false);
         CPlayerController pContrller = GameObject.Find("Player").GetComponent<CPlayerController>();
 
-        if (newWeapone.type == 0) {
+        if (newWeapone.type == UserWeapon.TYPE_WEAPON) {
             CPrefabManager.Instance.default_w_idx = newWeapone.tableindex;
             // default_w_idx and default_weapone must point to the new table entry before the model
             // is swapped.
             CPrefabManager.Instance.default_weapone = CPrefabManager.Instance.weapone[newWeapone.tableindex];
-            GameObject g = GameUtil.ChangeWeaponA(pContrller, CPrefabManager.Instance.weapone[newWeapone.tableindex]);
+            GameObject weapon = GameUtil.ChangeWeaponA(pContrller, CPrefabManager.Instance.weapone[newWeapone.tableindex]);
             GameEvent.OnChangedWeapon();
             string name = newWeapone.name;
             int price = newWeapone.price;
             int maxstrength = newWeapone.maxstrength;
             int Atk = newWeapone.atk;
             UserWeapon tempW = new UserWeapon(name, newWeapone.itemindex, price, maxstrength, 0, Atk, newWeapone.tableindex, 0);
-            tempW.type = 0;
+            tempW.type = UserWeapon.TYPE_WEAPON;
             CPrefabManager.Instance.userweapons.Add(tempW);
             // Both skill buttons are hidden first so the previous gear's buttons don't linger.
             // Skill comes back with at least one skillbullet, Skill2 with at least two.
             transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
             transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
             }
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
             }
             CGameSystemManager.Instance.writePlayerData();
             Hero.ins.unit.In_Idle();
-        } else if (newWeapone.type == 1) {
+        } else if (newWeapone.type == UserWeapon.TYPE_AMMOR) {
             string name = newWeapone.name;
             int price = newWeapone.price;
             int maxstrength = newWeapone.maxstrength;
             int Atk = newWeapone.atk;
             UserWeapon tempW = new UserWeapon(name, newWeapone.itemindex, price, maxstrength, 0, Atk, 0, 1);
-            tempW.type = 1;
+            tempW.type = UserWeapon.TYPE_AMMOR;
             CPrefabManager.Instance.userweapons.Add(tempW);
 
             // BodyCode must be set before ChangeBody, which swaps the body. ChangeWeapon then
             // reattaches the weapon, and its result drives the skill buttons.
             CPrefabManager.Instance.BodyCode = newWeapone.itemindex;
             GameUtil.ChangeBody(pContrller.transform);
-            GameObject g = GameUtil.ChangeWeapon(pContrller);
+            GameObject weapon = GameUtil.ChangeWeapon(pContrller);
             GameEvent.OnChangedCostume();
             transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(false);
             transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(false);
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 0) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill").GetComponent<CButtonGetEventRight>().setSkill();
             }
-            if (g.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
+            if (weapon.transform.FindChild("WeaponArea").GetComponent<CCheckWeapontoMob>().skillbullet.Length > 1) {
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").gameObject.SetActive(true);
                 transform.root.FindChild("HUD/Joystick/Canvas/Skill2").GetComponent<CButtonGetEventRight>().setSkill();
             }

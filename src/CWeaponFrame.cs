@@ -23,9 +23,9 @@ public class CWeaponFrame : MonoBehaviour {
     private void FillListByTIemType() {
         listSelected = null;
 
-        if (itemType == 0) listSelected = CPrefabManager.Instance.GetUserItemWeapon();
-        else if (itemType == 1) listSelected = CPrefabManager.Instance.GetUserItemAmmor();
-        else if (itemType == 2) listSelected = CPrefabManager.Instance.userweapons;
+        if (itemType == UserWeapon.TYPE_WEAPON) listSelected = CPrefabManager.Instance.GetUserItemWeapon();
+        else if (itemType == UserWeapon.TYPE_AMMOR) listSelected = CPrefabManager.Instance.GetUserItemAmmor();
+        else if (itemType == UserWeapon.TYPE_ALL) listSelected = CPrefabManager.Instance.userweapons;
         else {
             Debug.LogError("err");
             listSelected = CPrefabManager.Instance.userweapons;
@@ -41,7 +41,7 @@ public class CWeaponFrame : MonoBehaviour {
             FillListByTIemType();
             if (listSelected.Count > transform.childCount) {
                 for (int i = transform.childCount; i < listSelected.Count; i++) {
-                    GameObject left_frame = (GameObject)Instantiate(prefb);
+                    GameObject left_frame = Instantiate(prefb);
                     left_frame.transform.parent = transform;
                     // After reparenting, childCount already includes this row, so childCount - 1
                     // is its index. Rows sit 218 apart: the first at y -154, the second at -372.
