@@ -8,7 +8,7 @@ public class AwakeWithCreate : MonoBehaviour {
 	void Awake () {
 		// Instantiates during Awake, so the copy exists before any Start runs; the name is copied
 		// to drop the "(Clone)" suffix.
-		GameObject obj = (GameObject)GameObject.Instantiate (target);
+		GameObject obj = GameObject.Instantiate (target);
 		obj.name = target.name;
 	}
 

@@ -299,7 +299,7 @@ public class CBossSimple : InterfaceNonePlayer {
 			return ;
 		hitpoint -= a ;
 		hitcurrenttime = 200;
-		GameObject dam = GameObject.Instantiate(font) as GameObject;
+		GameObject dam = GameObject.Instantiate(font);
 		dam.transform.position = body.position + Vector3.up*1.6f;
 		// Enables one digit sprite per decimal place, from the child named after the place (1, 10
 		// ... 10000) and then the child named after the digit. For a = 305: 1 gets 5, 10 gets 0,
@@ -319,7 +319,7 @@ public class CBossSimple : InterfaceNonePlayer {
 			_rigidobdy.velocity = Vector3.zero;
 		}
 
-		GameObject eff = GameObject.Instantiate(effect) as GameObject;
+		GameObject eff = GameObject.Instantiate(effect);
 		eff.transform.position = body.position;
 		eff.SetActive(true);
 		UpdateHpBar((float)hitpoint, (float)maxhitpoint);

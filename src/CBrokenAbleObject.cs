@@ -66,7 +66,7 @@ public class CBrokenAbleObject : MonoBehaviour {
 		{
 			isactive = true;
 			
-			GameObject go = (GameObject) Instantiate(effects);
+			GameObject go = Instantiate(effects);
 			
 			go.transform.position = transform.position;
 			

@@ -10,7 +10,7 @@ public class CBrokenTile : MonoBehaviour {
 	private void OnCollisionStay(Collision coll)
 	{
 		if(coll.transform.tag.Equals("Enemy")){
-			GameObject go = (GameObject) Instantiate(effects);
+			GameObject go = Instantiate(effects);
 			
 			// The spawned effect takes the effects prefab's own position, not this tile's.
 			go.transform.position = effects.transform.position;
@@ -22,7 +22,7 @@ public class CBrokenTile : MonoBehaviour {
 		         && coll.transform.name.Equals("AxeColl")){
 			
 			
-			GameObject go = (GameObject) Instantiate(effects);
+			GameObject go = Instantiate(effects);
 			
 			go.transform.position = effects.transform.position;
 			
@@ -37,7 +37,7 @@ public class CBrokenTile : MonoBehaviour {
 	void OnTriggerStay(Collider collider)
 	{
 		if(collider.tag.Equals("Enemy")){
-			GameObject go = (GameObject) Instantiate(effects);
+			GameObject go = Instantiate(effects);
 			
 			go.transform.position = effects.transform.position;
 			
@@ -48,7 +48,7 @@ public class CBrokenTile : MonoBehaviour {
 		         && collider.name.Equals("AxeColl")){
 		
 			
-			GameObject go = (GameObject) Instantiate(effects);
+			GameObject go = Instantiate(effects);
 			
 			go.transform.position = effects.transform.position;
 			

@@ -234,7 +234,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		if(percent > 0.7f){
 			for(int j = 0; j < 2; j++){
 				for(int i =0 ; i < 4; i++){
-				GameObject loc = GameObject.Instantiate(missle) as GameObject;
+				GameObject loc = GameObject.Instantiate(missle);
 				if(i == 0 ){
 
 					// A list must hold at least as many positions as a wave takes from it; an
@@ -275,7 +275,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}else if( percent > 0.4f){
 			for(int j = 0; j < 2; j++){
 			for(int i =0 ; i < 7; i++){
-				GameObject loc = GameObject.Instantiate(missle) as GameObject;
+				GameObject loc = GameObject.Instantiate(missle);
 				if(i == 0 || i == 6 ){
 
 					int no = UnityEngine.Random.Range(0,t1.Count);
@@ -310,7 +310,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}else {
 			for(int j = 0; j < 2; j++){
 			for(int i =0 ; i < 10; i++){
-				GameObject loc = GameObject.Instantiate(missle) as GameObject;
+				GameObject loc = GameObject.Instantiate(missle);
 				if(i == 0 || i == 2 || i == 6 ){
 					
 					int no = UnityEngine.Random.Range(0,t1.Count);
@@ -345,7 +345,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}
 	}
 	public void  shot(){
-		GameObject ata = GameObject.Instantiate(attack) as GameObject;
+		GameObject ata = GameObject.Instantiate(attack);
 		ata.transform.position = attackpoint.position;
 		// Yaw 0 or less fires left, above 90 fires right; a yaw from 0 to 90 keeps the prefab's
 		// defaults.
@@ -369,7 +369,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 			return ;
 		hitcurrenttime  = 200;
 		hitpoint -= a ;
-		GameObject dam = GameObject.Instantiate(font) as GameObject;
+		GameObject dam = GameObject.Instantiate(font);
 		dam.transform.position = body.position + Vector3.up*1.6f;
 		for(int i = 1 ;i < 100000; i*= 10){
 			if(a/i > 0){
@@ -378,7 +378,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 			}
 		}
 		hpbar.fillAmount = (float)hitpoint / (float)maxhitpoint ;
-		GameObject eff = GameObject.Instantiate(effect) as GameObject;
+		GameObject eff = GameObject.Instantiate(effect);
 		eff.transform.position = body.position;
 		eff.SetActive(true);
 		adddamage += a;

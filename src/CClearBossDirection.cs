@@ -37,12 +37,12 @@ public class CClearBossDirection : MonoBehaviour {
 		if(!CPrefabManager.Instance.isSetting && transform.FindChild("Body") != null) {
 			Destroy(transform.FindChild("Body").gameObject);
 			
-			GameObject obj = Instantiate(CPrefabManager.Instance.default_body_clone) as GameObject;
+			GameObject obj = Instantiate(CPrefabManager.Instance.default_body_clone);
 			obj.name = "Body";
 			obj.transform.parent = this.transform;
 			obj.transform.localPosition = new Vector3(-4.06f,1.776f,0f);
 
-			GameObject weap = Instantiate(CPrefabManager.Instance.weapone[CPrefabManager.Instance.default_w_idx]) as GameObject;
+			GameObject weap = Instantiate(CPrefabManager.Instance.weapone[CPrefabManager.Instance.default_w_idx]);
 			weap.transform.parent = obj.transform.FindChild("Body").FindChild("Weapon");
 			weap.transform.localPosition = Vector3.zero;
 			weap.transform.localRotation = Quaternion.identity;
@@ -61,7 +61,7 @@ public class CClearBossDirection : MonoBehaviour {
 
 		for(int i = 0; i<princessprefb.transform.childCount; i++) {
 			if(princessprefb.transform.GetChild(i).name.Equals(princessidx)) {
-				GameObject obj = Instantiate(princessprefb.transform.GetChild(i).gameObject) as GameObject;
+				GameObject obj = Instantiate(princessprefb.transform.GetChild(i).gameObject);
 				obj.name = "Body";
 				obj.transform.parent = princess.transform;
 				obj.transform.localPosition = new Vector3(-4.34f, 1.03f, 0f);

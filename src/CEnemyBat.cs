@@ -175,7 +175,7 @@ public class CEnemyBat : InterfaceNonePlayer {
 		colors.g = 1.0f;
 		colors.b = 1.0f;
 
-		GameObject eff = GameObject.Instantiate(effect) as GameObject;
+		GameObject eff = GameObject.Instantiate(effect);
 		eff.transform.position = body.position;
 		eff.SetActive(true);
 

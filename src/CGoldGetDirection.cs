@@ -52,7 +52,7 @@ public class CGoldGetDirection : MonoBehaviour {
 			}
 			else {
 				CPlayerData.Instance.gold += gold;
-				GameObject n = Instantiate(effect) as GameObject;
+				GameObject n = Instantiate(effect);
 				n.transform.position =  target.position;
 				n.transform.parent = target;
 				n.transform.FindChild("spark 19").gameObject.SetActive(true);

@@ -33,7 +33,7 @@ public class CGolem : MonoBehaviour {
 		time = throwtime;
 		GameObject player = GameObject.Find("Player");
 		Vector3 pos = point != null ? point.position : transform.position;
-		GameObject go = (GameObject)Instantiate(spikeball);
+		GameObject go = Instantiate(spikeball);
 		go.transform.position = pos;
 		CSpikeBall ball = go.GetComponent<CSpikeBall>();
 		ball.atk = atk;

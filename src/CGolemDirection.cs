@@ -75,7 +75,7 @@ public class CGolemDirection : MonoBehaviour
 	//------------------------------------------------------------------------------------------------------------
 	private void MakeUiBossHp()
 	{
-		GameObject goBossHp = Instantiate(uiBossHp) as GameObject;
+		GameObject goBossHp = Instantiate(uiBossHp);
 
 		Transform tnCanvas2 = GameObject.Find("UICamera/HUD/Canvas2").transform;
 		goBossHp.transform.SetParent(tnCanvas2);

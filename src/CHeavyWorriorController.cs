@@ -267,11 +267,11 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 				_rigidbody.velocity = Vector3.zero;
 			}				
 		}
-		GameObject go = (GameObject)Instantiate(effect);
+		GameObject go = Instantiate(effect);
 		go.transform.position = body.position;
 		go.SetActive(true);
 		if(hitpoint>0) {
-			GameObject f = (GameObject)Instantiate(font);
+			GameObject f = Instantiate(font);
 			f.transform.position = body.position + Vector3.up * 1.6f;
 			// Turns on one digit object for each decimal place, up to five places; 345 shows child
 			// "1"/"5", "10"/"4" and "100"/"3".
@@ -300,7 +300,7 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 			// Guards the drop so gold and the number appear a single time.
 			if(state < 30) {
 				state = 30;
-				GameObject f = (GameObject)Instantiate(font);
+				GameObject f = Instantiate(font);
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
@@ -308,7 +308,7 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
 					}
 				}
-				GameObject gol = (GameObject)Instantiate(gold);
+				GameObject gol = Instantiate(gold);
 				// Gold spawns at four times scale, 2.5 units above the body.
 				gol.transform.localScale = new Vector3(4,4,4);
 				gol.transform.position = body.position + Vector3.up * 2.5f;

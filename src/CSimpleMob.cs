@@ -275,7 +275,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 		if(bullet.name.Equals("Fire")) {
 			bullet.transform.LookAt(player.position);
 		}
-		GameObject go = (GameObject)Instantiate(bullet);
+		GameObject go = Instantiate(bullet);
 		go.transform.position = point.position;
 		go.GetComponent<CArrowComponent>().atk = atk;
 		if(body.localScale.x < 0) {
@@ -346,11 +346,11 @@ public class CSimpleMob : InterfaceNonePlayer  {
 		}
 		// Every hit that gets past the guards pushes up and away, even one that does no stagger.
 		_rigidbody.AddForce(300 * dir, 200, 0);
-		GameObject go = (GameObject)Instantiate(effect);
+		GameObject go = Instantiate(effect);
 		go.transform.position = body.position;
 		go.SetActive(true);
 		if(hitpoint>0) {
-			GameObject f = (GameObject)Instantiate(font);
+			GameObject f = Instantiate(font);
 			f.transform.position = body.position + Vector3.up * 1.6f;
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
@@ -373,7 +373,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			_rigidbody.AddForce(100 * dir, 0, 0);
 			if(state < 30) {
 				state = 30;
-				GameObject f = (GameObject)Instantiate(font);
+				GameObject f = Instantiate(font);
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
@@ -381,7 +381,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
 					}
 				}
-				GameObject gol = (GameObject)Instantiate(gold);
+				GameObject gol = Instantiate(gold);
 				gol.transform.localScale = new Vector3(4,4,4);
 				gol.transform.position = body.position + Vector3.up * 2.5f;
 				gol.SetActive(true);
@@ -442,7 +442,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	/// </summary>
 	private void PlayDamagedEffect(int dir, float power) {
 
-		GameObject go = (GameObject)Instantiate(hitParticles);
+		GameObject go = Instantiate(hitParticles);
 		var tr = body.position;
 		tr.z -= 0.5f;
 		go.transform.position = tr;

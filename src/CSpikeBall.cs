@@ -72,7 +72,7 @@ public class CSpikeBall : InterfaceNonePlayer
 
     public void explosion()
     {
-        GameObject _effect = (GameObject)Instantiate(effect);
+        GameObject _effect = Instantiate(effect);
         _effect.transform.position = transform.position;
         _effect.SetActive(true);
         Destroy(this.gameObject);
@@ -82,7 +82,7 @@ public class CSpikeBall : InterfaceNonePlayer
     {
         if(collider.name.Equals("wall") || collider.name.Equals("Image"))
         {
-            GameObject _effect = (GameObject)Instantiate(effect);
+            GameObject _effect = Instantiate(effect);
             _effect.transform.position = transform.position;
             _effect.SetActive(true);
 
@@ -113,7 +113,7 @@ public class CSpikeBall : InterfaceNonePlayer
                 if (returndamage > 0)
                 {
                     collider.transform.root.GetComponent<CGolem>().hit(this);
-                    GameObject _effect = (GameObject)Instantiate(effect);
+                    GameObject _effect = Instantiate(effect);
                     _effect.transform.position = transform.position;
                     _effect.SetActive(true);
                     Destroy(this.gameObject);

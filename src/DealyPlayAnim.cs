@@ -22,7 +22,7 @@ public class DealyPlayAnim : MonoBehaviour {
 		if (particle != null) {
 			// The particle is parented here and its local transform is reset, so it follows this
 			// object.
-			GameObject obj = (GameObject)Instantiate (particle);
+			GameObject obj = Instantiate (particle);
 			obj.transform.parent = transform;
 			PUtil.InitTransform(obj.transform);
 		}

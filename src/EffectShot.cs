@@ -7,7 +7,7 @@ public class EffectShot : MonoBehaviour {
     public static GameObject Shot(GameObject res, Transform parent)
     {
         // The copy is activated even if the prefab was saved inactive.
-        GameObject obj = (GameObject)Instantiate(res);
+        GameObject obj = Instantiate(res);
         // Snaps the copy to the parent's origin with unit scale and no rotation.
         obj.transform.SetParent(parent);
         obj.transform.localPosition = Vector3.zero;
@@ -22,7 +22,7 @@ public class EffectShot : MonoBehaviour {
     /// </summary>
     public static GameObject Shot(GameObject res, Vector3 pos)
     {
-        GameObject obj = (GameObject)Instantiate(res);
+        GameObject obj = Instantiate(res);
         obj.transform.position = pos;
         obj.SetActive(true);
         return obj;

@@ -12,7 +12,7 @@ public class TrapCrashWithPlayer : MonoBehaviour {
 			return;
 		}
 		if(effect != null) {
-			GameObject go = (GameObject)Instantiate(effect);
+			GameObject go = Instantiate(effect);
 			go.transform.position = transform.position;
 			go.SetActive(true);
 		}
