@@ -277,7 +277,7 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 			// "1"/"5", "10"/"4" and "100"/"3".
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
-					int target = (int)((a / i) % 10);
+					int target = (a / i) % 10;
 					f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
 				}
 			}
@@ -304,7 +304,7 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
-						int target = (int)((a / i) % 10);
+						int target = (a / i) % 10;
 						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
 					}
 				}

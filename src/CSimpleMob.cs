@@ -354,7 +354,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			f.transform.position = body.position + Vector3.up * 1.6f;
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
-					int target = (int)((a / i) % 10);
+					int target = (a / i) % 10;
 					f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
 				}
 			}
@@ -377,7 +377,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
-						int target = (int)((a / i) % 10);
+						int target = (a / i) % 10;
 						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
 					}
 				}
