@@ -306,8 +306,8 @@ public class CBossSimple : InterfaceNonePlayer {
 		// 100 gets 3. Only places up to 10000 exist, and a value of 0 or less shows no digits.
 		for(int i = 1 ;i < 100000; i*= 10){
 			if(a/i > 0){
-				int no = a/i%10;
-				dam.transform.FindChild(i.ToString()).FindChild(no.ToString()).gameObject.SetActive(true);
+				int digit = a/i%10;
+				dam.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 			}
 		}
 		if( hitpoint <= 0){

@@ -373,8 +373,8 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		dam.transform.position = body.position + Vector3.up*1.6f;
 		for(int i = 1 ;i < 100000; i*= 10){
 			if(a/i > 0){
-				int no = a/i%10;
-				dam.transform.FindChild(i.ToString()).FindChild(no.ToString()).gameObject.SetActive(true);
+				int digit = a/i%10;
+				dam.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 			}
 		}
 		hpbar.fillAmount = (float)hitpoint / (float)maxhitpoint ;

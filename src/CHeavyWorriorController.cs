@@ -277,8 +277,8 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 			// "1"/"5", "10"/"4" and "100"/"3".
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
-					int target = (a / i) % 10;
-					f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+					int digit = (a / i) % 10;
+					f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 				}
 			}
 			int num = UnityEngine.Random.Range(0, 100);
@@ -304,8 +304,8 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
-						int target = (a / i) % 10;
-						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+						int digit = (a / i) % 10;
+						f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 					}
 				}
 				GameObject gol = Instantiate(gold);

@@ -354,8 +354,8 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			f.transform.position = body.position + Vector3.up * 1.6f;
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
-					int target = (a / i) % 10;
-					f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+					int digit = (a / i) % 10;
+					f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 				}
 			}
 			int num = UnityEngine.Random.Range(0, 100);
@@ -377,8 +377,8 @@ public class CSimpleMob : InterfaceNonePlayer  {
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
-						int target = (a / i) % 10;
-						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+						int digit = (a / i) % 10;
+						f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 					}
 				}
 				GameObject gol = Instantiate(gold);
