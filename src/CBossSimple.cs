@@ -128,8 +128,8 @@ public class CBossSimple : InterfaceNonePlayer {
 					// The roll is a float in 0 to 100: below attack gives melee, from attack to
 					// attack+breath gives breath, otherwise roar and dash. With attack 30 and
 					// breath 40, that is 30%, 40% and 30%.
-					float no = UnityEngine.Random.Range(0, 100);
-					if(no < attack && no >= 0){
+					float roll = UnityEngine.Random.Range(0, 100);
+					if(roll < attack && roll >= 0){
 
 						
 						
@@ -145,7 +145,7 @@ public class CBossSimple : InterfaceNonePlayer {
 						_animation.Play("Attack");
 						_animationstate = _animation["Attack"];
 
-					}else if( no < attack + breath && no >= attack){
+					}else if( roll < attack + breath && roll >= attack){
 
 					
 						state = 2;

@@ -281,10 +281,10 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 					f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 				}
 			}
-			int num = UnityEngine.Random.Range(0, 100);
+			int roll = UnityEngine.Random.Range(0, 100);
 			// Chance of staggering rises with r and falls with regist; regist 30 and r 0 stagger
 			// on rolls 31 to 99.
-			if(num > regist - r) {
+			if(roll > regist - r) {
 				state = 20;
 				if(!_animationstate.clip.name.Equals("Hit")) {						
 					_animation.Play("Hit");

@@ -358,8 +358,8 @@ public class CSimpleMob : InterfaceNonePlayer  {
 					f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 				}
 			}
-			int num = UnityEngine.Random.Range(0, 100);
-			if(num > regist - r) {
+			int roll = UnityEngine.Random.Range(0, 100);
+			if(roll > regist - r) {
 				
 				state = 20;
 				if(!_animationstate.clip.name.Equals("Damage")) {						
