@@ -199,13 +199,13 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 				// Killing the current quest target marks the quest done once, clears the active
 				// quest and plays the completion animation.
 				if(questIndex.Length > 0 && questIndex.Equals(CPlayerData.Instance.questIndex)) {
-					bool b = false;
+					bool finished = false;
 					for(int i=0;i<CPlayerData.Instance.finishquests.Count;i++) {
 						if(CPlayerData.Instance.finishquests[i].Equals(questIndex)) {
-							b = true;
+							finished = true;
 						}
 					}
-					if(!b) {
+					if(!finished) {
 						CPlayerData.Instance.finishquests.Add(questIndex);
 						CPlayerData.Instance.timerecord.Add(0);
 					}

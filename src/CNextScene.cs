@@ -148,20 +148,20 @@ public class CNextScene : MonoBehaviour {
 					}
 				}
 				
-				bool f = false;
+				bool finished = false;
 				for(int i = 0; i < CPlayerData.Instance.finishquests.Count; i++)
 				{
 					if(CPlayerData.Instance.finishquests[i].Equals(index))
 					{
-						f = true;
+						finished = true;
 					}
 				}
 				
-				Debug.Log("already finish ? (" + f + ")");
+				Debug.Log("already finish ? (" + finished + ")");
 				
 				if(result == null)
 				{
-					if(!f)
+					if(!finished)
 					{
 						result = GameObject.Find("UICamera/PopUpUI/Result");
 					}
@@ -286,18 +286,18 @@ public class CNextScene : MonoBehaviour {
 					}
 				}
 				
-				bool f = false;
+				bool finished = false;
 				for(int i = 0; i < CPlayerData.Instance.finishquests.Count; i++)
 				{
 					if(CPlayerData.Instance.finishquests[i].Equals(index))
 					{
-						f = true;
+						finished = true;
 					}
 				}
 				
 				if(result == null)
 				{
-					if(!f)
+					if(!finished)
 					{
 						result = GameObject.Find("UICamera/PopUpUI/Result");
 					}

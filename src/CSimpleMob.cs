@@ -234,13 +234,13 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			state = 31;
 			if(!_animationstate.enabled) {
 				if(questIndex.Length > 0 && questIndex.Equals(CPlayerData.Instance.questIndex)) {
-					bool b = false;
+					bool finished = false;
 					for(int i=0;i<CPlayerData.Instance.finishquests.Count;i++) {
 						if(CPlayerData.Instance.finishquests[i].Equals(questIndex)) {
-							b = true;
+							finished = true;
 						}
 					}
-					if(!b) {
+					if(!finished) {
 						CPlayerData.Instance.finishquests.Add(questIndex);
 						CPlayerData.Instance.timerecord.Add(0);
 					}
