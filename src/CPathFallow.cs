@@ -93,25 +93,25 @@ public class CPathFallow : MonoBehaviour
     void Update()
     {
         // Horizontal distance only; reaching the target x counts as arrival whatever the y is.
-        float clampedSpeed = Mathf.Abs(transform.position.x - _currentPoint.Current.position.x);
-        if (clampedSpeed < MaxDistanceToGoal)
+        float distanceToGoal = Mathf.Abs(transform.position.x - _currentPoint.Current.position.x);
+        if (distanceToGoal < MaxDistanceToGoal)
         {
             myRigidbody.velocity = Vector3.zero;
         }
-        Vector3 orientation = transform.position;
+        Vector3 clampedPos = transform.position;
         // Clamps the position into the first..end x range; the result is written back only when
         // the walker is bound to its path.
-        if (orientation.x < Path.first.position.x)
+        if (clampedPos.x < Path.first.position.x)
         {
-            orientation.x = Path.first.position.x;            
+            clampedPos.x = Path.first.position.x;            
         }
-        else if(orientation.x > Path.end.position.x)
+        else if(clampedPos.x > Path.end.position.x)
         {
-            orientation.x = Path.end.position.x;            
+            clampedPos.x = Path.end.position.x;            
         }
         if (!outOfPath)
         {
-            this.transform.position = orientation;
+            this.transform.position = clampedPos;
         }
 
         if (CPlayerData.Instance.ispause)
@@ -156,19 +156,19 @@ public class CPathFallow : MonoBehaviour
                 return;
             }
             Vector3 previous = transform.position;
-			Vector3 lPos = GetComponent<Rigidbody>().velocity;
+			Vector3 velocity = GetComponent<Rigidbody>().velocity;
             if (fallowToPlayer.isFoundPlayer)
             {
                 // Once the player is found, the patrol speed is multiplied by SpeedAngle, e.g. 1 *
                 // 5 * 1.5 = 7.5 units per second.
-                lPos.x = Speed * 5 * direction * SpeedAngle;
+                velocity.x = Speed * 5 * direction * SpeedAngle;
             }
             else
             {
-                lPos.x = Speed * 5 * direction;
+                velocity.x = Speed * 5 * direction;
             }
-            myRigidbody.velocity = lPos;
-            if (clampedSpeed < MaxDistanceToGoal)
+            myRigidbody.velocity = velocity;
+            if (distanceToGoal < MaxDistanceToGoal)
             {
                 // Arriving at a point advances to the next one and reverses both the facing and
                 // the direction sign.

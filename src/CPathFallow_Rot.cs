@@ -58,12 +58,12 @@ public class CPathFallow_Rot : MonoBehaviour
                 return;
             }
             Vector3 previous = transform.position;
-            Vector3 lPos = GetComponent<Rigidbody>().velocity;
+            Vector3 velocity = GetComponent<Rigidbody>().velocity;
             
-            lPos.x = Speed * 5 * direction;
-            GetComponent<Rigidbody>().velocity = lPos;
-            float clampedSpeed = Mathf.Abs(transform.position.x - _currentPoint.Current.position.x);
-            if (clampedSpeed < MaxDistanceToGoal)
+            velocity.x = Speed * 5 * direction;
+            GetComponent<Rigidbody>().velocity = velocity;
+            float distanceToGoal = Mathf.Abs(transform.position.x - _currentPoint.Current.position.x);
+            if (distanceToGoal < MaxDistanceToGoal)
             {
                 _currentPoint.MoveNext();
 
