@@ -51,11 +51,11 @@ public class CBarrage_N : MonoBehaviour {
                             // 360 / ShotSlice is integer division, so counts that do not divide
                             // 360 leave a gap; e.g. 7 slices gives 51 degree steps. 0.017445
                             // converts degrees to radians.
-                            float Deg = (((360 / ShotSlice) * i) + rotate) * 0.017445f;
+                            float rad = (((360 / ShotSlice) * i) + rotate) * 0.017445f;
                             // Angle zero points up (+y), and angles grow toward -x; the magnitude
                             // is speed * 5.
-                            direction.x = Mathf.Sin(Deg) * speed * 5 * -1;
-                            direction.y = Mathf.Cos(Deg) * speed * 5;
+                            direction.x = Mathf.Sin(rad) * speed * 5 * -1;
+                            direction.y = Mathf.Cos(rad) * speed * 5;
                             direction.z = 0;
                             CObjects _objects = objectpool.GetChild(j).GetComponent<CObjects>();
                             if (_objects != null)

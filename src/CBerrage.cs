@@ -47,9 +47,9 @@ public class CBerrage : MonoBehaviour {
                     {
                         if (!objectpool.GetChild(j).gameObject.active)
                         {
-                            float Deg = (((360 / ShotSlice) * i) + rotate) * 0.017445f;
-                            direction.x = Mathf.Sin(Deg) * speed * 5 * -1;
-                            direction.y = Mathf.Cos(Deg) * speed * 5;
+                            float rad = (((360 / ShotSlice) * i) + rotate) * 0.017445f;
+                            direction.x = Mathf.Sin(rad) * speed * 5 * -1;
+                            direction.y = Mathf.Cos(rad) * speed * 5;
                             direction.z = 0;
                             // Every pooled child needs a CObjects component here; any other child
                             // throws.
