@@ -28,20 +28,20 @@ public class PRotateTarget : MonoBehaviour
 	private void Update()
 	{
 		if (play) {
-			Vector3 posOld = Input.mousePosition; 
+			Vector3 posNow = Input.mousePosition; 
 
-			float len = (posOld - posStart).magnitude;
+			float len = (posNow - posStart).magnitude;
 			// Drag length is a fraction of the screen width; dragging to the right gives a
 			// negative angle.
 			float valance = len / (float)Screen.width;
 
-			if (posOld.x > posStart.x) {
+			if (posNow.x > posStart.x) {
 				valance = valance * -1f;
 			}
 
 			// Each frame measures from the previous frame's position, so rotation follows the drag
 			// speed.
-			posStart = posOld;
+			posStart = posNow;
 
 			tnTarget.Rotate (Vector3.up, valance * 360f * Time.deltaTime * rotateSpeed);
 		}
