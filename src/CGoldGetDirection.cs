@@ -28,8 +28,8 @@ public class CGoldGetDirection : MonoBehaviour {
 		
 		if(state == 1 && _animationstate.enabled == false) {
 			state = 2;
-			Vector3 vec_position_world_current = Camera.main.WorldToScreenPoint(transform.position);
-			Vector3 new_vec_position_world = Camera.main.ScreenToWorldPoint(vec_position_world_current);
+			Vector3 vec_position_screen = Camera.main.WorldToScreenPoint(transform.position);
+			Vector3 new_vec_position_world = Camera.main.ScreenToWorldPoint(vec_position_screen);
 			
 			Destroy(transform.root.gameObject);
 			
@@ -52,11 +52,11 @@ public class CGoldGetDirection : MonoBehaviour {
 			}
 			else {
 				CPlayerData.Instance.gold += gold;
-				GameObject n = Instantiate(effect);
-				n.transform.position =  target.position;
-				n.transform.parent = target;
-				n.transform.FindChild("spark 19").gameObject.SetActive(true);
-				n.SetActive(true);
+				GameObject eff = Instantiate(effect);
+				eff.transform.position =  target.position;
+				eff.transform.parent = target;
+				eff.transform.FindChild("spark 19").gameObject.SetActive(true);
+				eff.SetActive(true);
 				Destroy(gameObject);
 				System.GC.Collect();
 			}
