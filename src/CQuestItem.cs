@@ -17,15 +17,15 @@ public class CQuestItem : MonoBehaviour {
 			}
 		}
 
-		Sprite temp = null;
+		Sprite icon = null;
 		
 		for(int i = 0 ; i < icons.transform.childCount;i++){
 			if(icons.transform.GetChild(i).name.Equals(index)){
-				temp = icons.transform.GetChild(i).GetComponent<SpriteRenderer>().sprite;
+				icon = icons.transform.GetChild(i).GetComponent<SpriteRenderer>().sprite;
 			}
 		}
 		// With no child icon named after index, the sprite is cleared to null.
-		sprite.sprite = temp;
+		sprite.sprite = icon;
 
 		CPlayerData.Instance.questIndex = index;
 
