@@ -41,21 +41,21 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	/// table is looked up by name.
 	/// </summary>
 	void FixName() {
-		string bossname = gameObject.name;
+		string mobname = gameObject.name;
 		// Names without the closing parenthesis, or whose last word does not start with "(", stay
 		// as they are.
-		if (bossname.EndsWith(")")) {
-			string[] splteds = bossname.Split(' ');
-			string last = splteds[splteds.Length - 1];
+		if (mobname.EndsWith(")")) {
+			string[] words = mobname.Split(' ');
+			string last = words[words.Length - 1];
 			if (last.StartsWith("(")) {
-				string bossNameExceptFrag = string.Empty;
-				int count = splteds.Length - 1;
+				string trimmed = string.Empty;
+				int count = words.Length - 1;
 				for (int i=0; i<count; ++i) {
-					bossNameExceptFrag += splteds[i];
+					trimmed += words[i];
 					if (i < (count - 1))
-						bossNameExceptFrag += " ";
+						trimmed += " ";
 				}
-				gameObject.name = bossNameExceptFrag;
+				gameObject.name = trimmed;
 			}
 		}
 	}
