@@ -143,9 +143,9 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	// Update is called once per frame
 	void Update() {
 		// Horizontal speed decays by 10% every frame, even while paused, to damp knockback.
-		Vector3 vv = _rigidbody.velocity;
-		vv.x *= 0.9f;
-		_rigidbody.velocity = vv;
+		Vector3 velocity = _rigidbody.velocity;
+		velocity.x *= 0.9f;
+		_rigidbody.velocity = velocity;
 		if(player == null) {
 			player = GameObject.Find("Player").transform;
 		}
@@ -285,9 +285,9 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			go.GetComponent<CArrowComponent>().direction.x = -1;
 		}
 		if(bullet.name.Equals("Fire")) {
-			Vector3 v3 = (player.position - (Vector3.up*0.1f)) - body.position;
-			v3.Normalize();
-			go.GetComponent<CArrowComponent>().direction = v3;
+			Vector3 aim = (player.position - (Vector3.up*0.1f)) - body.position;
+			aim.Normalize();
+			go.GetComponent<CArrowComponent>().direction = aim;
 		}
 		go.SetActive(true);
 	}
@@ -443,9 +443,9 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	private void PlayDamagedEffect(int dir, float power) {
 
 		GameObject go = Instantiate(hitParticles);
-		var tr = body.position;
-		tr.z -= 0.5f;
-		go.transform.position = tr;
+		var pos = body.position;
+		pos.z -= 0.5f;
+		go.transform.position = pos;
 		go.SetActive(true);
 		unitDamageColor.PlayDamagedEffectForMonster();
 	}
