@@ -73,10 +73,8 @@ public class CClearBossDirection : MonoBehaviour {
 		princess.GetComponent<Rigidbody>().velocity = prindirection * 0.5f;
 		
 		string[] anis = {"PrinHappy", "PrinThrob", "PrinLaugh", "PrinHello"};
-		int len = 4;
-		int idx = Random.Range(0, len);
 
-		ani = anis[idx];
+		ani = anis[Random.Range(0, anis.Length)];
 
 		for(int i = 0; i<onDisable.Count; i++) {
 			onDisable[i].SetActive(false);
