@@ -351,13 +351,13 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		// defaults.
 		if( body.transform.eulerAngles.y <= 0){
 			ata.transform.eulerAngles = Vector3.zero;
-			CArrowComponent musler = ata.GetComponent<CArrowComponent>();
-			musler.direction.x = -1;
+			CArrowComponent arrow = ata.GetComponent<CArrowComponent>();
+			arrow.direction.x = -1;
 		}
 		if( body.transform.eulerAngles.y > 90){
 			ata.transform.eulerAngles = Vector3.up*180;
-			CArrowComponent musler = ata.GetComponent<CArrowComponent>();
-			musler.direction.x = 1;
+			CArrowComponent arrow = ata.GetComponent<CArrowComponent>();
+			arrow.direction.x = 1;
 		}
 		ata.SetActive(true);
 	}

@@ -110,11 +110,11 @@ public class CEnemyBat : InterfaceNonePlayer {
 					delta = delta + ((System.DateTime.Now.Ticks / 10000- starttimer) * 0.002f * movespeed);
 
 					// Lerp mode drifts left while bobbing 0.3 units around pos_y on a sine wave.
-					float case2y = Mathf.Sin(delta) * 0.3f;
+					float bob_y = Mathf.Sin(delta) * 0.3f;
 
 					body.position = new Vector3(
 						body.position.x  - (System.DateTime.Now.Ticks / 10000- starttimer) * 0.002f * movespeed,
-						pos_y + case2y,
+						pos_y + bob_y,
 						body.position.z);
 				}
 

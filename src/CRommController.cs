@@ -63,8 +63,8 @@ public class CRommController : MonoBehaviour {
 
 						// Spawn points are reused in turn, so 5 enemies and 2 points use points
 						// 0,1,0,1,0.
-						int cnt = i % transform.FindChild ("Point").childCount;
-						go.transform.FindChild ("Body").position = transform.FindChild ("Point").GetChild(cnt).position;
+						int pointidx = i % transform.FindChild ("Point").childCount;
+						go.transform.FindChild ("Body").position = transform.FindChild ("Point").GetChild(pointidx).position;
 						go.transform.parent = transform.FindChild ("Enemys");
 						go.name = enemyGrup[0].GetChild(i).gameObject.name;
 						enemys.Add(go);
@@ -123,8 +123,8 @@ public class CRommController : MonoBehaviour {
 				}
 				go.transform.FindChild ("Body").GetComponent<CPathFallow>().outOfPath = true;
 
-				int cnt = i % transform.FindChild ("Point").childCount;
-				go.transform.FindChild ("Body").position = transform.FindChild ("Point").GetChild(cnt).position;
+				int pointidx = i % transform.FindChild ("Point").childCount;
+				go.transform.FindChild ("Body").position = transform.FindChild ("Point").GetChild(pointidx).position;
 				go.transform.parent = transform.FindChild ("Enemys");
 				go.name = enemyGrup[0].GetChild(i).gameObject.name;
 				enemys.Add(go);
