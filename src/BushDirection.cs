@@ -22,14 +22,14 @@ public class BushDirection : MonoBehaviour {
         // bushes sharing the asset.
         vertecies = this.GetComponent<MeshFilter>().mesh.vertices;
         limit = swinglimit;
-        s = speed;
+        swingspeed = speed;
     }
     public float swinglimit=1;
     public float looptime = 1;
     private long looptimer;
     float limit;
     int state;
-    float s;
+    float swingspeed;
     // Update is called once per frame
     void Update() {
         // While paused, starttime is not refreshed, so the first unpaused frame counts the whole
@@ -47,15 +47,15 @@ public class BushDirection : MonoBehaviour {
         {
             state = 1;
             limit = swinglimit;
-            s = speed;
+            swingspeed = speed;
         }
         else
         {
             if (Mathf.Abs(limit) > 0.1f)
             {
                 // Step grows with frame time: speed 1 at a 16 ms frame moves 0.16 units.
-                vertecies[1].x += state * s * (float)((System.DateTime.Now.Ticks / 10000) - starttime) * 0.01f;
-                vertecies[3].x += state * s * (float)((System.DateTime.Now.Ticks / 10000) - starttime) * 0.01f;
+                vertecies[1].x += state * swingspeed * (float)((System.DateTime.Now.Ticks / 10000) - starttime) * 0.01f;
+                vertecies[3].x += state * swingspeed * (float)((System.DateTime.Now.Ticks / 10000) - starttime) * 0.01f;
 
                 // Each right swing shrinks limit by 0.1 and each left by 0.05; with swinglimit 1
                 // it reaches 0.1 after about seven swings.
@@ -63,13 +63,13 @@ public class BushDirection : MonoBehaviour {
                 {
                     state = -1;
                     limit = limit - 0.1f;
-                    s += 0.03f;
+                    swingspeed += 0.03f;
                 }
                 if (state == -1 && vertecies[3].x < limit * -1)
                 {
                     state = 1;
                     limit = limit - 0.05f;
-                    s += 0.03f;
+                    swingspeed += 0.03f;
                 }
                 // Writes back every frame because vertices returns a copy.
                 this.GetComponent<MeshFilter>().mesh.vertices = vertecies;
