@@ -114,7 +114,6 @@ public class CProjectileTrap : InterfaceTrap {
 	void OnTriggerStay(Collider collider){
 		if(collider.tag.Equals("Player")){
 			isactivity = true;
-			isactivity = true;
 			starttimer = System.DateTime.Now.Ticks/10000;
 			waittimer = (long)(waittime * 1000);
 			durationtimer = (long)(hidetime * 1000);
