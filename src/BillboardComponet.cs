@@ -7,7 +7,7 @@ public class BillboardComponet : MonoBehaviour {
 		transform.LookAt(Camera.main.transform);
 		// LookAt points the forward axis at the camera, so turning 180 degrees makes the front
 		// face the viewer; this is set once only.
-		transform.transform.Rotate(0,180,0);
+		transform.Rotate(0,180,0);
 	}
 	
 	// Update is called once per frame
