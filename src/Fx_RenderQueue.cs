@@ -6,16 +6,16 @@ public class Fx_RenderQueue : MonoBehaviour
 
 	void Start ()
 	{
-		MeshRenderer alMr;
+		MeshRenderer meshRenderer;
 		Transform[] allChildren = GetComponentsInChildren<Transform>();
 		
 		foreach (Transform child in allChildren) 
 		{
-			alMr = child.gameObject.GetComponent<MeshRenderer>();
-			if(alMr != null)
+			meshRenderer = child.gameObject.GetComponent<MeshRenderer>();
+			if(meshRenderer != null)
 			{
-				if(alMr.sharedMaterial != null){
-				alMr.sharedMaterial.renderQueue = m_RenderQueue;
+				if(meshRenderer.sharedMaterial != null){
+				meshRenderer.sharedMaterial.renderQueue = m_RenderQueue;
 				}
 			}
 		}
