@@ -44,8 +44,8 @@ public class CBossSimple : InterfaceNonePlayer {
 		_rigidobdy = body.GetComponent<Rigidbody>();
 		// Range with int arguments returns 0, 1 or 2, so the first countdown is 0, 1000 or 2000
 		// ms.
-		float i = UnityEngine.Random.Range(0, 3);
-		currenttime = (long)(i * 1000);
+		float seconds = UnityEngine.Random.Range(0, 3);
+		currenttime = (long)(seconds * 1000);
 		_localscale = body.localScale;
 		firex = fire1.worldVelocity;
 		plasmax = plasma.worldVelocity;
@@ -74,8 +74,8 @@ public class CBossSimple : InterfaceNonePlayer {
 				state = 0 ;
 				_animation.Play("Run");
 				_animationstate = _animation["Run"];
-				float i = UnityEngine.Random.Range(1, 3);
-				currenttime = (long)(i * 1000);
+				float seconds = UnityEngine.Random.Range(1, 3);
+				currenttime = (long)(seconds * 1000);
 				path.setIsAbleMove(true);
 			}
 
@@ -211,9 +211,9 @@ public class CBossSimple : InterfaceNonePlayer {
 				_animation.Play("Run");
 				_animationstate = _animation["Run"];
 				// Int Range(1, 3) gives 1 or 2, so the run lasts 1000 or 2000 ms.
-				float i = UnityEngine.Random.Range(1, 3);
+				float seconds = UnityEngine.Random.Range(1, 3);
 				
-				currenttime = (long)(i * 1000);
+				currenttime = (long)(seconds * 1000);
 				
 				path.setIsAbleMove(true);
 				
@@ -247,8 +247,8 @@ public class CBossSimple : InterfaceNonePlayer {
 			_animation.Play("Run");
 			_animationstate = _animation["Run"];
 			// After a dash the run lasts 3000 or 4000 ms.
-			float i = UnityEngine.Random.Range(1, 3) + 2;
-			currenttime = (long)(i * 1000);
+			float seconds = UnityEngine.Random.Range(1, 3) + 2;
+			currenttime = (long)(seconds * 1000);
 			path.setleft();
 
 
@@ -257,8 +257,8 @@ public class CBossSimple : InterfaceNonePlayer {
 			state = 0 ;
 			_animation.Play("Run");
 			_animationstate = _animation["Run"];
-			float i = UnityEngine.Random.Range(1, 3)  + 2;
-			currenttime = (long)(i * 1000);
+			float seconds = UnityEngine.Random.Range(1, 3)  + 2;
+			currenttime = (long)(seconds * 1000);
 			path.setright();
 
 		}else if( state == 10){
