@@ -234,7 +234,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		if(percent > 0.7f){
 			for(int j = 0; j < 2; j++){
 				for(int i =0 ; i < 4; i++){
-				GameObject loc = GameObject.Instantiate(missle);
+				GameObject bullet = GameObject.Instantiate(missle);
 				if(i == 0 ){
 
 					// A list must hold at least as many positions as a wave takes from it; an
@@ -254,9 +254,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
 				}
 				// The delays step by 500 ms. The second wave starts 500 ms after the first, so a
 				// missile in one wave shares its delay with the next slot of the other.
-				loc.GetComponent<CTraceBullet>().currenttime = (i + j)*500;
-					loc.transform.position = pos;
-				loc.SetActive(true);
+				bullet.GetComponent<CTraceBullet>().currenttime = (i + j)*500;
+					bullet.transform.position = pos;
+				bullet.SetActive(true);
 				}
 				// Refilled after every wave, so each wave can use every point again.
 				t1.Clear();
@@ -275,7 +275,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}else if( percent > 0.4f){
 			for(int j = 0; j < 2; j++){
 			for(int i =0 ; i < 7; i++){
-				GameObject loc = GameObject.Instantiate(missle);
+				GameObject bullet = GameObject.Instantiate(missle);
 				if(i == 0 || i == 6 ){
 
 					int no = UnityEngine.Random.Range(0,t1.Count);
@@ -290,9 +290,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
 					pos.x = t2[no].x;
 					t2.Remove(t2[no]);
 				}
-				loc.GetComponent<CTraceBullet>().currenttime = (i + j )*500;
-				loc.transform.position = pos;
-				loc.SetActive(true);
+				bullet.GetComponent<CTraceBullet>().currenttime = (i + j )*500;
+				bullet.transform.position = pos;
+				bullet.SetActive(true);
 			}
 				t1.Clear();
 				t2.Clear();
@@ -310,7 +310,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}else {
 			for(int j = 0; j < 2; j++){
 			for(int i =0 ; i < 10; i++){
-				GameObject loc = GameObject.Instantiate(missle);
+				GameObject bullet = GameObject.Instantiate(missle);
 				if(i == 0 || i == 2 || i == 6 ){
 					
 					int no = UnityEngine.Random.Range(0,t1.Count);
@@ -325,9 +325,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
 					pos.x = t2[no].x;
 					t2.Remove(t2[no]);
 				}
-				loc.GetComponent<CTraceBullet>().currenttime =  (i + j)*500;
-				loc.transform.position = pos;
-				loc.SetActive(true);
+				bullet.GetComponent<CTraceBullet>().currenttime =  (i + j)*500;
+				bullet.transform.position = pos;
+				bullet.SetActive(true);
 			}
 				t1.Clear();
 				t2.Clear();

@@ -23,7 +23,7 @@ public class CNextScene : MonoBehaviour {
 		// underscore names the stage; "Prev" is the only value handled before this split is used.
 		string[] split = scenename.Split('_');
 
-		string[] ls = Application.loadedLevelName.Split('_');
+		string[] current = Application.loadedLevelName.Split('_');
 
 		// "Prev" means return to the previous scene; Update replaces scenename with the stored
 		// prevscene on its first frame.
@@ -34,7 +34,7 @@ public class CNextScene : MonoBehaviour {
 		}
 
 		//다음 스테이지 주소와 현재의 스테이지 주소 비교
-		if(!split[0].Equals(ls[0]))
+		if(!split[0].Equals(current[0]))
 		{
 			isonpopup = true;
 
@@ -44,7 +44,7 @@ public class CNextScene : MonoBehaviour {
 			// stays empty.
 			for(int i = 0; i < CGameSystemManager.Instance.QuestFile.Table.Rows.Length; i++)
 			{
-				if(CGameSystemManager.Instance.QuestFile.Table.Rows[i].Scene.Equals(ls[0]))
+				if(CGameSystemManager.Instance.QuestFile.Table.Rows[i].Scene.Equals(current[0]))
 				{
 					value = CGameSystemManager.Instance.QuestFile.Table.Rows[i].Value;
 				}

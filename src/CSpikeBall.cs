@@ -60,10 +60,10 @@ public class CSpikeBall : InterfaceNonePlayer
 
     override public void hit(int i, float x, float s, float r)
     {
-        Vector3 tmp = Vector3.zero;
-        tmp.x = transform.position.x > x ? 1 : -1;
+        Vector3 away = Vector3.zero;
+        away.x = transform.position.x > x ? 1 : -1;
         // The struck ball flies horizontally, away from the hitter.
-        direction = tmp;
+        direction = away;
         movespeed *= 2;
         // returndamage becomes non-zero only after a hit, and only then can the ball damage a
         // GColl enemy.
