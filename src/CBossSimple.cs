@@ -44,8 +44,8 @@ public class CBossSimple : InterfaceNonePlayer {
 		_rigidobdy = body.GetComponent<Rigidbody>();
 		// Range with int arguments returns 0, 1 or 2, so the first countdown is 0, 1000 or 2000
 		// ms.
-		float i = UnityEngine.Random.Range(0, 3);
-		currenttime = (long)(i * 1000);
+		float seconds = UnityEngine.Random.Range(0, 3);
+		currenttime = (long)(seconds * 1000);
 		_localscale = body.localScale;
 		firex = fire1.worldVelocity;
 		plasmax = plasma.worldVelocity;
@@ -74,8 +74,8 @@ public class CBossSimple : InterfaceNonePlayer {
 				state = 0 ;
 				_animation.Play("Run");
 				_animationstate = _animation["Run"];
-				float i = UnityEngine.Random.Range(1, 3);
-				currenttime = (long)(i * 1000);
+				float seconds = UnityEngine.Random.Range(1, 3);
+				currenttime = (long)(seconds * 1000);
 				path.setIsAbleMove(true);
 			}
 
@@ -128,8 +128,8 @@ public class CBossSimple : InterfaceNonePlayer {
 					// The roll is a float in 0 to 100: below attack gives melee, from attack to
 					// attack+breath gives breath, otherwise roar and dash. With attack 30 and
 					// breath 40, that is 30%, 40% and 30%.
-					float no = UnityEngine.Random.Range(0, 100);
-					if(no < attack && no >= 0){
+					float roll = UnityEngine.Random.Range(0, 100);
+					if(roll < attack && roll >= 0){
 
 						
 						
@@ -145,7 +145,7 @@ public class CBossSimple : InterfaceNonePlayer {
 						_animation.Play("Attack");
 						_animationstate = _animation["Attack"];
 
-					}else if( no < attack + breath && no >= attack){
+					}else if( roll < attack + breath && roll >= attack){
 
 					
 						state = 2;
@@ -211,9 +211,9 @@ public class CBossSimple : InterfaceNonePlayer {
 				_animation.Play("Run");
 				_animationstate = _animation["Run"];
 				// Int Range(1, 3) gives 1 or 2, so the run lasts 1000 or 2000 ms.
-				float i = UnityEngine.Random.Range(1, 3);
+				float seconds = UnityEngine.Random.Range(1, 3);
 				
-				currenttime = (long)(i * 1000);
+				currenttime = (long)(seconds * 1000);
 				
 				path.setIsAbleMove(true);
 				
@@ -247,8 +247,8 @@ public class CBossSimple : InterfaceNonePlayer {
 			_animation.Play("Run");
 			_animationstate = _animation["Run"];
 			// After a dash the run lasts 3000 or 4000 ms.
-			float i = UnityEngine.Random.Range(1, 3) + 2;
-			currenttime = (long)(i * 1000);
+			float seconds = UnityEngine.Random.Range(1, 3) + 2;
+			currenttime = (long)(seconds * 1000);
 			path.setleft();
 
 
@@ -257,8 +257,8 @@ public class CBossSimple : InterfaceNonePlayer {
 			state = 0 ;
 			_animation.Play("Run");
 			_animationstate = _animation["Run"];
-			float i = UnityEngine.Random.Range(1, 3)  + 2;
-			currenttime = (long)(i * 1000);
+			float seconds = UnityEngine.Random.Range(1, 3)  + 2;
+			currenttime = (long)(seconds * 1000);
 			path.setright();
 
 		}else if( state == 10){
@@ -299,15 +299,15 @@ public class CBossSimple : InterfaceNonePlayer {
 			return ;
 		hitpoint -= a ;
 		hitcurrenttime = 200;
-		GameObject dam = GameObject.Instantiate(font) as GameObject;
+		GameObject dam = GameObject.Instantiate(font);
 		dam.transform.position = body.position + Vector3.up*1.6f;
 		// Enables one digit sprite per decimal place, from the child named after the place (1, 10
 		// ... 10000) and then the child named after the digit. For a = 305: 1 gets 5, 10 gets 0,
 		// 100 gets 3. Only places up to 10000 exist, and a value of 0 or less shows no digits.
 		for(int i = 1 ;i < 100000; i*= 10){
 			if(a/i > 0){
-				int no = a/i%10;
-				dam.transform.FindChild(i.ToString()).FindChild(no.ToString()).gameObject.SetActive(true);
+				int digit = a/i%10;
+				dam.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 			}
 		}
 		if( hitpoint <= 0){
@@ -319,7 +319,7 @@ public class CBossSimple : InterfaceNonePlayer {
 			_rigidobdy.velocity = Vector3.zero;
 		}
 
-		GameObject eff = GameObject.Instantiate(effect) as GameObject;
+		GameObject eff = GameObject.Instantiate(effect);
 		eff.transform.position = body.position;
 		eff.SetActive(true);
 		UpdateHpBar((float)hitpoint, (float)maxhitpoint);

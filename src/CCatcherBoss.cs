@@ -234,7 +234,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		if(percent > 0.7f){
 			for(int j = 0; j < 2; j++){
 				for(int i =0 ; i < 4; i++){
-				GameObject loc = GameObject.Instantiate(missle) as GameObject;
+				GameObject bullet = GameObject.Instantiate(missle);
 				if(i == 0 ){
 
 					// A list must hold at least as many positions as a wave takes from it; an
@@ -254,9 +254,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
 				}
 				// The delays step by 500 ms. The second wave starts 500 ms after the first, so a
 				// missile in one wave shares its delay with the next slot of the other.
-				loc.GetComponent<CTraceBullet>().currenttime = (i + j)*500;
-					loc.transform.position = pos;
-				loc.SetActive(true);
+				bullet.GetComponent<CTraceBullet>().currenttime = (i + j)*500;
+					bullet.transform.position = pos;
+				bullet.SetActive(true);
 				}
 				// Refilled after every wave, so each wave can use every point again.
 				t1.Clear();
@@ -275,7 +275,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}else if( percent > 0.4f){
 			for(int j = 0; j < 2; j++){
 			for(int i =0 ; i < 7; i++){
-				GameObject loc = GameObject.Instantiate(missle) as GameObject;
+				GameObject bullet = GameObject.Instantiate(missle);
 				if(i == 0 || i == 6 ){
 
 					int no = UnityEngine.Random.Range(0,t1.Count);
@@ -290,9 +290,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
 					pos.x = t2[no].x;
 					t2.Remove(t2[no]);
 				}
-				loc.GetComponent<CTraceBullet>().currenttime = (i + j )*500;
-				loc.transform.position = pos;
-				loc.SetActive(true);
+				bullet.GetComponent<CTraceBullet>().currenttime = (i + j )*500;
+				bullet.transform.position = pos;
+				bullet.SetActive(true);
 			}
 				t1.Clear();
 				t2.Clear();
@@ -310,7 +310,7 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}else {
 			for(int j = 0; j < 2; j++){
 			for(int i =0 ; i < 10; i++){
-				GameObject loc = GameObject.Instantiate(missle) as GameObject;
+				GameObject bullet = GameObject.Instantiate(missle);
 				if(i == 0 || i == 2 || i == 6 ){
 					
 					int no = UnityEngine.Random.Range(0,t1.Count);
@@ -325,9 +325,9 @@ public class CCatcherBoss : InterfaceNonePlayer {
 					pos.x = t2[no].x;
 					t2.Remove(t2[no]);
 				}
-				loc.GetComponent<CTraceBullet>().currenttime =  (i + j)*500;
-				loc.transform.position = pos;
-				loc.SetActive(true);
+				bullet.GetComponent<CTraceBullet>().currenttime =  (i + j)*500;
+				bullet.transform.position = pos;
+				bullet.SetActive(true);
 			}
 				t1.Clear();
 				t2.Clear();
@@ -345,19 +345,19 @@ public class CCatcherBoss : InterfaceNonePlayer {
 		}
 	}
 	public void  shot(){
-		GameObject ata = GameObject.Instantiate(attack) as GameObject;
+		GameObject ata = GameObject.Instantiate(attack);
 		ata.transform.position = attackpoint.position;
 		// Yaw 0 or less fires left, above 90 fires right; a yaw from 0 to 90 keeps the prefab's
 		// defaults.
 		if( body.transform.eulerAngles.y <= 0){
 			ata.transform.eulerAngles = Vector3.zero;
-			CArrowComponent musler = ata.GetComponent<CArrowComponent>();
-			musler.direction.x = -1;
+			CArrowComponent arrow = ata.GetComponent<CArrowComponent>();
+			arrow.direction.x = -1;
 		}
 		if( body.transform.eulerAngles.y > 90){
 			ata.transform.eulerAngles = Vector3.up*180;
-			CArrowComponent musler = ata.GetComponent<CArrowComponent>();
-			musler.direction.x = 1;
+			CArrowComponent arrow = ata.GetComponent<CArrowComponent>();
+			arrow.direction.x = 1;
 		}
 		ata.SetActive(true);
 	}
@@ -369,16 +369,16 @@ public class CCatcherBoss : InterfaceNonePlayer {
 			return ;
 		hitcurrenttime  = 200;
 		hitpoint -= a ;
-		GameObject dam = GameObject.Instantiate(font) as GameObject;
+		GameObject dam = GameObject.Instantiate(font);
 		dam.transform.position = body.position + Vector3.up*1.6f;
 		for(int i = 1 ;i < 100000; i*= 10){
 			if(a/i > 0){
-				int no = a/i%10;
-				dam.transform.FindChild(i.ToString()).FindChild(no.ToString()).gameObject.SetActive(true);
+				int digit = a/i%10;
+				dam.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 			}
 		}
 		hpbar.fillAmount = (float)hitpoint / (float)maxhitpoint ;
-		GameObject eff = GameObject.Instantiate(effect) as GameObject;
+		GameObject eff = GameObject.Instantiate(effect);
 		eff.transform.position = body.position;
 		eff.SetActive(true);
 		adddamage += a;

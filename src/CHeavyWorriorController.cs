@@ -199,13 +199,13 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 				// Killing the current quest target marks the quest done once, clears the active
 				// quest and plays the completion animation.
 				if(questIndex.Length > 0 && questIndex.Equals(CPlayerData.Instance.questIndex)) {
-					bool b = false;
+					bool finished = false;
 					for(int i=0;i<CPlayerData.Instance.finishquests.Count;i++) {
 						if(CPlayerData.Instance.finishquests[i].Equals(questIndex)) {
-							b = true;
+							finished = true;
 						}
 					}
-					if(!b) {
+					if(!finished) {
 						CPlayerData.Instance.finishquests.Add(questIndex);
 						CPlayerData.Instance.timerecord.Add(0);
 					}
@@ -267,24 +267,24 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 				_rigidbody.velocity = Vector3.zero;
 			}				
 		}
-		GameObject go = (GameObject)Instantiate(effect);
+		GameObject go = Instantiate(effect);
 		go.transform.position = body.position;
 		go.SetActive(true);
 		if(hitpoint>0) {
-			GameObject f = (GameObject)Instantiate(font);
+			GameObject f = Instantiate(font);
 			f.transform.position = body.position + Vector3.up * 1.6f;
 			// Turns on one digit object for each decimal place, up to five places; 345 shows child
 			// "1"/"5", "10"/"4" and "100"/"3".
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
-					int target = (int)((a / i) % 10);
-					f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+					int digit = (a / i) % 10;
+					f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 				}
 			}
-			int num = UnityEngine.Random.Range(0, 100);
+			int roll = UnityEngine.Random.Range(0, 100);
 			// Chance of staggering rises with r and falls with regist; regist 30 and r 0 stagger
 			// on rolls 31 to 99.
-			if(num > regist - r) {
+			if(roll > regist - r) {
 				state = 20;
 				if(!_animationstate.clip.name.Equals("Hit")) {						
 					_animation.Play("Hit");
@@ -300,15 +300,15 @@ public class CHeavyWorriorController : InterfaceNonePlayer {
 			// Guards the drop so gold and the number appear a single time.
 			if(state < 30) {
 				state = 30;
-				GameObject f = (GameObject)Instantiate(font);
+				GameObject f = Instantiate(font);
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
-						int target = (int)((a / i) % 10);
-						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+						int digit = (a / i) % 10;
+						f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 					}
 				}
-				GameObject gol = (GameObject)Instantiate(gold);
+				GameObject gol = Instantiate(gold);
 				// Gold spawns at four times scale, 2.5 units above the body.
 				gol.transform.localScale = new Vector3(4,4,4);
 				gol.transform.position = body.position + Vector3.up * 2.5f;

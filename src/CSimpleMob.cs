@@ -41,21 +41,21 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	/// table is looked up by name.
 	/// </summary>
 	void FixName() {
-		string bossname = gameObject.name;
+		string mobname = gameObject.name;
 		// Names without the closing parenthesis, or whose last word does not start with "(", stay
 		// as they are.
-		if (bossname.EndsWith(")")) {
-			string[] splteds = bossname.Split(' ');
-			string last = splteds[splteds.Length - 1];
+		if (mobname.EndsWith(")")) {
+			string[] words = mobname.Split(' ');
+			string last = words[words.Length - 1];
 			if (last.StartsWith("(")) {
-				string bossNameExceptFrag = string.Empty;
-				int count = splteds.Length - 1;
+				string trimmed = string.Empty;
+				int count = words.Length - 1;
 				for (int i=0; i<count; ++i) {
-					bossNameExceptFrag += splteds[i];
+					trimmed += words[i];
 					if (i < (count - 1))
-						bossNameExceptFrag += " ";
+						trimmed += " ";
 				}
-				gameObject.name = bossNameExceptFrag;
+				gameObject.name = trimmed;
 			}
 		}
 	}
@@ -143,9 +143,9 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	// Update is called once per frame
 	void Update() {
 		// Horizontal speed decays by 10% every frame, even while paused, to damp knockback.
-		Vector3 vv = _rigidbody.velocity;
-		vv.x *= 0.9f;
-		_rigidbody.velocity = vv;
+		Vector3 velocity = _rigidbody.velocity;
+		velocity.x *= 0.9f;
+		_rigidbody.velocity = velocity;
 		if(player == null) {
 			player = GameObject.Find("Player").transform;
 		}
@@ -234,13 +234,13 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			state = 31;
 			if(!_animationstate.enabled) {
 				if(questIndex.Length > 0 && questIndex.Equals(CPlayerData.Instance.questIndex)) {
-					bool b = false;
+					bool finished = false;
 					for(int i=0;i<CPlayerData.Instance.finishquests.Count;i++) {
 						if(CPlayerData.Instance.finishquests[i].Equals(questIndex)) {
-							b = true;
+							finished = true;
 						}
 					}
-					if(!b) {
+					if(!finished) {
 						CPlayerData.Instance.finishquests.Add(questIndex);
 						CPlayerData.Instance.timerecord.Add(0);
 					}
@@ -275,7 +275,7 @@ public class CSimpleMob : InterfaceNonePlayer  {
 		if(bullet.name.Equals("Fire")) {
 			bullet.transform.LookAt(player.position);
 		}
-		GameObject go = (GameObject)Instantiate(bullet);
+		GameObject go = Instantiate(bullet);
 		go.transform.position = point.position;
 		go.GetComponent<CArrowComponent>().atk = atk;
 		if(body.localScale.x < 0) {
@@ -285,9 +285,9 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			go.GetComponent<CArrowComponent>().direction.x = -1;
 		}
 		if(bullet.name.Equals("Fire")) {
-			Vector3 v3 = (player.position - (Vector3.up*0.1f)) - body.position;
-			v3.Normalize();
-			go.GetComponent<CArrowComponent>().direction = v3;
+			Vector3 aim = (player.position - (Vector3.up*0.1f)) - body.position;
+			aim.Normalize();
+			go.GetComponent<CArrowComponent>().direction = aim;
 		}
 		go.SetActive(true);
 	}
@@ -346,20 +346,20 @@ public class CSimpleMob : InterfaceNonePlayer  {
 		}
 		// Every hit that gets past the guards pushes up and away, even one that does no stagger.
 		_rigidbody.AddForce(300 * dir, 200, 0);
-		GameObject go = (GameObject)Instantiate(effect);
+		GameObject go = Instantiate(effect);
 		go.transform.position = body.position;
 		go.SetActive(true);
 		if(hitpoint>0) {
-			GameObject f = (GameObject)Instantiate(font);
+			GameObject f = Instantiate(font);
 			f.transform.position = body.position + Vector3.up * 1.6f;
 			for(int i=1;i<100000;i*=10) {
 				if(a / i> 0) {
-					int target = (int)((a / i) % 10);
-					f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+					int digit = (a / i) % 10;
+					f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 				}
 			}
-			int num = UnityEngine.Random.Range(0, 100);
-			if(num > regist - r) {
+			int roll = UnityEngine.Random.Range(0, 100);
+			if(roll > regist - r) {
 				
 				state = 20;
 				if(!_animationstate.clip.name.Equals("Damage")) {						
@@ -373,15 +373,15 @@ public class CSimpleMob : InterfaceNonePlayer  {
 			_rigidbody.AddForce(100 * dir, 0, 0);
 			if(state < 30) {
 				state = 30;
-				GameObject f = (GameObject)Instantiate(font);
+				GameObject f = Instantiate(font);
 				f.transform.position = body.position + Vector3.up * 1.6f;
 				for(int i=1;i<100000;i*=10) {
 					if(a / i> 0) {
-						int target = (int)((a / i) % 10);
-						f.transform.FindChild(i.ToString()).FindChild(target.ToString()).gameObject.SetActive(true);
+						int digit = (a / i) % 10;
+						f.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 					}
 				}
-				GameObject gol = (GameObject)Instantiate(gold);
+				GameObject gol = Instantiate(gold);
 				gol.transform.localScale = new Vector3(4,4,4);
 				gol.transform.position = body.position + Vector3.up * 2.5f;
 				gol.SetActive(true);
@@ -442,10 +442,10 @@ public class CSimpleMob : InterfaceNonePlayer  {
 	/// </summary>
 	private void PlayDamagedEffect(int dir, float power) {
 
-		GameObject go = (GameObject)Instantiate(hitParticles);
-		var tr = body.position;
-		tr.z -= 0.5f;
-		go.transform.position = tr;
+		GameObject go = Instantiate(hitParticles);
+		var pos = body.position;
+		pos.z -= 0.5f;
+		go.transform.position = pos;
 		go.SetActive(true);
 		unitDamageColor.PlayDamagedEffectForMonster();
 	}

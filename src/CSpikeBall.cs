@@ -60,10 +60,10 @@ public class CSpikeBall : InterfaceNonePlayer
 
     override public void hit(int i, float x, float s, float r)
     {
-        Vector3 tmp = Vector3.zero;
-        tmp.x = transform.position.x > x ? 1 : -1;
+        Vector3 away = Vector3.zero;
+        away.x = transform.position.x > x ? 1 : -1;
         // The struck ball flies horizontally, away from the hitter.
-        direction = tmp;
+        direction = away;
         movespeed *= 2;
         // returndamage becomes non-zero only after a hit, and only then can the ball damage a
         // GColl enemy.
@@ -72,7 +72,7 @@ public class CSpikeBall : InterfaceNonePlayer
 
     public void explosion()
     {
-        GameObject _effect = (GameObject)Instantiate(effect);
+        GameObject _effect = Instantiate(effect);
         _effect.transform.position = transform.position;
         _effect.SetActive(true);
         Destroy(this.gameObject);
@@ -82,7 +82,7 @@ public class CSpikeBall : InterfaceNonePlayer
     {
         if(collider.name.Equals("wall") || collider.name.Equals("Image"))
         {
-            GameObject _effect = (GameObject)Instantiate(effect);
+            GameObject _effect = Instantiate(effect);
             _effect.transform.position = transform.position;
             _effect.SetActive(true);
 
@@ -113,7 +113,7 @@ public class CSpikeBall : InterfaceNonePlayer
                 if (returndamage > 0)
                 {
                     collider.transform.root.GetComponent<CGolem>().hit(this);
-                    GameObject _effect = (GameObject)Instantiate(effect);
+                    GameObject _effect = Instantiate(effect);
                     _effect.transform.position = transform.position;
                     _effect.SetActive(true);
                     Destroy(this.gameObject);
