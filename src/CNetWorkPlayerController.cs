@@ -256,7 +256,7 @@ public class CNetWorkPlayerController : CPlayerController {
 							weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
 							weaponecollision.removecolls();
 							weaponecollision.gameObject.SetActive(false);
-							GameObject go = (GameObject)Instantiate(useskill.gameObject);
+							GameObject go = Instantiate(useskill.gameObject);
 							go.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
 							if(go.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer){
 								go.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
@@ -284,7 +284,7 @@ public class CNetWorkPlayerController : CPlayerController {
 						
 						transform.FindChild("Skill").gameObject.SetActive(true);
 						transform.FindChild("Skill").GetComponent<Animation>().Play();
-						GameObject b = (GameObject)Instantiate (weaponecollision.skilleffect);
+						GameObject b = Instantiate (weaponecollision.skilleffect);
 						
 						b.transform.position = weapon.position;
 						b.transform.parent = transform;
@@ -295,7 +295,7 @@ public class CNetWorkPlayerController : CPlayerController {
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);
 							}else{
-								GameObject go = (GameObject)Instantiate(useskill.gameObject);
+								GameObject go = Instantiate(useskill.gameObject);
 								go.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
 								if(go.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer){
 									go.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
@@ -791,7 +791,7 @@ public class CNetWorkPlayerController : CPlayerController {
 				float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
 				GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownernumber,p);
 				GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
-				GameObject go = (GameObject)Instantiate (damagefonts);
+				GameObject go = Instantiate (damagefonts);
 				go.transform.position = transform.position + Vector3.up * 1.6f;
 				// Lights one digit object per decimal place, up to five digits. Example: 25 lights
 				// "1/5" and "10/2". Zero lights none, so "1/0" is turned on separately.
@@ -839,7 +839,7 @@ public class CNetWorkPlayerController : CPlayerController {
 			playercolor.r = 1;
 			playercolor.g = 1;
 			playercolor.b = 1;
-			GameObject effe = (GameObject)Instantiate (transform.FindChild ("Effect").FindChild ("Effect1").gameObject);
+			GameObject effe = Instantiate (transform.FindChild ("Effect").FindChild ("Effect1").gameObject);
 			effe.transform.parent = transform;
 			effe.transform.parent = transform;
 			effe.transform.localPosition = new Vector3 (0, 0, 0);
@@ -869,7 +869,7 @@ public class CNetWorkPlayerController : CPlayerController {
 			float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
 			GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
 			
-			GameObject go = (GameObject)Instantiate (damagefonts);
+			GameObject go = Instantiate (damagefonts);
 			go.transform.position = transform.position + Vector3.up * 1.6f;
 			for (int i = 1; i < 100000; i *= 10) {
 				if (p / i > 0) {
@@ -916,7 +916,7 @@ public class CNetWorkPlayerController : CPlayerController {
 		float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
 		GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownernumber,p);
 		GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
-		GameObject go = (GameObject)Instantiate (damagefonts);
+		GameObject go = Instantiate (damagefonts);
 		go.transform.position = transform.position + Vector3.up * 1.6f;
 		for (int i = 1; i < 100000; i *= 10) {
 			if (p / i > 0) {

@@ -287,7 +287,7 @@ public class CPlayer_Other : MonoBehaviour
     {
         if (numbertag == id)
         {
-            GameObject df = Instantiate(this.damagefonts) as GameObject;
+            GameObject df = Instantiate(this.damagefonts);
             df.transform.position = transform.position + (Vector3.up * 1.6f);
             for (int i = 1; i < 100000; i = i * 10)
             {
@@ -337,7 +337,7 @@ public class CPlayer_Other : MonoBehaviour
 
     public void damage(int d)
     {
-        GameObject df = Instantiate(this.damagefonts) as GameObject;
+        GameObject df = Instantiate(this.damagefonts);
         df.transform.position = transform.position + (Vector3.up * 1.6f);
         for (int i = 1; i < 100000; i = i * 10)
         {
