@@ -56,12 +56,12 @@ public class CNetworkMovePlatform : CBaseObject {
             {
                 if (waittimer > 0)
                 {
-                    waittimer -= (long)(System.DateTime.Now.Ticks / 10000) - currenttimer;
+                    waittimer -= System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond - currenttimer;
 
                     Vector3 v = Vector3.zero;
                     body.GetComponent<Rigidbody>().velocity = v;
 
-                    currenttimer = (long)(System.DateTime.Now.Ticks / 10000);
+                    currenttimer = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
 
                 }
                 else
@@ -146,7 +146,7 @@ public class CNetworkMovePlatform : CBaseObject {
 
             activetimer = 2;
             isablechecker = false;
-            currenttimer = (long)(System.DateTime.Now.Ticks / 10000);
+            currenttimer = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
             iswait = true;
             waittimer = (long)(waittime * 1000);
 
@@ -162,7 +162,7 @@ public class CNetworkMovePlatform : CBaseObject {
 
         activetimer = 2;
         isablechecker = false;
-        currenttimer = (long)(System.DateTime.Now.Ticks / 10000);
+        currenttimer = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
         iswait = true;
         waittimer = (long)(waittime * 1000);
     }
