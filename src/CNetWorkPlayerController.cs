@@ -910,11 +910,10 @@ public class CNetWorkPlayerController : CPlayerController {
 		if(p > CPlayerData.Instance.playerHitPoint){
 			p = CPlayerData.Instance.playerHitPoint ;
 		}
-		int ownernumber = ownid;
 		
 		CPlayerData.Instance.playerHitPoint -= p;
 		float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
-		GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownernumber,p);
+		GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownid,p);
 		GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
 		GameObject go = Instantiate (damagefonts);
 		go.transform.position = transform.position + Vector3.up * 1.6f;

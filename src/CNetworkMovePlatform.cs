@@ -58,8 +58,7 @@ public class CNetworkMovePlatform : CBaseObject {
                 {
                     waittimer -= System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond - currenttimer;
 
-                    Vector3 v = Vector3.zero;
-                    body.GetComponent<Rigidbody>().velocity = v;
+                    body.GetComponent<Rigidbody>().velocity = Vector3.zero;
 
                     currenttimer = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
 

@@ -350,8 +350,7 @@ public class CPlayer_Other : MonoBehaviour
     }
     public int getAtk()
     {
-        int dmg = (int)(atk * (1 + (this.step * 0.1f)));
-        return dmg;
+        return (int)(atk * (1 + (this.step * 0.1f)));
     }
 
     public void playAnimation(string s)
