@@ -797,8 +797,8 @@ public class CNetWorkPlayerController : CPlayerController {
 				// "1/5" and "10/2". Zero lights none, so "1/0" is turned on separately.
 				for (int i = 1; i < 100000; i *= 10) {
 					if (p / i > 0) {
-						int tp = (p / i) % 10;
-						go.transform.FindChild (i.ToString ()).FindChild (tp.ToString ()).gameObject.SetActive (true);
+						int digit = (p / i) % 10;
+						go.transform.FindChild (i.ToString ()).FindChild (digit.ToString ()).gameObject.SetActive (true);
 
 					}
 				}
@@ -873,8 +873,8 @@ public class CNetWorkPlayerController : CPlayerController {
 			go.transform.position = transform.position + Vector3.up * 1.6f;
 			for (int i = 1; i < 100000; i *= 10) {
 				if (p / i > 0) {
-					int tp = (p / i) % 10;
-					go.transform.FindChild (i.ToString ()).FindChild (tp.ToString ()).gameObject.SetActive (true);
+					int digit = (p / i) % 10;
+					go.transform.FindChild (i.ToString ()).FindChild (digit.ToString ()).gameObject.SetActive (true);
 					
 				}
 			}
@@ -919,8 +919,8 @@ public class CNetWorkPlayerController : CPlayerController {
 		go.transform.position = transform.position + Vector3.up * 1.6f;
 		for (int i = 1; i < 100000; i *= 10) {
 			if (p / i > 0) {
-				int tp = (p / i) % 10;
-				go.transform.FindChild (i.ToString ()).FindChild (tp.ToString ()).gameObject.SetActive (true);
+				int digit = (p / i) % 10;
+				go.transform.FindChild (i.ToString ()).FindChild (digit.ToString ()).gameObject.SetActive (true);
 				
 			}
 		}

@@ -293,8 +293,8 @@ public class CPlayer_Other : MonoBehaviour
             {
                 if ((d / i) > 0)
                 {
-                    int damage = (d / i) % 10;
-                    df.transform.FindChild(i.ToString()).FindChild(damage.ToString()).gameObject.SetActive(true);
+                    int digit = (d / i) % 10;
+                    df.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
                 }
             }
 
@@ -343,8 +343,8 @@ public class CPlayer_Other : MonoBehaviour
         {
             if ((d / i) > 0)
             {
-                int damage = (d / i) % 10;
-                df.transform.FindChild(i.ToString()).FindChild(damage.ToString()).gameObject.SetActive(true);
+                int digit = (d / i) % 10;
+                df.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
             }
         }
     }
