@@ -284,14 +284,14 @@ public class CNetWorkPlayerController : CPlayerController {
 						
 						transform.FindChild("Skill").gameObject.SetActive(true);
 						transform.FindChild("Skill").GetComponent<Animation>().Play();
-						GameObject b = Instantiate (weaponecollision.skilleffect);
+						GameObject effect = Instantiate (weaponecollision.skilleffect);
 						
-						b.transform.position = weapon.position;
-						b.transform.parent = transform;
-						b.transform.localEulerAngles = Vector3.zero;
+						effect.transform.position = weapon.position;
+						effect.transform.parent = transform;
+						effect.transform.localEulerAngles = Vector3.zero;
 						if(weaponecollision.skillbullet!=null){
 							if(weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.MeleeIncrease){
-								b.transform.Find("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
+								effect.transform.Find("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);
 							}else{

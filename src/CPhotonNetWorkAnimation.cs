@@ -145,7 +145,7 @@ public class CPhotonNetWorkAnimation : Photon.MonoBehaviour {
         Transform canvas = GameObject.Find("UICamera").transform.FindChild("HUD/Canvas2");
 
         CPhotonPlayerData player = null;
-        CPhotonPlayerData player2 = null; 
+        CPhotonPlayerData rival = null; 
 
         for(int i=0;i<players.Count;i++)
         {
@@ -174,18 +174,18 @@ public class CPhotonNetWorkAnimation : Photon.MonoBehaviour {
             {
                 if (players[i].roomid == otherPlayers[0].ID)
                 {
-                    player2 = players[i];
+                    rival = players[i];
                 }
             }
-            if (player2 == null)
+            if (rival == null)
                 return;
 
-            canvas.FindChild("Hpbar (1)/Image/PlayerName").GetComponent<Text>().text = player2.id;
-            canvas.FindChild("Hpbar (1)/ScoreBoard/Players/score").GetComponent<Text>().text = player2.score + "";
+            canvas.FindChild("Hpbar (1)/Image/PlayerName").GetComponent<Text>().text = rival.id;
+            canvas.FindChild("Hpbar (1)/ScoreBoard/Players/score").GetComponent<Text>().text = rival.score + "";
             canvas.FindChild("Hpbar (1)/Label/MaxHP").GetComponent<Text>().text = otherPlayers[0].CustomProperties["mhp"].ToString();
-            if (player2.state != CNetWorkPlayerController.PlayerState.start)
+            if (rival.state != CNetWorkPlayerController.PlayerState.start)
                 canvas.FindChild("Hpbar (1)/Label/HP").GetComponent<Text>().text = otherPlayers[0].CustomProperties["mhp"].ToString();
-            if (player2.state == CNetWorkPlayerController.PlayerState.ready)
+            if (rival.state == CNetWorkPlayerController.PlayerState.ready)
             {
                 canvas.FindChild("Hpbar (1)/ScoreBoard/Players/ready").gameObject.SetActive(true);
             }
