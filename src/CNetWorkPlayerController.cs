@@ -68,7 +68,7 @@ public class CNetWorkPlayerController : CPlayerController {
 		_animationstate = _animation ["Idle"];
 
 		currenttime = 0;
-		playerstate = 0;
+		playerstate = (int)states.Idle;
 		playercolor.r = 1.0f;
 		playercolor.g = 1.0f;
 		playercolor.b = 1.0f;
@@ -224,7 +224,7 @@ public class CNetWorkPlayerController : CPlayerController {
 			}
 		}
 
-		if (!isonice && playerstate == 0) {
+		if (!isonice && playerstate == (int)states.Idle) {
 			Vector3 v = GetComponent<Rigidbody>().velocity;
 			v.x *= 0.9f;
 			GetComponent<Rigidbody>().velocity = v;
@@ -330,7 +330,7 @@ public class CNetWorkPlayerController : CPlayerController {
 					_animation.Play ("Swim");
 					_animationstate = _animation ["Swim"];
 				}
-				playerstate = 0;
+				playerstate = (int)states.Idle;
 			}
 		}
 
@@ -373,7 +373,7 @@ public class CNetWorkPlayerController : CPlayerController {
 					_animation.Play ("Swim");
 					_animationstate = _animation ["Swim"];
 				}
-				playerstate = 0;
+				playerstate = (int)states.Idle;
 			}
 		}
 		// Must stay the last step of Update, because the millisecond countdowns above measure from
@@ -428,7 +428,7 @@ public class CNetWorkPlayerController : CPlayerController {
 		if(!isonice)
 		GetComponent<Rigidbody>().velocity = v;
 
-		playerstate = 0;
+		playerstate = (int)states.Idle;
 		onact = "ID";
 		prevdir = "ID";
 		transform.FindChild ("FootStep").GetComponent<AudioSource> ().Stop ();
