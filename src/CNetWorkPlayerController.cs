@@ -68,7 +68,7 @@ public class CNetWorkPlayerController : CPlayerController {
 		_animationstate = _animation ["Idle"];
 
 		currenttime = 0;
-		playerstate = 0;
+		playerstate = (int)states.Idle;
 		playercolor.r = 1.0f;
 		playercolor.g = 1.0f;
 		playercolor.b = 1.0f;
@@ -224,7 +224,7 @@ public class CNetWorkPlayerController : CPlayerController {
 			}
 		}
 
-		if (!isonice && playerstate == 0) {
+		if (!isonice && playerstate == (int)states.Idle) {
 			Vector3 v = GetComponent<Rigidbody>().velocity;
 			v.x *= 0.9f;
 			GetComponent<Rigidbody>().velocity = v;
@@ -256,7 +256,7 @@ public class CNetWorkPlayerController : CPlayerController {
 							weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
 							weaponecollision.removecolls();
 							weaponecollision.gameObject.SetActive(false);
-							GameObject go = (GameObject)Instantiate(useskill.gameObject);
+							GameObject go = Instantiate(useskill.gameObject);
 							go.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
 							if(go.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer){
 								go.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
@@ -284,18 +284,18 @@ public class CNetWorkPlayerController : CPlayerController {
 						
 						transform.FindChild("Skill").gameObject.SetActive(true);
 						transform.FindChild("Skill").GetComponent<Animation>().Play();
-						GameObject b = (GameObject)Instantiate (weaponecollision.skilleffect);
+						GameObject effect = Instantiate (weaponecollision.skilleffect);
 						
-						b.transform.position = weapon.position;
-						b.transform.parent = transform;
-						b.transform.localEulerAngles = Vector3.zero;
+						effect.transform.position = weapon.position;
+						effect.transform.parent = transform;
+						effect.transform.localEulerAngles = Vector3.zero;
 						if(weaponecollision.skillbullet!=null){
 							if(weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.MeleeIncrease){
-								b.transform.Find("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
+								effect.transform.Find("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk* useskill.skilldmg);
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);
 							}else{
-								GameObject go = (GameObject)Instantiate(useskill.gameObject);
+								GameObject go = Instantiate(useskill.gameObject);
 								go.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
 								if(go.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer){
 									go.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
@@ -330,7 +330,7 @@ public class CNetWorkPlayerController : CPlayerController {
 					_animation.Play ("Swim");
 					_animationstate = _animation ["Swim"];
 				}
-				playerstate = 0;
+				playerstate = (int)states.Idle;
 			}
 		}
 
@@ -373,7 +373,7 @@ public class CNetWorkPlayerController : CPlayerController {
 					_animation.Play ("Swim");
 					_animationstate = _animation ["Swim"];
 				}
-				playerstate = 0;
+				playerstate = (int)states.Idle;
 			}
 		}
 		// Must stay the last step of Update, because the millisecond countdowns above measure from
@@ -428,7 +428,7 @@ public class CNetWorkPlayerController : CPlayerController {
 		if(!isonice)
 		GetComponent<Rigidbody>().velocity = v;
 
-		playerstate = 0;
+		playerstate = (int)states.Idle;
 		onact = "ID";
 		prevdir = "ID";
 		transform.FindChild ("FootStep").GetComponent<AudioSource> ().Stop ();
@@ -791,14 +791,14 @@ public class CNetWorkPlayerController : CPlayerController {
 				float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
 				GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownernumber,p);
 				GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
-				GameObject go = (GameObject)Instantiate (damagefonts);
+				GameObject go = Instantiate (damagefonts);
 				go.transform.position = transform.position + Vector3.up * 1.6f;
 				// Lights one digit object per decimal place, up to five digits. Example: 25 lights
 				// "1/5" and "10/2". Zero lights none, so "1/0" is turned on separately.
 				for (int i = 1; i < 100000; i *= 10) {
 					if (p / i > 0) {
-						int tp = (p / i) % 10;
-						go.transform.FindChild (i.ToString ()).FindChild (tp.ToString ()).gameObject.SetActive (true);
+						int digit = (p / i) % 10;
+						go.transform.FindChild (i.ToString ()).FindChild (digit.ToString ()).gameObject.SetActive (true);
 
 					}
 				}
@@ -839,7 +839,7 @@ public class CNetWorkPlayerController : CPlayerController {
 			playercolor.r = 1;
 			playercolor.g = 1;
 			playercolor.b = 1;
-			GameObject effe = (GameObject)Instantiate (transform.FindChild ("Effect").FindChild ("Effect1").gameObject);
+			GameObject effe = Instantiate (transform.FindChild ("Effect").FindChild ("Effect1").gameObject);
 			effe.transform.parent = transform;
 			effe.transform.parent = transform;
 			effe.transform.localPosition = new Vector3 (0, 0, 0);
@@ -869,12 +869,12 @@ public class CNetWorkPlayerController : CPlayerController {
 			float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
 			GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
 			
-			GameObject go = (GameObject)Instantiate (damagefonts);
+			GameObject go = Instantiate (damagefonts);
 			go.transform.position = transform.position + Vector3.up * 1.6f;
 			for (int i = 1; i < 100000; i *= 10) {
 				if (p / i > 0) {
-					int tp = (p / i) % 10;
-					go.transform.FindChild (i.ToString ()).FindChild (tp.ToString ()).gameObject.SetActive (true);
+					int digit = (p / i) % 10;
+					go.transform.FindChild (i.ToString ()).FindChild (digit.ToString ()).gameObject.SetActive (true);
 					
 				}
 			}
@@ -910,18 +910,17 @@ public class CNetWorkPlayerController : CPlayerController {
 		if(p > CPlayerData.Instance.playerHitPoint){
 			p = CPlayerData.Instance.playerHitPoint ;
 		}
-		int ownernumber = ownid;
 		
 		CPlayerData.Instance.playerHitPoint -= p;
 		float curvalue = (float)CPlayerData.Instance.playerHitPoint / (float)(CPlayerData.Instance.playerMaxHitPoint*10);
-		GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownernumber,p);
+		GetComponent<PhotonView>().RPC("getScorePlayer",PhotonTargets.All,ownid,p);
 		GetComponent<PhotonView>().RPC("setHpBar",PhotonTargets.Others,PhotonNetwork.player.ID,p,curvalue);
-		GameObject go = (GameObject)Instantiate (damagefonts);
+		GameObject go = Instantiate (damagefonts);
 		go.transform.position = transform.position + Vector3.up * 1.6f;
 		for (int i = 1; i < 100000; i *= 10) {
 			if (p / i > 0) {
-				int tp = (p / i) % 10;
-				go.transform.FindChild (i.ToString ()).FindChild (tp.ToString ()).gameObject.SetActive (true);
+				int digit = (p / i) % 10;
+				go.transform.FindChild (i.ToString ()).FindChild (digit.ToString ()).gameObject.SetActive (true);
 				
 			}
 		}

@@ -287,14 +287,14 @@ public class CPlayer_Other : MonoBehaviour
     {
         if (numbertag == id)
         {
-            GameObject df = Instantiate(this.damagefonts) as GameObject;
+            GameObject df = Instantiate(this.damagefonts);
             df.transform.position = transform.position + (Vector3.up * 1.6f);
             for (int i = 1; i < 100000; i = i * 10)
             {
                 if ((d / i) > 0)
                 {
-                    int damage = (d / i) % 10;
-                    df.transform.FindChild(i.ToString()).FindChild(damage.ToString()).gameObject.SetActive(true);
+                    int digit = (d / i) % 10;
+                    df.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
                 }
             }
 
@@ -337,21 +337,20 @@ public class CPlayer_Other : MonoBehaviour
 
     public void damage(int d)
     {
-        GameObject df = Instantiate(this.damagefonts) as GameObject;
+        GameObject df = Instantiate(this.damagefonts);
         df.transform.position = transform.position + (Vector3.up * 1.6f);
         for (int i = 1; i < 100000; i = i * 10)
         {
             if ((d / i) > 0)
             {
-                int damage = (d / i) % 10;
-                df.transform.FindChild(i.ToString()).FindChild(damage.ToString()).gameObject.SetActive(true);
+                int digit = (d / i) % 10;
+                df.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
             }
         }
     }
     public int getAtk()
     {
-        int dmg = (int)(atk * (1 + (this.step * 0.1f)));
-        return dmg;
+        return (int)(atk * (1 + (this.step * 0.1f)));
     }
 
     public void playAnimation(string s)
