@@ -327,7 +327,7 @@ public class CMob_Training : InterfaceNonePlayer {
 		
 		hitpoint -= a;
 		
-		GameObject _font = Instantiate(font) as GameObject;
+		GameObject _font = Instantiate(font);
 		
 		_font.transform.position = transform.FindChild("Body").position + Vector3.up * 1.6f;
 		
@@ -350,7 +350,7 @@ public class CMob_Training : InterfaceNonePlayer {
 				transform.FindChild("Body").FindChild("NewEffect").gameObject.SetActive(false);
 			}
 			
-			GameObject _gold = Instantiate(gold) as GameObject;
+			GameObject _gold = Instantiate(gold);
 			for(int i=0; i<_gold.transform.childCount; i++){
 				// Every child of the gold drop receives the full igold amount.
 				_gold.transform.GetChild(i).GetComponent<CTrainingGoldController>().totalgold = igold;
@@ -364,7 +364,7 @@ public class CMob_Training : InterfaceNonePlayer {
 			player.goOn();
 		}
 		
-		GameObject instance = Instantiate(effect) as GameObject;
+		GameObject instance = Instantiate(effect);
 		instance.transform.position = transform.FindChild("Body").position;
 		instance.SetActive(true);
 		

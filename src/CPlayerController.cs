@@ -613,7 +613,7 @@ public class CPlayerController : MonoBehaviour {
                             weaponecollision.removecolls();
                             this.weaponecollision.gameObject.SetActive(false);
 
-                            GameObject go = (GameObject)Instantiate(useskill.gameObject);
+                            GameObject go = Instantiate(useskill.gameObject);
                             go.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
                             if (go.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
                             {
@@ -645,7 +645,7 @@ public class CPlayerController : MonoBehaviour {
                     {
                         transform.FindChild("Skill").gameObject.SetActive(true);
                         transform.FindChild("Skill").GetComponent<Animation>().Play();
-                        GameObject go = (GameObject)Instantiate(weaponecollision.skilleffect);
+                        GameObject go = Instantiate(weaponecollision.skilleffect);
                         go.transform.position = weapon.position;
                         go.transform.parent = this.transform;
                         go.transform.localEulerAngles = Vector3.zero;
@@ -659,7 +659,7 @@ public class CPlayerController : MonoBehaviour {
                             }
                             else
                             {
-                                GameObject go2 = (GameObject)Instantiate(useskill.gameObject);
+                                GameObject go2 = Instantiate(useskill.gameObject);
                                 go2.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
                                 if (go2.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
                                 {
@@ -848,7 +848,7 @@ public class CPlayerController : MonoBehaviour {
     {
         if (this.healeffect != null)
         {
-            GameObject go = (GameObject)Instantiate(healeffect);
+            GameObject go = Instantiate(healeffect);
             go.transform.SetParent(this.transform);
             go.transform.localPosition = Vector3.zero;
         }
@@ -1047,7 +1047,7 @@ public class CPlayerController : MonoBehaviour {
 				playercolor.r = 1f;
 				playercolor.g = 1f;
 				playercolor.b = 1f;
-                GameObject go = (GameObject)Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
+                GameObject go = Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 go.transform.parent = this.transform;
                 go.transform.parent = this.transform;
                 go.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -1089,7 +1089,7 @@ public class CPlayerController : MonoBehaviour {
                 int dmg = 0;
                 dmg = colHitted.transform.GetComponent<InterfaceNonePlayer>().atk;
 
-                GameObject go = (GameObject)Instantiate(shiledefonts);
+                GameObject go = Instantiate(shiledefonts);
                 go.transform.position = this.transform.position + Vector3.up * 1.6f;
                 // Damage digits are shown one place at a time. i runs 1, 10, 100, 1000, 10000, and
                 // each place turns on the child named after i, then the digit child under it.
@@ -1145,7 +1145,7 @@ public class CPlayerController : MonoBehaviour {
                 Camera.main.GetComponent<Animation>().Play("damaged");
                 unbeatabletime = 2f;
                 changetime = 0;
-                GameObject go = (GameObject)Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
+                GameObject go = Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 go.transform.parent = this.transform;
                 go.transform.localPosition = new Vector3(0f, 0f, 0f);
                 go.SetActive(true);
@@ -1179,7 +1179,7 @@ public class CPlayerController : MonoBehaviour {
                     CPlayerData.Instance.playerHitPoint -= dmg;
                 }
 
-                GameObject go2 = (GameObject)Instantiate(damagefonts);
+                GameObject go2 = Instantiate(damagefonts);
                 go2.transform.position = this.transform.position + Vector3.up * 1.6f;
                 for (int i = 1;i< 100000;i*=10)
                 {
@@ -1390,7 +1390,7 @@ public class CPlayerController : MonoBehaviour {
                 dmg = colHitted.GetComponent<TrapLink>().trapInfo.damage;
             }
 
-            GameObject go = (GameObject)Instantiate(shiledefonts);
+            GameObject go = Instantiate(shiledefonts);
             go.transform.position = this.transform.position + Vector3.up * 2f;
             for (int i = 1; i < 100000; i *= 10)
             {
@@ -1452,7 +1452,7 @@ public class CPlayerController : MonoBehaviour {
                 playercolor.r = 1f;
                 playercolor.g = 1f;
                 playercolor.b = 1f;
-                GameObject go = (GameObject)Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
+                GameObject go = Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 go.transform.parent = this.transform;
                 go.transform.parent = this.transform;
                 go.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -1496,7 +1496,7 @@ public class CPlayerController : MonoBehaviour {
                 
                 
 
-                GameObject go2 = (GameObject)Instantiate(damagefonts);
+                GameObject go2 = Instantiate(damagefonts);
                 go2.transform.position = this.transform.position + Vector3.up * 1.6f;
                 for (int i = 1; i < 100000; i *= 10)
                 {

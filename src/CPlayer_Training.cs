@@ -102,7 +102,7 @@ public class CPlayer_Training : MonoBehaviour {
 		if (!isAllive() || wapone.skillbullet.Length == 0) {
 			return;
 		}
-		GameObject go = (GameObject)Instantiate(wapone.skillbullet[0]);
+		GameObject go = Instantiate(wapone.skillbullet[0]);
 		go.transform.position = wapone.transform.parent.FindChild("Point").position;
 		go.transform.eulerAngles = transform.eulerAngles;
 		CPlayerSkillBullet bullet = go.GetComponent<CPlayerSkillBullet>();

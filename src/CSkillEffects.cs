@@ -17,7 +17,7 @@ public class CSkillEffects : MonoBehaviour {
 			if(other.weaponkit.impacteffect[other.skillidx] == null)
 				return;
 			
-			GameObject prefab = (GameObject)Instantiate(other.weaponkit.impacteffect[other.skillidx]); 
+			GameObject prefab = Instantiate(other.weaponkit.impacteffect[other.skillidx]); 
 			
 			prefab.transform.position = transform.position; 
 			
@@ -44,7 +44,7 @@ public class CSkillEffects : MonoBehaviour {
 			if(controller.unit.weaponKit.impacteffect[controller.unitCommand.skillIndex] == null)
 				return; 
 			
-			GameObject prefab = (GameObject)Instantiate(controller.unit.weaponKit.impacteffect[controller.unitCommand.skillIndex]); 
+			GameObject prefab = Instantiate(controller.unit.weaponKit.impacteffect[controller.unitCommand.skillIndex]); 
 			
 			prefab.transform.position = transform.position; 
 			

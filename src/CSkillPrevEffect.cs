@@ -16,7 +16,7 @@ public class CSkillPrevEffect : MonoBehaviour {
 			if(other.weaponkit.preveffect[other.skillidx] == null)
 				return;
 			
-			GameObject prefab = (GameObject)Instantiate(other.weaponkit.preveffect[other.skillidx]); 
+			GameObject prefab = Instantiate(other.weaponkit.preveffect[other.skillidx]); 
 			
 			prefab.transform.position = transform.position; 
 			
@@ -39,7 +39,7 @@ public class CSkillPrevEffect : MonoBehaviour {
 			if(controller.unit.weaponKit.preveffect[controller.unitCommand.skillIndex] == null)
 				return; 
 			
-			GameObject prefab = (GameObject)Instantiate(controller.unit.weaponKit.preveffect[controller.unitCommand.skillIndex]); 
+			GameObject prefab = Instantiate(controller.unit.weaponKit.preveffect[controller.unitCommand.skillIndex]); 
 			
 			prefab.transform.position = transform.position; 
 			

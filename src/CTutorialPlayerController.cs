@@ -282,7 +282,7 @@ public class CTutorialPlayerController : CPlayerController {
                             weaponecollision.removecolls();
                             weaponecollision.gameObject.SetActive(false);
 
-                            GameObject o = Instantiate(useskill.gameObject) as GameObject;
+                            GameObject o = Instantiate(useskill.gameObject);
                             o.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
                             if (o.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer) {
                                 o.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
@@ -306,7 +306,7 @@ public class CTutorialPlayerController : CPlayerController {
                     if (_animationstate.normalizedTime > 0.8f) {
                         transform.FindChild("Skill").gameObject.SetActive(true);
                         transform.FindChild("Skill").GetComponent<Animation>().Play();
-                        GameObject eff = Instantiate(weaponecollision.skilleffect) as GameObject;
+                        GameObject eff = Instantiate(weaponecollision.skilleffect);
                         eff.transform.position = weapon.position;
                         eff.transform.parent = transform;
                         eff.transform.localEulerAngles = Vector3.zero;
@@ -318,7 +318,7 @@ public class CTutorialPlayerController : CPlayerController {
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);
                             } else {
-                                GameObject o = Instantiate(useskill.gameObject) as GameObject;
+                                GameObject o = Instantiate(useskill.gameObject);
                                 o.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
                                 if (o.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer) {
                                     o.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
@@ -730,7 +730,7 @@ public class CTutorialPlayerController : CPlayerController {
                     total = collider.transform.parent.parent.GetComponent<InterfaceTrap>().damage;
 
 
-                GameObject go = Instantiate(shiledefonts) as GameObject;
+                GameObject go = Instantiate(shiledefonts);
                 go.transform.position = transform.position + Vector3.up * 2;
                 // Digits are shown ones first, for values up to 99999. Each power-of-ten child
                 // turns on the sprite of its digit, so 0 shows nothing.
@@ -787,7 +787,7 @@ public class CTutorialPlayerController : CPlayerController {
                 playercolor.r = 1;
                 playercolor.g = 1;
                 playercolor.b = 1;
-                GameObject eff = Instantiate(transform.FindChild("Effect").FindChild("Effect1").gameObject) as GameObject;
+                GameObject eff = Instantiate(transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 eff.transform.parent = transform;
                 eff.transform.parent = transform;
                 eff.transform.localPosition = new Vector3(0, 0, 0);
@@ -813,7 +813,7 @@ public class CTutorialPlayerController : CPlayerController {
                         CPlayerData.Instance.playerHitPoint -= collider.transform.parent.parent.GetComponent<InterfaceTrap>().damage;
                 }
 
-                GameObject go = Instantiate(damagefonts) as GameObject;
+                GameObject go = Instantiate(damagefonts);
                 go.transform.position = transform.position + Vector3.up * 1.6f;
 
                 for (int i = 1; i < 100000; i *= 10) {
@@ -839,7 +839,7 @@ public class CTutorialPlayerController : CPlayerController {
                 playercolor.r = 1;
                 playercolor.g = 1;
                 playercolor.b = 1;
-                GameObject eff = Instantiate(transform.FindChild("Effect").FindChild("Effect1").gameObject) as GameObject;
+                GameObject eff = Instantiate(transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 eff.transform.parent = transform;
                 eff.transform.parent = transform;
                 eff.transform.localPosition = new Vector3(0, 0, 0);
@@ -870,7 +870,7 @@ public class CTutorialPlayerController : CPlayerController {
                 int total = 0;
                 total = collider.transform.GetComponent<InterfaceNonePlayer>().atk;
 
-                GameObject go = Instantiate(shiledefonts) as GameObject;
+                GameObject go = Instantiate(shiledefonts);
                 go.transform.position = transform.position + Vector3.up * 1.6f;
                 for (int i = 1; i < 100000; i *= 10) {
                     if (total / i > 0) {
@@ -912,7 +912,7 @@ public class CTutorialPlayerController : CPlayerController {
 
                 unbeatabletime = 2f;
                 changetime = 0;
-                GameObject eff = Instantiate(transform.FindChild("Effect").FindChild("Effect1").gameObject) as GameObject;
+                GameObject eff = Instantiate(transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 eff.transform.parent = transform;
                 eff.transform.localPosition = new Vector3(0, 0, 0);
                 eff.SetActive(true);
@@ -937,7 +937,7 @@ public class CTutorialPlayerController : CPlayerController {
                         total = 0;
                     CPlayerData.Instance.playerHitPoint -= total;
                 }
-                GameObject go = Instantiate(damagefonts) as GameObject;
+                GameObject go = Instantiate(damagefonts);
                 go.transform.position = transform.position + Vector3.up * 1.6f;
 
                 for (int i = 1; i < 100000; i *= 10) {
