@@ -609,7 +609,7 @@ public class CPlayerController : MonoBehaviour {
                             weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().removecolls();
                             // The area hitbox under the weapon gets the weapon attack scaled by
                             // skilldmg. Example: atk 40 and skilldmg 1.5 gives 60.
-                            weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (int)((float)this.weaponecollision.atk * useskill.skilldmg);
+                            weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (int)(this.weaponecollision.atk * useskill.skilldmg);
                             weaponecollision.removecolls();
                             this.weaponecollision.gameObject.SetActive(false);
 
@@ -653,7 +653,7 @@ public class CPlayerController : MonoBehaviour {
                         {
                             if (weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.MeleeIncrease)
                             {
-                                go.transform.FindChild("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)((float)weaponecollision.atk * useskill.skilldmg);
+                                go.transform.FindChild("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk * useskill.skilldmg);
                                 weaponecollision.removecolls();
                                 weaponecollision.gameObject.SetActive(false);
                             }
