@@ -156,7 +156,7 @@ public class CPlayerController : MonoBehaviour {
             breath.transform.parent.gameObject.SetActive(true);
             breatheffect.emit = true;
         }
-        playerstate = 0;
+        playerstate = (int)states.Idle;
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<CapsuleCollider>().enabled = true;
         CPlayerData.Instance.ispause = false;
@@ -188,7 +188,7 @@ public class CPlayerController : MonoBehaviour {
         }
 
 
-        playerstate = 0;
+        playerstate = (int)states.Idle;
         onact = "ID";
         prevdir = "ID";
         transform.FindChild("FootStep").GetComponent<AudioSource>().Stop();
@@ -260,7 +260,7 @@ public class CPlayerController : MonoBehaviour {
 		_animation.Play("Idle");
 		_animationstate = _animation["Idle"];
         currenttime = 0;
-		playerstate = 0;
+		playerstate = (int)states.Idle;
 		playercolor.r = 1f;
 		playercolor.g = 1f;
 		playercolor.b = 1f;
@@ -403,7 +403,7 @@ public class CPlayerController : MonoBehaviour {
                         GetComponent<Rigidbody>().velocity = v3;
                     }
 
-                    playerstate = 0;
+                    playerstate = (int)states.Idle;
                     onact = "ID";
                     prevdir = "ID";
                     transform.FindChild("FootStep").GetComponent<AudioSource>().Stop();
@@ -470,7 +470,7 @@ public class CPlayerController : MonoBehaviour {
                 _animation.Play("Idle");
                 _animationstate = _animation["Idle"];
             }
-            playerstate = 0;
+            playerstate = (int)states.Idle;
             playercolor.r = 1f;
             playercolor.g = 1f;
             playercolor.b = 1f;
@@ -557,7 +557,7 @@ public class CPlayerController : MonoBehaviour {
         // On the ground and idle, horizontal speed decays by 10% per frame. On ice this is
         // skipped, so the player keeps sliding.
         if(!isonice)
-            if(playerstate == 0)
+            if(playerstate == (int)states.Idle)
         {
             Vector3 v3 = GetComponent<Rigidbody>().velocity;
             v3.x *= 0.9f;
@@ -703,7 +703,7 @@ public class CPlayerController : MonoBehaviour {
                     _animation.Play("Swim");
                     _animationstate = _animation["Swim"];
                 }
-                playerstate = 0;
+                playerstate = (int)states.Idle;
 
             }
         }
@@ -772,7 +772,7 @@ public class CPlayerController : MonoBehaviour {
                     _animation.Play("Swim");
                     _animationstate = _animation["Swim"];
                 }
-                playerstate = 0;
+                playerstate = (int)states.Idle;
             }
         }
         // All millisecond timers (lostcontrolltime, changetime, _current) measure from this stamp.
@@ -870,7 +870,7 @@ public class CPlayerController : MonoBehaviour {
 
         if (colHitted.tag.Equals("ObjectTrigger") && colHitted.GetComponent<CDontFollow>() != null)
         {
-            UnityEngine.Camera.main.GetComponent<CFollowCamera>().state = 0;
+            UnityEngine.Camera.main.GetComponent<CFollowCamera>().state = (int)CFollowCamera.Followtype.Releasex;
         }
 
     }
@@ -1260,7 +1260,7 @@ public class CPlayerController : MonoBehaviour {
         {
             // The swim or idle animation only switches from states 0 and 1, so an attack in
             // progress is not cut off.
-            if (playerstate < 2)
+            if (playerstate < (int)states.Jump)
             {
                 _animation.Play("Swim");
                 _animationstate = _animation["Swim"];
@@ -1284,11 +1284,11 @@ public class CPlayerController : MonoBehaviour {
         }
         else
         {
-            if (playerstate < 2)
+            if (playerstate < (int)states.Jump)
             {
                 _animation.Play("Idle");
                 _animationstate = _animation["Idle"];
-                playerstate = 0;
+                playerstate = (int)states.Idle;
             }
             breath.transform.parent.gameObject.SetActive(false);
             breatheffect.emit = false;
@@ -1340,7 +1340,7 @@ public class CPlayerController : MonoBehaviour {
     {
         if (!isjumping)
         {
-            CPlayerData.Instance.addDeBuff(new DeBuff(1, 2f));
+            CPlayerData.Instance.addDeBuff(new DeBuff((int)DeBuff.Type.slowness, 2f));
         }
     }
 
@@ -1350,7 +1350,7 @@ public class CPlayerController : MonoBehaviour {
     }
     public void StateToIdle()
     {
-        playerstate = 0;
+        playerstate = (int)states.Idle;
     }
 
     /// <summary>

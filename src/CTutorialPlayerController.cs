@@ -240,7 +240,7 @@ public class CTutorialPlayerController : CPlayerController {
         }
 
         if (!isonice) {
-            if (playerstate == 0) {
+            if (playerstate == (int)states.Idle) {
                 Vector3 velo = GetComponent<Rigidbody>().velocity;
                 // Without ice, horizontal speed drops by 10% each frame in state 0, so the player
                 // slides to a stop.
