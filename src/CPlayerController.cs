@@ -240,8 +240,8 @@ public class CPlayerController : MonoBehaviour {
 
         
         CGameSystemManager.Instance.Ready();
-        GameObject temp = GameObject.Find("UICamera");
-        if (temp) uiCamera = temp.GetComponent<Camera>(); 
+        GameObject uiCameraObject = GameObject.Find("UICamera");
+        if (uiCameraObject) uiCamera = uiCameraObject.GetComponent<Camera>(); 
 		Application.runInBackground = true;
 
 		CPlayerData.Instance.ispause = false;
@@ -272,7 +272,7 @@ public class CPlayerController : MonoBehaviour {
         // afterwards.
         System.DateTime datetime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(1438210800000);
         datetime = datetime.ToLocalTime();
-        AudioSource[] temp2 = GetComponents<AudioSource>();
+        AudioSource[] audioSources = GetComponents<AudioSource>();
         // The body name is "am_" plus a number. Dividing by 10 picks the sound set. Example:
         // "am_23" gives index 2. A name that is not numeric throws here.
         int nBodyNameIndex = int.Parse(GameUtil.bodyname.Replace("am_", string.Empty)) / 10;
@@ -659,24 +659,24 @@ public class CPlayerController : MonoBehaviour {
                             }
                             else
                             {
-                                GameObject go2 = Instantiate(useskill.gameObject);
-                                go2.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
-                                if (go2.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
+                                GameObject bullet = Instantiate(useskill.gameObject);
+                                bullet.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
+                                if (bullet.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
                                 {
-                                    go2.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
+                                    bullet.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
                                 }
-                                go2.transform.eulerAngles = transform.eulerAngles;
+                                bullet.transform.eulerAngles = transform.eulerAngles;
                                 if (transform.eulerAngles.y <= 0)
                                 {
-                                    go2.GetComponent<CPlayerSkillBullet>().dir.x = 1;
+                                    bullet.GetComponent<CPlayerSkillBullet>().dir.x = 1;
                                 }
                                 else if (transform.eulerAngles.y >= 90)
                                 {
-                                    go2.GetComponent<CPlayerSkillBullet>().dir.x = -1;
+                                    bullet.GetComponent<CPlayerSkillBullet>().dir.x = -1;
                                 }
-                                go2.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
-                                go2.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
-                                go2.SetActive(true);
+                                bullet.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
+                                bullet.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
+                                bullet.SetActive(true);
                             }
 
                         }
@@ -1179,15 +1179,15 @@ public class CPlayerController : MonoBehaviour {
                     CPlayerData.Instance.playerHitPoint -= dmg;
                 }
 
-                GameObject go2 = Instantiate(damagefonts);
-                go2.transform.position = this.transform.position + Vector3.up * 1.6f;
+                GameObject damageFont = Instantiate(damagefonts);
+                damageFont.transform.position = this.transform.position + Vector3.up * 1.6f;
                 for (int i = 1;i< 100000;i*=10)
                 {
                     if (dmg / i > 0)
                     {
                         int n =  dmg / i % 10;
                         
-                        go2.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
+                        damageFont.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
                     }
                 }
 
@@ -1496,15 +1496,15 @@ public class CPlayerController : MonoBehaviour {
                 
                 
 
-                GameObject go2 = Instantiate(damagefonts);
-                go2.transform.position = this.transform.position + Vector3.up * 1.6f;
+                GameObject damageFont = Instantiate(damagefonts);
+                damageFont.transform.position = this.transform.position + Vector3.up * 1.6f;
                 for (int i = 1; i < 100000; i *= 10)
                 {
                     if (dmg / i > 0)
                     {
                         int n = dmg / i % 10;
 
-                        go2.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
+                        damageFont.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
                     }
                 }
 
