@@ -282,22 +282,22 @@ public class CTutorialPlayerController : CPlayerController {
                             weaponecollision.removecolls();
                             weaponecollision.gameObject.SetActive(false);
 
-                            GameObject o = Instantiate(useskill.gameObject);
-                            o.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
-                            if (o.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer) {
-                                o.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
+                            GameObject bullet = Instantiate(useskill.gameObject);
+                            bullet.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
+                            if (bullet.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer) {
+                                bullet.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
                             }
-                            o.transform.eulerAngles = transform.eulerAngles;
+                            bullet.transform.eulerAngles = transform.eulerAngles;
                             // Rotation y decides the direction: y <= 0 fires right (+1) and y >=
                             // 90 fires left (-1). Any other angle leaves dir.x as it is in the
                             // prefab.
                             if (transform.eulerAngles.y <= 0)
-                                o.GetComponent<CPlayerSkillBullet>().dir.x = 1;
+                                bullet.GetComponent<CPlayerSkillBullet>().dir.x = 1;
                             else if (transform.eulerAngles.y >= 90)
-                                o.GetComponent<CPlayerSkillBullet>().dir.x = -1;
-                            o.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
-                            o.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
-                            o.SetActive(true);
+                                bullet.GetComponent<CPlayerSkillBullet>().dir.x = -1;
+                            bullet.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
+                            bullet.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
+                            bullet.SetActive(true);
                         }
                         isskill = false;
                         attackaudio.Play();
@@ -318,19 +318,19 @@ public class CTutorialPlayerController : CPlayerController {
 								weaponecollision.removecolls();
 								weaponecollision.gameObject.SetActive(false);
                             } else {
-                                GameObject o = Instantiate(useskill.gameObject);
-                                o.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
-                                if (o.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer) {
-                                    o.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
+                                GameObject bullet = Instantiate(useskill.gameObject);
+                                bullet.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
+                                if (bullet.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer) {
+                                    bullet.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
                                 }
-                                o.transform.eulerAngles = transform.eulerAngles;
+                                bullet.transform.eulerAngles = transform.eulerAngles;
                                 if (transform.eulerAngles.y <= 0)
-                                    o.GetComponent<CPlayerSkillBullet>().dir.x = 1;
+                                    bullet.GetComponent<CPlayerSkillBullet>().dir.x = 1;
                                 else if (transform.eulerAngles.y >= 90)
-                                    o.GetComponent<CPlayerSkillBullet>().dir.x = -1;
-                                o.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
-                                o.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
-                                o.SetActive(true);
+                                    bullet.GetComponent<CPlayerSkillBullet>().dir.x = -1;
+                                bullet.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
+                                bullet.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
+                                bullet.SetActive(true);
                             }
                         }
                         isskill = false;
@@ -740,15 +740,15 @@ public class CTutorialPlayerController : CPlayerController {
                     if (total < shiled) {
                         if ((total / i) > 0) {
 
-                            int num = total / i % 10;
+                            int digit = total / i % 10;
 
-                            go.transform.FindChild(i + "").FindChild(num + "").gameObject.SetActive(true);
+                            go.transform.FindChild(i + "").FindChild(digit + "").gameObject.SetActive(true);
                         }
                     } else {
                         if ((shiled / i) > 0) {
-                            int num = shiled / i % 10;
+                            int digit = shiled / i % 10;
 
-                            go.transform.FindChild(i + "").FindChild(num + "").gameObject.SetActive(true);
+                            go.transform.FindChild(i + "").FindChild(digit + "").gameObject.SetActive(true);
                         }
                     }
                 }
@@ -818,9 +818,9 @@ public class CTutorialPlayerController : CPlayerController {
 
                 for (int i = 1; i < 100000; i *= 10) {
                     if ((total / i) > 0) {
-                        int num = total / i % 10;
+                        int digit = total / i % 10;
 
-                        go.transform.FindChild(i + "").FindChild(num + "").gameObject.SetActive(true);
+                        go.transform.FindChild(i + "").FindChild(digit + "").gameObject.SetActive(true);
                     }
                 }
 
@@ -874,9 +874,9 @@ public class CTutorialPlayerController : CPlayerController {
                 go.transform.position = transform.position + Vector3.up * 1.6f;
                 for (int i = 1; i < 100000; i *= 10) {
                     if (total / i > 0) {
-                        int num = total / i % 10;
+                        int digit = total / i % 10;
 
-                        go.transform.FindChild(i + "").FindChild(num + "").gameObject.SetActive(true);
+                        go.transform.FindChild(i + "").FindChild(digit + "").gameObject.SetActive(true);
                     }
                 }
                 unbeatabletime2 = 1;
@@ -942,9 +942,9 @@ public class CTutorialPlayerController : CPlayerController {
 
                 for (int i = 1; i < 100000; i *= 10) {
                     if (total / i > 0) {
-                        int num = total / i % 10;
+                        int digit = total / i % 10;
 
-                        go.transform.FindChild(i + "").FindChild(num + "").gameObject.SetActive(true);
+                        go.transform.FindChild(i + "").FindChild(digit + "").gameObject.SetActive(true);
                     }
                 }
 
