@@ -336,8 +336,8 @@ public class CMob_Training : InterfaceNonePlayer {
 		// shows no digits.
 		for(int i=1; i<100000; i*= 10){
 			if(a/i > 0){
-				int ii = (a / i) % 10;
-				_font.transform.FindChild(i.ToString()).FindChild(ii.ToString()).gameObject.SetActive(true);
+				int digit = (a / i) % 10;
+				_font.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 			}
 		}
 		
