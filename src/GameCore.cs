@@ -14,9 +14,8 @@ public class GameCore : MonoBehaviour {
 			return ins;
 		
 		GameObject obj = new GameObject ("GameCore");
-		GameCore cmp = obj.AddComponent<GameCore> ();
+		ins = obj.AddComponent<GameCore> ();
 		
-		ins = cmp;
 		return ins;
 	}
 
