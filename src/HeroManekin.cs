@@ -34,11 +34,11 @@ public class HeroManekin : MonoBehaviour
 		PUtil.InitTransform (go.transform);
 
 		//weapon
-		GameObject go1 = Instantiate (CPrefabManager.Instance.weapone[CPrefabManager.Instance.default_w_idx]);
-		go1.transform.parent = PUtil.FindWeapon(go.transform);
-		go1.transform.localPosition = Vector3.zero;
-		go1.transform.localRotation = Quaternion.identity;
-		go1.transform.localScale = new Vector3(1, 1, 1);
+		GameObject weapon = Instantiate (CPrefabManager.Instance.weapone[CPrefabManager.Instance.default_w_idx]);
+		weapon.transform.parent = PUtil.FindWeapon(go.transform);
+		weapon.transform.localPosition = Vector3.zero;
+		weapon.transform.localRotation = Quaternion.identity;
+		weapon.transform.localScale = new Vector3(1, 1, 1);
 
 		// The UI layer puts the model where the UI camera renders it.
 		PUtil.ChangeLayer (go, LayerMask.NameToLayer("UI"));
