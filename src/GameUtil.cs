@@ -236,13 +236,13 @@ public class GameUtil : MonoBehaviour
 
 				// The HUD button is either the in-game or the tutorial variant; whichever is
 				// present gets setSkill.
-				CButtonGetEventRight ob = subskill.GetComponent<CButtonGetEventRight> ();
-				if (ob != null) {
-					ob.setSkill ();
+				CButtonGetEventRight button = subskill.GetComponent<CButtonGetEventRight> ();
+				if (button != null) {
+					button.setSkill ();
 				} else {
-					CTutorialButtonGetEventRight to = subskill.GetComponent<CTutorialButtonGetEventRight> ();
-					if (to != null) {
-						to.setSkill ();
+					CTutorialButtonGetEventRight tutorialButton = subskill.GetComponent<CTutorialButtonGetEventRight> ();
+					if (tutorialButton != null) {
+						tutorialButton.setSkill ();
 					}
 				}
 			}
@@ -255,13 +255,13 @@ public class GameUtil : MonoBehaviour
 
 				subskill2.SetActive (true);
 
-				CButtonGetEventRight ob = subskill2.GetComponent<CButtonGetEventRight> ();
-				if (ob != null) {
-					ob.setSkill ();
+				CButtonGetEventRight button = subskill2.GetComponent<CButtonGetEventRight> ();
+				if (button != null) {
+					button.setSkill ();
 				} else {
-					CTutorialButtonGetEventRight to = subskill2.GetComponent<CTutorialButtonGetEventRight> ();
-					if (to != null) {
-						to.setSkill ();
+					CTutorialButtonGetEventRight tutorialButton = subskill2.GetComponent<CTutorialButtonGetEventRight> ();
+					if (tutorialButton != null) {
+						tutorialButton.setSkill ();
 					}
 				}
 			}
