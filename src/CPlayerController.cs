@@ -391,8 +391,8 @@ public class CPlayerController : MonoBehaviour {
 
                 // State 900 is the door transition. Control returns only after the camera's
                 // FadeOut clip has finished, and then FadeIn plays.
-                Animation _scene = UnityEngine.Camera.main.GetComponent<Animation>();
-                if (!_scene["FadeOut"].enabled)
+                Animation cameraAnimation = UnityEngine.Camera.main.GetComponent<Animation>();
+                if (!cameraAnimation["FadeOut"].enabled)
                 {
                     CPlayerData.Instance.ispause = false;
                     Camera.main.GetComponent<Animation>().Play("FadeIn");
@@ -520,7 +520,7 @@ public class CPlayerController : MonoBehaviour {
 		{
 			if(breathtime > 0)
 			{
-				bool br = false;
+				bool longBreath = false;
 				float value = 1f;
 				// If several LongBreath buffs exist, the last one's value sets the drain rate.
 				// Example: value 0.5 halves the drain, so a 10 s breath bar lasts about 20 s.
@@ -528,11 +528,11 @@ public class CPlayerController : MonoBehaviour {
 				{
 					if(CPlayerData.Instance.buff[i].buff.Equals("LongBreath"))
 					{
-						br = true;
+						longBreath = true;
 						value = CPlayerData.Instance.buff[i].value;
 					}
 				}
-				if(!br)
+				if(!longBreath)
 					breathtime -= Time.deltaTime;
 				else breathtime -= Time.deltaTime * value;
 				breath.GetComponent<Image>().fillAmount = breathtime/breathtimer;
