@@ -327,7 +327,7 @@ public class CMob_Training : InterfaceNonePlayer {
 		
 		hitpoint -= a;
 		
-		GameObject _font = Instantiate(font) as GameObject;
+		GameObject _font = Instantiate(font);
 		
 		_font.transform.position = transform.FindChild("Body").position + Vector3.up * 1.6f;
 		
@@ -336,8 +336,8 @@ public class CMob_Training : InterfaceNonePlayer {
 		// shows no digits.
 		for(int i=1; i<100000; i*= 10){
 			if(a/i > 0){
-				int ii = (a / i) % 10;
-				_font.transform.FindChild(i.ToString()).FindChild(ii.ToString()).gameObject.SetActive(true);
+				int digit = (a / i) % 10;
+				_font.transform.FindChild(i.ToString()).FindChild(digit.ToString()).gameObject.SetActive(true);
 			}
 		}
 		
@@ -350,7 +350,7 @@ public class CMob_Training : InterfaceNonePlayer {
 				transform.FindChild("Body").FindChild("NewEffect").gameObject.SetActive(false);
 			}
 			
-			GameObject _gold = Instantiate(gold) as GameObject;
+			GameObject _gold = Instantiate(gold);
 			for(int i=0; i<_gold.transform.childCount; i++){
 				// Every child of the gold drop receives the full igold amount.
 				_gold.transform.GetChild(i).GetComponent<CTrainingGoldController>().totalgold = igold;
@@ -364,7 +364,7 @@ public class CMob_Training : InterfaceNonePlayer {
 			player.goOn();
 		}
 		
-		GameObject instance = Instantiate(effect) as GameObject;
+		GameObject instance = Instantiate(effect);
 		instance.transform.position = transform.FindChild("Body").position;
 		instance.SetActive(true);
 		

@@ -156,7 +156,7 @@ public class CPlayerController : MonoBehaviour {
             breath.transform.parent.gameObject.SetActive(true);
             breatheffect.emit = true;
         }
-        playerstate = 0;
+        playerstate = (int)states.Idle;
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<CapsuleCollider>().enabled = true;
         CPlayerData.Instance.ispause = false;
@@ -188,7 +188,7 @@ public class CPlayerController : MonoBehaviour {
         }
 
 
-        playerstate = 0;
+        playerstate = (int)states.Idle;
         onact = "ID";
         prevdir = "ID";
         transform.FindChild("FootStep").GetComponent<AudioSource>().Stop();
@@ -240,8 +240,8 @@ public class CPlayerController : MonoBehaviour {
 
         
         CGameSystemManager.Instance.Ready();
-        GameObject temp = GameObject.Find("UICamera");
-        if (temp) uiCamera = temp.GetComponent<Camera>(); 
+        GameObject uiCameraObject = GameObject.Find("UICamera");
+        if (uiCameraObject) uiCamera = uiCameraObject.GetComponent<Camera>(); 
 		Application.runInBackground = true;
 
 		CPlayerData.Instance.ispause = false;
@@ -260,7 +260,7 @@ public class CPlayerController : MonoBehaviour {
 		_animation.Play("Idle");
 		_animationstate = _animation["Idle"];
         currenttime = 0;
-		playerstate = 0;
+		playerstate = (int)states.Idle;
 		playercolor.r = 1f;
 		playercolor.g = 1f;
 		playercolor.b = 1f;
@@ -272,7 +272,7 @@ public class CPlayerController : MonoBehaviour {
         // afterwards.
         System.DateTime datetime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(1438210800000);
         datetime = datetime.ToLocalTime();
-        AudioSource[] temp2 = GetComponents<AudioSource>();
+        AudioSource[] audioSources = GetComponents<AudioSource>();
         // The body name is "am_" plus a number. Dividing by 10 picks the sound set. Example:
         // "am_23" gives index 2. A name that is not numeric throws here.
         int nBodyNameIndex = int.Parse(GameUtil.bodyname.Replace("am_", string.Empty)) / 10;
@@ -391,8 +391,8 @@ public class CPlayerController : MonoBehaviour {
 
                 // State 900 is the door transition. Control returns only after the camera's
                 // FadeOut clip has finished, and then FadeIn plays.
-                Animation _scene = UnityEngine.Camera.main.GetComponent<Animation>();
-                if (!_scene["FadeOut"].enabled)
+                Animation cameraAnimation = UnityEngine.Camera.main.GetComponent<Animation>();
+                if (!cameraAnimation["FadeOut"].enabled)
                 {
                     CPlayerData.Instance.ispause = false;
                     Camera.main.GetComponent<Animation>().Play("FadeIn");
@@ -403,7 +403,7 @@ public class CPlayerController : MonoBehaviour {
                         GetComponent<Rigidbody>().velocity = v3;
                     }
 
-                    playerstate = 0;
+                    playerstate = (int)states.Idle;
                     onact = "ID";
                     prevdir = "ID";
                     transform.FindChild("FootStep").GetComponent<AudioSource>().Stop();
@@ -470,7 +470,7 @@ public class CPlayerController : MonoBehaviour {
                 _animation.Play("Idle");
                 _animationstate = _animation["Idle"];
             }
-            playerstate = 0;
+            playerstate = (int)states.Idle;
             playercolor.r = 1f;
             playercolor.g = 1f;
             playercolor.b = 1f;
@@ -520,7 +520,7 @@ public class CPlayerController : MonoBehaviour {
 		{
 			if(breathtime > 0)
 			{
-				bool br = false;
+				bool longBreath = false;
 				float value = 1f;
 				// If several LongBreath buffs exist, the last one's value sets the drain rate.
 				// Example: value 0.5 halves the drain, so a 10 s breath bar lasts about 20 s.
@@ -528,11 +528,11 @@ public class CPlayerController : MonoBehaviour {
 				{
 					if(CPlayerData.Instance.buff[i].buff.Equals("LongBreath"))
 					{
-						br = true;
+						longBreath = true;
 						value = CPlayerData.Instance.buff[i].value;
 					}
 				}
-				if(!br)
+				if(!longBreath)
 					breathtime -= Time.deltaTime;
 				else breathtime -= Time.deltaTime * value;
 				breath.GetComponent<Image>().fillAmount = breathtime/breathtimer;
@@ -557,7 +557,7 @@ public class CPlayerController : MonoBehaviour {
         // On the ground and idle, horizontal speed decays by 10% per frame. On ice this is
         // skipped, so the player keeps sliding.
         if(!isonice)
-            if(playerstate == 0)
+            if(playerstate == (int)states.Idle)
         {
             Vector3 v3 = GetComponent<Rigidbody>().velocity;
             v3.x *= 0.9f;
@@ -609,11 +609,11 @@ public class CPlayerController : MonoBehaviour {
                             weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().removecolls();
                             // The area hitbox under the weapon gets the weapon attack scaled by
                             // skilldmg. Example: atk 40 and skilldmg 1.5 gives 60.
-                            weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (int)((float)this.weaponecollision.atk * useskill.skilldmg);
+                            weaponecollision.transform.parent.FindChild("Iamge/WeaponArea").GetComponent<CCheckWeapontoMob>().atk = (int)(this.weaponecollision.atk * useskill.skilldmg);
                             weaponecollision.removecolls();
                             this.weaponecollision.gameObject.SetActive(false);
 
-                            GameObject go = (GameObject)Instantiate(useskill.gameObject);
+                            GameObject go = Instantiate(useskill.gameObject);
                             go.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
                             if (go.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
                             {
@@ -645,7 +645,7 @@ public class CPlayerController : MonoBehaviour {
                     {
                         transform.FindChild("Skill").gameObject.SetActive(true);
                         transform.FindChild("Skill").GetComponent<Animation>().Play();
-                        GameObject go = (GameObject)Instantiate(weaponecollision.skilleffect);
+                        GameObject go = Instantiate(weaponecollision.skilleffect);
                         go.transform.position = weapon.position;
                         go.transform.parent = this.transform;
                         go.transform.localEulerAngles = Vector3.zero;
@@ -653,30 +653,30 @@ public class CPlayerController : MonoBehaviour {
                         {
                             if (weaponecollision.skillbullet[0].GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.MeleeIncrease)
                             {
-                                go.transform.FindChild("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)((float)weaponecollision.atk * useskill.skilldmg);
+                                go.transform.FindChild("spark 08s/effect").GetComponent<CCheckWeapontoMob>().atk = (int)(weaponecollision.atk * useskill.skilldmg);
                                 weaponecollision.removecolls();
                                 weaponecollision.gameObject.SetActive(false);
                             }
                             else
                             {
-                                GameObject go2 = (GameObject)Instantiate(useskill.gameObject);
-                                go2.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
-                                if (go2.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
+                                GameObject bullet = Instantiate(useskill.gameObject);
+                                bullet.transform.position = weaponecollision.transform.parent.FindChild("Point").position;
+                                if (bullet.GetComponent<CPlayerSkillBullet>().Type == CPlayerSkillBullet.SkillType.Lazer)
                                 {
-                                    go2.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
+                                    bullet.transform.position = weaponecollision.transform.parent.FindChild("Point_L").position;
                                 }
-                                go2.transform.eulerAngles = transform.eulerAngles;
+                                bullet.transform.eulerAngles = transform.eulerAngles;
                                 if (transform.eulerAngles.y <= 0)
                                 {
-                                    go2.GetComponent<CPlayerSkillBullet>().dir.x = 1;
+                                    bullet.GetComponent<CPlayerSkillBullet>().dir.x = 1;
                                 }
                                 else if (transform.eulerAngles.y >= 90)
                                 {
-                                    go2.GetComponent<CPlayerSkillBullet>().dir.x = -1;
+                                    bullet.GetComponent<CPlayerSkillBullet>().dir.x = -1;
                                 }
-                                go2.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
-                                go2.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
-                                go2.SetActive(true);
+                                bullet.GetComponent<CPlayerSkillBullet>().power = weaponecollision.power;
+                                bullet.GetComponent<CPlayerSkillBullet>().weaponedmg = weaponecollision.atk;
+                                bullet.SetActive(true);
                             }
 
                         }
@@ -703,7 +703,7 @@ public class CPlayerController : MonoBehaviour {
                     _animation.Play("Swim");
                     _animationstate = _animation["Swim"];
                 }
-                playerstate = 0;
+                playerstate = (int)states.Idle;
 
             }
         }
@@ -772,7 +772,7 @@ public class CPlayerController : MonoBehaviour {
                     _animation.Play("Swim");
                     _animationstate = _animation["Swim"];
                 }
-                playerstate = 0;
+                playerstate = (int)states.Idle;
             }
         }
         // All millisecond timers (lostcontrolltime, changetime, _current) measure from this stamp.
@@ -848,7 +848,7 @@ public class CPlayerController : MonoBehaviour {
     {
         if (this.healeffect != null)
         {
-            GameObject go = (GameObject)Instantiate(healeffect);
+            GameObject go = Instantiate(healeffect);
             go.transform.SetParent(this.transform);
             go.transform.localPosition = Vector3.zero;
         }
@@ -870,7 +870,7 @@ public class CPlayerController : MonoBehaviour {
 
         if (colHitted.tag.Equals("ObjectTrigger") && colHitted.GetComponent<CDontFollow>() != null)
         {
-            UnityEngine.Camera.main.GetComponent<CFollowCamera>().state = 0;
+            UnityEngine.Camera.main.GetComponent<CFollowCamera>().state = (int)CFollowCamera.Followtype.Releasex;
         }
 
     }
@@ -1047,7 +1047,7 @@ public class CPlayerController : MonoBehaviour {
 				playercolor.r = 1f;
 				playercolor.g = 1f;
 				playercolor.b = 1f;
-                GameObject go = (GameObject)Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
+                GameObject go = Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 go.transform.parent = this.transform;
                 go.transform.parent = this.transform;
                 go.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -1089,7 +1089,7 @@ public class CPlayerController : MonoBehaviour {
                 int dmg = 0;
                 dmg = colHitted.transform.GetComponent<InterfaceNonePlayer>().atk;
 
-                GameObject go = (GameObject)Instantiate(shiledefonts);
+                GameObject go = Instantiate(shiledefonts);
                 go.transform.position = this.transform.position + Vector3.up * 1.6f;
                 // Damage digits are shown one place at a time. i runs 1, 10, 100, 1000, 10000, and
                 // each place turns on the child named after i, then the digit child under it.
@@ -1145,7 +1145,7 @@ public class CPlayerController : MonoBehaviour {
                 Camera.main.GetComponent<Animation>().Play("damaged");
                 unbeatabletime = 2f;
                 changetime = 0;
-                GameObject go = (GameObject)Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
+                GameObject go = Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 go.transform.parent = this.transform;
                 go.transform.localPosition = new Vector3(0f, 0f, 0f);
                 go.SetActive(true);
@@ -1179,15 +1179,15 @@ public class CPlayerController : MonoBehaviour {
                     CPlayerData.Instance.playerHitPoint -= dmg;
                 }
 
-                GameObject go2 = (GameObject)Instantiate(damagefonts);
-                go2.transform.position = this.transform.position + Vector3.up * 1.6f;
+                GameObject damageFont = Instantiate(damagefonts);
+                damageFont.transform.position = this.transform.position + Vector3.up * 1.6f;
                 for (int i = 1;i< 100000;i*=10)
                 {
                     if (dmg / i > 0)
                     {
                         int n =  dmg / i % 10;
                         
-                        go2.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
+                        damageFont.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
                     }
                 }
 
@@ -1260,7 +1260,7 @@ public class CPlayerController : MonoBehaviour {
         {
             // The swim or idle animation only switches from states 0 and 1, so an attack in
             // progress is not cut off.
-            if (playerstate < 2)
+            if (playerstate < (int)states.Jump)
             {
                 _animation.Play("Swim");
                 _animationstate = _animation["Swim"];
@@ -1284,11 +1284,11 @@ public class CPlayerController : MonoBehaviour {
         }
         else
         {
-            if (playerstate < 2)
+            if (playerstate < (int)states.Jump)
             {
                 _animation.Play("Idle");
                 _animationstate = _animation["Idle"];
-                playerstate = 0;
+                playerstate = (int)states.Idle;
             }
             breath.transform.parent.gameObject.SetActive(false);
             breatheffect.emit = false;
@@ -1340,7 +1340,7 @@ public class CPlayerController : MonoBehaviour {
     {
         if (!isjumping)
         {
-            CPlayerData.Instance.addDeBuff(new DeBuff(1, 2f));
+            CPlayerData.Instance.addDeBuff(new DeBuff((int)DeBuff.Type.slowness, 2f));
         }
     }
 
@@ -1350,7 +1350,7 @@ public class CPlayerController : MonoBehaviour {
     }
     public void StateToIdle()
     {
-        playerstate = 0;
+        playerstate = (int)states.Idle;
     }
 
     /// <summary>
@@ -1390,7 +1390,7 @@ public class CPlayerController : MonoBehaviour {
                 dmg = colHitted.GetComponent<TrapLink>().trapInfo.damage;
             }
 
-            GameObject go = (GameObject)Instantiate(shiledefonts);
+            GameObject go = Instantiate(shiledefonts);
             go.transform.position = this.transform.position + Vector3.up * 2f;
             for (int i = 1; i < 100000; i *= 10)
             {
@@ -1452,7 +1452,7 @@ public class CPlayerController : MonoBehaviour {
                 playercolor.r = 1f;
                 playercolor.g = 1f;
                 playercolor.b = 1f;
-                GameObject go = (GameObject)Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
+                GameObject go = Instantiate(this.transform.FindChild("Effect").FindChild("Effect1").gameObject);
                 go.transform.parent = this.transform;
                 go.transform.parent = this.transform;
                 go.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -1496,15 +1496,15 @@ public class CPlayerController : MonoBehaviour {
                 
                 
 
-                GameObject go2 = (GameObject)Instantiate(damagefonts);
-                go2.transform.position = this.transform.position + Vector3.up * 1.6f;
+                GameObject damageFont = Instantiate(damagefonts);
+                damageFont.transform.position = this.transform.position + Vector3.up * 1.6f;
                 for (int i = 1; i < 100000; i *= 10)
                 {
                     if (dmg / i > 0)
                     {
                         int n = dmg / i % 10;
 
-                        go2.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
+                        damageFont.transform.FindChild(i.ToString()).FindChild(n.ToString()).gameObject.SetActive(true);
                     }
                 }
 
