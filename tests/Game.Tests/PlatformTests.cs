@@ -25,7 +25,7 @@ public class PlatformTests
 
 	static int Cloud(string key) {
 		string data = File.ReadAllText(Path.Combine(PlayGamesPlatform.SavedGamesFolder, "Playerdata.bin"));
-		return (int)((Dictionary<string, object>)JsonParser.jsonReader(data))[key];
+		return (int)JsonParser.jsonReader(data)[key];
 	}
 
 	[Fact]
