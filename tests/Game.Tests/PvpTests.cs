@@ -341,7 +341,7 @@ public class PvpTests
 
 	static CNetworkMovePlatform Platform() {
 		GameObject go = new GameObject("Platform");
-		Transform body = Scene.Node(go.transform, "Body", typeof(Rigidbody), typeof(BoxCollider), typeof(CNetworkPlatformbody));
+		Scene.Node(go.transform, "Body", typeof(Rigidbody), typeof(BoxCollider), typeof(CNetworkPlatformbody));
 		Scene.Node(go.transform, "Points/TriggerPointE", typeof(BoxCollider));
 		CNetworkMovePlatform p = go.AddComponent<CNetworkMovePlatform>();
 		p.direction = Vector3.right;
