@@ -44,7 +44,7 @@ public class HeroTests
 		Host.Frame();
 	}
 
-	/// <summary>A collider named name with that tag; with atk, it is the part of an enemy (InterfaceNonePlayer) root.</summary>
+	/// <summary>A collider named name with that tag; with mob, it is a part of that enemy (InterfaceNonePlayer) root.</summary>
 	static Collider Thing(string name, string tag, Mob mob = null) {
 		GameObject go = new GameObject(name, typeof(BoxCollider));
 		go.tag = tag;
