@@ -211,7 +211,6 @@ public class ShopTests
 		eq.rootframe = eq.transform.parent;
 		CUIWeaponData d = Scene.Node<CUIWeaponData>(inven, "Frame/List/Row");
 		d.data = new UserWeapon(code, code, 10, 5, 0, 7, type == 0 ? PM.WeaponCodeToIndex(code) : 0, type);
-		d.data.type = type;
 		PM.userweapons.Add(d.data);
 		eq.setEqipment(d);
 		if (type == 0) {
@@ -411,7 +410,6 @@ public class ShopTests
 		foreach (string c in codes) {
 			bool armour = c.StartsWith("am");
 			UserWeapon w = new UserWeapon(c, c, 100, 5, 0, 10, armour ? 0 : PM.WeaponCodeToIndex(c), armour ? 1 : 0);
-			w.type = armour ? 1 : 0;
 			PM.userweapons.Add(w);
 		}
 	}
