@@ -206,7 +206,6 @@ public class CPublicPopup : MonoBehaviour {
         gameObject.SetActive(true);
         label.FindChild("Text").gameObject.SetActive(true);
 
-
         label.FindChild("Strength").GetComponent<Text>().text = strength;
 
         _scripts = m;
